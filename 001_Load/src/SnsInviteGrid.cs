@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SnsInviteGrid : MonoBehaviour {
+	/// <summary>
+	/// Left empty.
+	/// </summary>
+	public void Invite()
+	{
+	}
+}
