@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using JALVEDOR.Game;
-using SDKCenter;
-using OppoSDK;
-using YSDK;
+using static SDKCenter;
+using static OppoSDK;
+using static YSDK;
 
 /// <summary>
 /// Store button for one product. It shows the price and, on click, starts payment through whichever
@@ -47,7 +47,7 @@ public class BerryStorePurchaserIAP : MonoBehaviour
     {
        
         Debug.LogError(price.text);
-        switch (SDKCenter.SDKCenter.Instance.CurrentSDK)
+        switch (SDKCenter.Instance.CurrentSDK)
         {
             case SDKType.OppoSDK:
                 RequestOppoStart request_oppoStart = new RequestOppoStart(productIdifier);
@@ -71,7 +71,7 @@ public class BerryStorePurchaserIAP : MonoBehaviour
                 Debug.LogError("ipa value:" + request_ios.iap);
                 MySocket.main.Send(request_ios);
 
-                SDKCenter.SDKCenter.Instance.SDKPay(JsonUtility.ToJson(info),
+                SDKCenter.Instance.SDKPay(JsonUtility.ToJson(info),
 
                     delegate() {
                         YSDK.YSDKOrderAssistant.Complete();
@@ -92,7 +92,7 @@ public class BerryStorePurchaserIAP : MonoBehaviour
             case SDKType.MeiZu:
                 // In debug mode the SDK is called directly with fixed order fields and null
                 // callbacks, and no server request is sent.
-                if (SDKCenter.SDKCenter.Instance.isDebug)
+                if (SDKCenter.Instance.isDebug)
                 {
                     MeizuSDK.MeizuPayInfo info1 = new MeizuSDK.MeizuPayInfo();
                     info1.amount = "10";
@@ -110,7 +110,7 @@ public class BerryStorePurchaserIAP : MonoBehaviour
                     info1.signType = "MD5";
                     info1.uid = "26360";
 
-                    SDKCenter.SDKCenter.Instance.SDKPay(JsonUtility.ToJson(info1), null, null);
+                    SDKCenter.Instance.SDKPay(JsonUtility.ToJson(info1), null, null);
                 }
                 else
                 {

@@ -1,0 +1,10 @@
+// The half of the partial class Jingyu_Model_Xulie that holds its fields (a sprite-sheet scroller).
+public partial class Jingyu_Model_Xulie
+{
+    public float scrollSpeed;
+    public int countX;
+    public int countY;
+    public object singleTexSize;
+    public float offsetX;
+    public float offsetY;
+}

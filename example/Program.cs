@@ -1,0 +1,122 @@
+// The short example that does Unity's part: registers the scenes, loads SplashScene, runs frames and
+// reads commands from standard input, one a line (see README.md).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		Engine.Reset();
+		Scenes.Register();
+		SceneManager.LoadScene("SplashScene");
+		Engine.Frame();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			try
+			{
+				if (!Command(words, line.Trim())) break;
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("! " + e.Message);
+			}
+		}
+		return 0;
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	static bool Command(string[] w, string line)
+	{
+		switch (w[0])
+		{
+			case "quit": return false;
+			case "wait": Engine.Run(F(w[1])); break;
+			case "click":
+				Button button = Find(w[1]).GetComponent<Button>();
+				if (button.interactable) button.onClick.Invoke();
+				else Console.WriteLine("! " + w[1] + " is not interactable");
+				Engine.Frame();
+				break;
+			case "toggle": Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on"; Engine.Frame(); break;
+			case "type":
+				int at = line.IndexOf(w[1], line.IndexOf(' ')) + w[1].Length;
+				Find(w[1]).GetComponent<InputField>().text = line.Substring(at).Trim();
+				Engine.Frame();
+				break;
+			case "tap": Drag(F(w[1]), F(w[2]), F(w[1]), F(w[2])); break;
+			case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Engine.Frame(); break;
+			case "show": Console.Write(Show()); break;
+			default: Console.WriteLine("! unknown command " + w[0]); break;
+		}
+		return true;
+	}
+
+	static void Drag(float x1, float y1, float x2, float y2)
+	{
+		Input.Pointer(new Vector2(x1, y1), TouchPhase.Began);
+		Engine.Frame();
+		if (x1 != x2 || y1 != y2)
+		{
+			Input.Pointer(new Vector2(x2, y2), TouchPhase.Moved);
+			Engine.Frame();
+		}
+		Input.Pointer(new Vector2(x2, y2), TouchPhase.Ended);
+		Engine.Frame();
+	}
+
+	static GameObject[] Roots()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject).ToArray();
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	// A '/'-separated path from a root, or a name that only one active object has.
+	static GameObject Find(string path)
+	{
+		var all = UnityEngine.Object.FindObjectsOfType<Transform>();
+		var hits = all.Where(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path)).ToArray();
+		if (hits.Length == 0) hits = all.Where(t => t.name == path).ToArray();
+		if (hits.Length == 0) throw new ArgumentException("no active object " + path);
+		if (hits.Length > 1) throw new ArgumentException(path + " names " + hits.Length + " objects: " + string.Join(", ", hits.Select(t => PathOf(t))));
+		return hits[0].gameObject;
+	}
+
+	static string Show()
+	{
+		var sb = new StringBuilder();
+		foreach (GameObject root in Roots()) Show(root.transform, 0, sb);
+		return sb.ToString();
+	}
+
+	static void Show(Transform t, int depth, StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		var parts = new System.Collections.Generic.List<string>();
+		foreach (Component c in t.GetComponents<Component>())
+		{
+			switch (c)
+			{
+				case Text text when text.text.Length > 0: parts.Add("\"" + text.text.Replace("\n", " ") + "\""); break;
+				case Button b: parts.Add(b.interactable ? "[button]" : "[button off]"); break;
+				case Toggle tg: parts.Add(tg.isOn ? "[x]" : "[ ]"); break;
+				case Slider s: parts.Add("slider " + s.value.ToString("0.00", CultureInfo.InvariantCulture)); break;
+				case InputField f: parts.Add("input <" + f.text + ">"); break;
+			}
+		}
+		if (parts.Count > 0 || depth < 2 || t.childCount > 0)
+			sb.Append(new string(' ', depth * 2)).Append(t.name).Append(parts.Count > 0 ? "  " + string.Join(" ", parts) : "").Append('\n');
+		foreach (Transform child in t) Show(child, depth + 1, sb);
+	}
+}

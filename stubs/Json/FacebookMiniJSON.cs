@@ -1,0 +1,9 @@
+// Stand-in for Facebook.MiniJSON.Json: the same as MiniJSON.Json.
+namespace Facebook.MiniJSON
+{
+    public static class Json
+    {
+        public static object Deserialize(string json) { return global::MiniJSON.Json.Deserialize(json); }
+        public static string Serialize(object obj) { return global::MiniJSON.Json.Serialize(obj); }
+    }
+}
