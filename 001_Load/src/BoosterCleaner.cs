@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using PopFish;
 public class BoosterCleaner : MonoBehaviour
 {
     public GameObject ui;

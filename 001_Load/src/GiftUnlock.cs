@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using RalbeVo;
+using PopFish;
 
 [System.Serializable]
 public class GiftUnlock

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using RalbeVo;
+using PopFish;
 
 public class GiftUnlockAssistant : MonoBehaviour
 {

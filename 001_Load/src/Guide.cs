@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using RalbeVo;
+using PopFish;
 
 public class Guide : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RalbeVo;
 using JsonFx.Json;
 using UnityEngine;
+using PopFish;
 
 public class PopMails : EventArgs
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using RalbeVo;
 using JsonFx.Json;
 using UnityEngine.SceneManagement;
+using PopFish;
 
 [Serializable]
 public class PopRequest

@@ -12,6 +12,7 @@ using Assets._Solsalor.Match_Tree_Engine.UI.EasterEggs;
 using System.Collections;
 using National.GUIElements;
 using UnityEngine.Advertisements;
+using PopFish;
 
 public class StartPage : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Assets._Solsalor.Match_Tree_Engine.Scripts.Load;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using PopFish;
 
 public class StartPageSns : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using RalbeVo;
+using PopFish;
 
 /// <summary>
 /// Tree event implementation of a house: levels come from the event data, not the full level set,

@@ -1,0 +1,30 @@
+// A cage appendix that locks the chip of its board cell.
+using System;
+
+public class Cage : AppendixInterface
+{
+	public void Initialize()
+	{
+		throw new NotImplementedException();
+	}
+
+	public override void AppendixCrush(bool force, bool nearCrush, int colorType, PopSessionAssistant.CrushAnimation ani, bool gravity)
+	{
+		throw new NotImplementedException();
+	}
+
+	public override bool CanAppendixCrush(bool force, bool nearCrush, int colorType)
+	{
+		throw new NotImplementedException();
+	}
+
+	public override bool ProtectColor()
+	{
+		throw new NotImplementedException();
+	}
+
+	public override bool ProtectInnerElement()
+	{
+		throw new NotImplementedException();
+	}
+}

@@ -1,0 +1,6 @@
+// Marks a chip that takes part in matches of its colour.
+using UnityEngine;
+
+public class ChipMatch : MonoBehaviour
+{
+}

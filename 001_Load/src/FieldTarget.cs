@@ -1,0 +1,10 @@
+// The kind of goal a level sets.
+public enum FieldTarget
+{
+	None,
+	Score,
+	Jelly,
+	Block,
+	Color,
+	Sugar
+}

@@ -1,0 +1,5 @@
+// Interface of a platform SDK's own exit dialog.
+public interface ISDKExit
+{
+	void GameExit();
+}

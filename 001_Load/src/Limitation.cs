@@ -1,0 +1,6 @@
+// What limits a level: a number of moves or a time.
+public enum Limitation
+{
+	Moves,
+	Time
+}

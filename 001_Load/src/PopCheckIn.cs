@@ -1,0 +1,5 @@
+// One day of the daily check-in table.
+public class PopCheckIn
+{
+	public int day;
+}

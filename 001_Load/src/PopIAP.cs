@@ -1,0 +1,7 @@
+// The server's record of an in-app purchase.
+namespace PopFish
+{
+	public class PopIAP
+	{
+	}
+}

@@ -1,0 +1,4 @@
+// Base of every request the game sends to its server through MySocket.
+public class Request
+{
+}

@@ -1,0 +1,11 @@
+// Request to the game server: asks for all chat messages.
+
+public class RequestMessageGetAll : Request
+{
+	public int userId;
+
+	public RequestMessageGetAll(int userId)
+	{
+		this.userId = userId;
+	}
+}
