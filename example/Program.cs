@@ -1,8 +1,11 @@
-// The short example that does Unity's part: registers the scenes, loads SplashScene, runs frames and
-// reads commands from standard input, one a line (see README.md).
+// The short example that does Unity's part: starts the game-server stand-in if nothing listens on its
+// port, registers the scenes, loads SplashScene, runs frames and reads commands from standard input,
+// one a line (see README.md). Options: --sns (the SNS build's start page), --sdk YSDK|OppoSDK|VivoSDK|MeiZu.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,6 +15,10 @@ static class Program
 {
 	static int Main(string[] args)
 	{
+		SplashScene.sns = args.Contains("--sns");
+		int sdk = Array.IndexOf(args, "--sdk");
+		if (sdk >= 0) SplashScene.sdk = (SDKCenter.SDKType)Enum.Parse(typeof(SDKCenter.SDKType), args[sdk + 1]);
+		StartServer(Managers.ServerPort);
 		Engine.Reset();
 		Scenes.Register();
 		SceneManager.LoadScene("SplashScene");
@@ -33,6 +40,18 @@ static class Program
 		return 0;
 	}
 
+	static void StartServer(int port)
+	{
+		try
+		{
+			using (new TcpClient("127.0.0.1", port)) return;
+		}
+		catch (SocketException)
+		{
+		}
+		new GameServer.Server(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))).Start(port);
+	}
+
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	static bool Command(string[] w, string line)
@@ -40,7 +59,7 @@ static class Program
 		switch (w[0])
 		{
 			case "quit": return false;
-			case "wait": Engine.Run(F(w[1])); break;
+			case "wait": Wait(F(w[1])); break;
 			case "click":
 				Button button = Find(w[1]).GetComponent<Button>();
 				if (button.interactable) button.onClick.Invoke();
@@ -60,6 +79,16 @@ static class Program
 			default: Console.WriteLine("! unknown command " + w[0]); break;
 		}
 		return true;
+	}
+
+	// Runs frames at the pace of real time, so that the network's replies come in while the game runs.
+	static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds; t += Engine.FrameTime)
+		{
+			Engine.Frame();
+			System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
+		}
 	}
 
 	static void Drag(float x1, float y1, float x2, float y2)

@@ -1,25 +1,79 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts a fresh player with its own data folder and the game's scenes registered.
+// Each test starts a fresh player with its own data folder, the game's scenes registered, and the
+// game-server stand-in on a free loopback port.
 public abstract class GameTest : IDisposable
 {
 	protected readonly string dataDir;
+	protected readonly GameServer.Server server;
 
 	protected GameTest()
 	{
 		dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
+		server = new GameServer.Server(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+		server.Start(port);
+		SplashScene.sns = false;
+		SplashScene.sdk = SDKCenter.SDKType.YSDK;
+		CPanel.uiAnimation = 0;
 		Engine.Reset();
 		Scenes.Register();
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
+		server.Stop();
+		Engine.Reset();
 		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
+	}
+
+	// Runs frames, letting real time pass for the network, until the condition holds.
+	protected static void Until(Func<bool> done, float seconds = 15f)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!done())
+		{
+			Assert.True(DateTime.Now < end, "timed out");
+			Engine.Frame();
+			Thread.Sleep(2);
+		}
+	}
+
+	// An object by its path from an active root, inactive ones included.
+	protected static GameObject Find(string path)
+	{
+		string root = path.Split('/')[0];
+		Transform t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(x => x.parent == null && x.name == root);
+		if (t != null && path != root) t = t.Find(path.Substring(root.Length + 1));
+		return t?.gameObject;
+	}
+
+	protected static bool Shown(string path)
+	{
+		GameObject go = Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	protected static void Click(string path)
+	{
+		Button button = Find(path).GetComponent<Button>();
+		Assert.True(button.interactable, path + " is off");
+		button.onClick.Invoke();
+		Engine.Frame();
 	}
 }

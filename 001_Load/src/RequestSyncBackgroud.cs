@@ -1,4 +1,4 @@
-// Request to the game server: syncs the house map's background data (built by PopUserManager.GenerateSyncBackgroudData).
-public class RequestSyncBackgroud : Request
+// Request to the game server: the background upload after a level, with the same data as RequestSyncData (built by PopUserManager.GenerateSyncBackgroudData); the reply is only a flag.
+public class RequestSyncBackgroud : RequestSyncData
 {
 }

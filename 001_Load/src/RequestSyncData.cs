@@ -1,4 +1,5 @@
-// Request to the game server: uploads the user's local data (built by PopUserManager.GenerateSyncSendData).
-public class RequestSyncData : Request
+// Request to the game server: uploads the real user's local data and the queued PopRequests (built by PopUserManager.GenerateSyncSendData); the reply is the merged PopUser.
+public class RequestSyncData : UserUploadRequest
 {
+	public int userId;
 }

@@ -1,7 +1,7 @@
-// Request to the game server: creates a user from the local temporary user's data (built by PopUserManager.GenerateTempUserSendData), with its SNS account, friends and inviters.
+// Request to the game server: creates a real user from the local temporary user's data and queued PopRequests (built by PopUserManager.GenerateTempUserSendData), with its SNS account, friends and inviters.
 using System.Collections.Generic;
 
-public class RequestTempUser : Request
+public class RequestTempUser : UserUploadRequest
 {
 	public int snsType;
 	public string snsAccount;

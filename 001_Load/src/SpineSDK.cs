@@ -1,5 +1,6 @@
 // The game's glue over the MobileSpine facade: Spine login state, analytics, and the SDK's reply messages.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class SpineSDK : MonoBehaviour
@@ -20,9 +21,19 @@ public class SpineSDK : MonoBehaviour
 		MobileSpine.InitAnalytics();
 	}
 
+	/// <summary>
+	/// Starts the Spine login; the SDK answers SDKMsgLoginSuccess as the native SDK does, a frame later,
+	/// so whoever starts the login can still listen for its result.
+	/// </summary>
 	public void Login()
 	{
 		isLogging = true;
+		StartCoroutine(InitSDK());
+	}
+
+	IEnumerator InitSDK()
+	{
+		yield return null;
 		MobileSpine.InitSDK(false);
 	}
 

@@ -1,7 +1,7 @@
 // The Tencent YSDK adapter: QQ, WeChat or guest login, Midas pay and the player's Midas tokens, through the phone side.
 using UnityEngine;
 
-public class YSDK : SDKBase, ISDKMultLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsUserInfo
+public class YSDK : SDKBase, ISDKMultLogin, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsUserInfo
 {
 	public enum LoginType
 	{
@@ -50,6 +50,9 @@ public class YSDK : SDKBase, ISDKMultLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSns
 		}
 	}
 
+	/// <summary>
+	/// The Midas tokens the phone handed after the last login (null before).
+	/// </summary>
 	public static YSDKMidasInfo UserInfo;
 
 	SDKCenter.CallBack loginSuccess;
@@ -59,10 +62,15 @@ public class YSDK : SDKBase, ISDKMultLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSns
 	SDKCenter.CallBack getUserInfoSuccess;
 	SDKCenter.CallBack getUserInfoFaild;
 
+	/// <summary>
+	/// Login on one platform (a LoginType name). The phone answers SDKLoginResult, then the Midas tokens
+	/// (SDKGetUserReslut) and the account (SDKSnsUserReslut), which is bound to the game user.
+	/// </summary>
 	public void Login(string loginType, SDKCenter.CallBack LoginSuccessCallback, SDKCenter.CallBack LoginfaildCallback)
 	{
 		loginSuccess = LoginSuccessCallback;
 		loginFaild = LoginfaildCallback;
+		Debug.LogError("调用 YSDK登录 " + loginType);
 		if (ajo != null)
 		{
 			ajo.Call("YSDKLogin", loginType);
@@ -71,6 +79,14 @@ public class YSDK : SDKBase, ISDKMultLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSns
 		{
 			LoginReslut("0");
 		}
+	}
+
+	/// <summary>
+	/// The single login (the Start button): YSDK has no account of its own, so it signs in as a guest.
+	/// </summary>
+	public void Login(SDKCenter.CallBack LoginSuccessCallback, SDKCenter.CallBack LoginfaildCallback)
+	{
+		Login(LoginType.Guest.ToString(), LoginSuccessCallback, LoginfaildCallback);
 	}
 
 	public void LoginReslut(string mark)
@@ -131,6 +147,9 @@ public class YSDK : SDKBase, ISDKMultLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSns
 		}
 	}
 
+	/// <summary>
+	/// The phone hands the Midas tokens as a YSDKMidasInfo JSON ("0" when it has none).
+	/// </summary>
 	public void RecvUserInfo(string json)
 	{
 		YSDKMidasInfo info = null;
@@ -172,28 +191,44 @@ public class YSDK : SDKBase, ISDKMultLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSns
 	}
 
 	/// <summary>
-	/// The phone side hands the QQ/WeChat account as an SnsUserData JSON; it is bound to the game user.
+	/// The phone hands the QQ/WeChat/guest account as an SnsUserData JSON; it is bound to the game user
+	/// (SnsType.YSDK), as the Oppo, Vivo and Meizu adapters bind theirs.
 	/// </summary>
 	public void RecvSnsUserInfo(string jsonString)
 	{
+		SnsUserData snsUserInfo = null;
 		try
 		{
-			SnsUserData snsUserInfo = JsonUtility.FromJson<SnsUserData>(jsonString);
-			SpineSDKUserMgr.main.RequestSuccess += SynUserSuccess;
-			SpineSDKUserMgr.main.RequestFailed += SynUserFaild;
-			SpineSDKUserMgr.main.SynUserInGameData((int)SnsBase.SnsType.YSDK, snsUserInfo.id, snsUserInfo.name, snsUserInfo.playerImageUrl, null, null);
+			snsUserInfo = JsonUtility.FromJson<SnsUserData>(jsonString);
 		}
 		catch
 		{
-			Debug.LogError("YSDK 读用户失败");
 		}
+		if (snsUserInfo == null || string.IsNullOrEmpty(snsUserInfo.id))
+		{
+			Debug.LogError("YSDK 读用户失败");
+			return;
+		}
+		Debug.LogError("读YSDK用户成功！ 开始绑定账号");
+		SpineSDKUserMgr.main.RequestSuccess -= SynUserSuccess;
+		SpineSDKUserMgr.main.RequestFailed -= SynUserFaild;
+		SpineSDKUserMgr.main.RequestSuccess += SynUserSuccess;
+		SpineSDKUserMgr.main.RequestFailed += SynUserFaild;
+		SpineSDKUserMgr.main.SynUserInGameData((int)SnsBase.SnsType.YSDK, snsUserInfo.id, snsUserInfo.name, snsUserInfo.playerImageUrl, null, null);
 	}
 
+	/// <summary>
+	/// The user is synced: the server gets the player's Midas tokens, and the game starts.
+	/// </summary>
 	private void SynUserSuccess(object sender, System.EventArgs e)
 	{
 		SpineSDKUserMgr.main.RequestSuccess -= this.SynUserSuccess;
 		SpineSDKUserMgr.main.RequestFailed -= this.SynUserFaild;
 		Debug.LogError("YSDK绑定用户成功 进入游戏！");
+		if (UserInfo != null)
+		{
+			SDKCenter.Instance.SendPayInfoToServer();
+		}
 		if (Application.loadedLevelName != "Game")
 		{
 			StartPage.main.GotoGameScene();

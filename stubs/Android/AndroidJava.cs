@@ -15,6 +15,9 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Handler> handlers = new Dictionary<string, Handler>();
 
+        // The stand-ins of stubs/Android register themselves before the first use, so no game code needs to.
+        static AndroidJava() { AndroidPhone.RegisterStandIns(); }
+
         /// <summary>Registers the stand-in for a Java class by its full name (replacing any earlier one).</summary>
         public static void Register(string javaClassName, Handler handler) { handlers[javaClassName] = handler; }
 

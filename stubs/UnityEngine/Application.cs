@@ -21,6 +21,7 @@ namespace UnityEngine
                 string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
                 if (string.IsNullOrEmpty(dir))
                     dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".match3-game");
+                Directory.CreateDirectory(dir);
                 return dir;
             }
         }

@@ -18,6 +18,8 @@ namespace UnityEngine
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
+        /// <summary>Unity's rules, for the stand-ins that fill objects from JSON (AssetBundle).</summary>
+        internal static JsonSerializerSettings Settings { get { return settings; } }
 
         public static string ToJson(object obj) { return obj == null ? "" : JsonConvert.SerializeObject(obj, settings); }
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }

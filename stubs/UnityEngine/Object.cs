@@ -134,7 +134,7 @@ namespace UnityEngine
 
         static bool Copied(FieldInfo f, Type owner)
         {
-            if (f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
             if (f.DeclaringType.Assembly == typeof(Object).Assembly) return true;
             if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
@@ -172,7 +172,7 @@ namespace UnityEngine
             {
                 object copy = Activator.CreateInstance(t);
                 foreach (FieldInfo f in Fields(t))
-                    if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+                    if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
                 return copy;
             }
             return v;

@@ -3,9 +3,13 @@
 // Use with `yield return www` (keepWaiting until done).
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -68,11 +72,86 @@ namespace UnityEngine
 
         AssetBundle(Object mainAsset) { this.mainAsset = mainAsset; }
 
-        /// <summary>Makes a bundle from downloaded bytes. The server's bundle format is not read yet, so mainAsset is null.</summary>
+        /// <summary>
+        /// Makes a bundle from downloaded bytes in the game server's format: UTF-8 JSON of one GameObject tree,
+        /// {"name", "active", "components":[{"type", "fields"}], "children":[…]}. The tree is built as an asset:
+        /// its root is inactive and in no scene, so nothing in it wakes or updates.
+        /// </summary>
         internal static AssetBundle FromBytes(byte[] bytes)
         {
-            // TODO: read the server's bundle format here and build its main object.
-            return new AssetBundle(null);
+            JObject root;
+            try { root = JObject.Parse(Encoding.UTF8.GetString(bytes ?? new byte[0])); }
+            catch (JsonException e)
+            {
+                Debug.LogWarning("AssetBundle: the data is not a bundle (" + e.Message + ")");
+                return new AssetBundle(null);
+            }
+            Engine.Suspend();
+            try
+            {
+                GameObject main = Build(root, null);
+                return new AssetBundle(main) { name = main.name };
+            }
+            finally { Engine.Resume(); }
+        }
+
+        static GameObject Build(JObject node, Transform parent)
+        {
+            var go = new GameObject((string)node["name"] ?? "GameObject");
+            if (parent == null)
+            {
+                go.owner = new SceneManagement.Scene();
+                go.selfActive = false;
+            }
+            else
+            {
+                go.selfActive = (bool?)node["active"] ?? true;
+                go.transform.SetParent(parent, false);
+            }
+            JsonSerializer serializer = JsonSerializer.Create(JsonUtility.Settings);
+            foreach (JObject entry in (node["components"] as JArray ?? new JArray()).OfType<JObject>())
+            {
+                string typeName = (string)entry["type"];
+                Type type = ComponentType(typeName);
+                if (type == null)
+                {
+                    Debug.LogWarning("AssetBundle: the referenced script " + typeName + " on " + go.name + " is missing");
+                    continue;
+                }
+                Component c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+                if (!(entry["fields"] is JObject fields)) continue;
+                try
+                {
+                    using (JsonReader reader = fields.CreateReader()) serializer.Populate(reader, c);
+                }
+                catch (JsonException e) { Debug.LogWarning("AssetBundle: the fields of " + typeName + " on " + go.name + " could not be read (" + e.Message + ")"); }
+            }
+            foreach (JObject child in (node["children"] as JArray ?? new JArray()).OfType<JObject>()) Build(child, go.transform);
+            return go;
+        }
+
+        static readonly System.Collections.Generic.Dictionary<string, Type> componentTypes = new System.Collections.Generic.Dictionary<string, Type>();
+
+        // A component class by its full or short name, among the loaded assemblies.
+        static Type ComponentType(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            if (componentTypes.TryGetValue(name, out Type known)) return known;
+            Type shortMatch = null;
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (Type t in types)
+                {
+                    if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+                    if (t.FullName == name) return componentTypes[name] = t;
+                    if (shortMatch == null && t.Name == name) shortMatch = t;
+                }
+            }
+            if (shortMatch != null) componentTypes[name] = shortMatch;
+            return shortMatch;
         }
     }
 }

@@ -6,5 +6,6 @@ public static class Scenes
 	public static void Register()
 	{
 		SceneManager.Register("SplashScene", SplashScene.Build);
+		SceneManager.Register("Game", GameScene.Build);
 	}
 }
