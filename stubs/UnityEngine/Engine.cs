@@ -57,16 +57,6 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        public static bool RunUntil(Func<bool> done, float maxSeconds)
-        {
-            for (float t = 0; t < maxSeconds; t += FrameTime)
-            {
-                if (done()) return true;
-                Frame();
-            }
-            return done();
-        }
-
         public static void Frame()
         {
             Time.Advance(FrameTime);

@@ -19,16 +19,11 @@ namespace UnityEngine
         static readonly List<Touch> touches = new List<Touch>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static readonly HashSet<int> mouseDown = new HashSet<int>();
-        static readonly HashSet<int> mouseHeld = new HashSet<int>();
-        static readonly HashSet<int> mouseUp = new HashSet<int>();
 
-        public static Vector3 mousePosition;
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
-        public static bool GetMouseButton(int button) { return mouseHeld.Contains(button); }
-        public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
 
         /// <summary>Presses a key for the next frame.</summary>
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
@@ -36,15 +31,13 @@ namespace UnityEngine
         /// <summary>Sets the pointer for the next frame: a touch (and mouse button 0) at a screen position in this phase.</summary>
         public static void Pointer(Vector2 screenPosition, TouchPhase phase)
         {
-            mousePosition = screenPosition;
             touches.Add(new Touch { position = screenPosition, phase = phase });
-            if (phase == TouchPhase.Began) { mouseDown.Add(0); mouseHeld.Add(0); }
-            else if (phase == TouchPhase.Ended) { mouseUp.Add(0); mouseHeld.Remove(0); }
+            if (phase == TouchPhase.Began) mouseDown.Add(0);
         }
 
         /// <summary>Ends the frame's presses (called by the frame loop after the frame).</summary>
-        internal static void EndFrame() { touches.Clear(); keysDown.Clear(); mouseDown.Clear(); mouseUp.Clear(); }
+        internal static void EndFrame() { touches.Clear(); keysDown.Clear(); mouseDown.Clear(); }
 
-        internal static void Reset() { EndFrame(); mouseHeld.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); }
     }
 }

@@ -109,8 +109,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, false);
             copy.selfActive = source.activeSelf;
-            copy.layer = source.layer;
-            copy.tag = source.tag;
             map[source] = copy;
             foreach (Component c in source.components)
             {

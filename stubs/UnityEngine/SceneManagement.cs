@@ -55,7 +55,6 @@ namespace UnityEngine.SceneManagement
             building = null;
         }
 
-        public static int sceneCount { get { return loaded.Count; } }
         public static Scene GetActiveScene() { return new Scene { data = active }; }
         public static bool SetActiveScene(Scene scene)
         {
