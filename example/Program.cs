@@ -129,23 +129,32 @@ static class Program
 		return sb.ToString();
 	}
 
-	static void Show(Transform t, int depth, StringBuilder sb)
+	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,
+	// an input) or holds such objects; a button's own label is shown on the button's line.
+	static bool Show(Transform t, int depth, StringBuilder sb)
 	{
-		if (!t.gameObject.activeInHierarchy) return;
+		if (!t.gameObject.activeInHierarchy) return false;
+		if (t.parent != null && t.parent.GetComponent<Button>() != null && t.GetComponent<Text>() != null) return false;
 		var parts = new System.Collections.Generic.List<string>();
 		foreach (Component c in t.GetComponents<Component>())
 		{
 			switch (c)
 			{
 				case Text text when text.text.Length > 0: parts.Add("\"" + text.text.Replace("\n", " ") + "\""); break;
-				case Button b: parts.Add(b.interactable ? "[button]" : "[button off]"); break;
+				case Button b:
+					Text label = b.GetComponentInChildren<Text>();
+					parts.Add("[button" + (label != null && label.transform != t ? " \"" + label.text + "\"" : "") + (b.interactable ? "]" : " off]"));
+					break;
 				case Toggle tg: parts.Add(tg.isOn ? "[x]" : "[ ]"); break;
-				case Slider s: parts.Add("slider " + s.value.ToString("0.00", CultureInfo.InvariantCulture)); break;
+				case Slider sl: parts.Add("slider " + sl.value.ToString("0.00", CultureInfo.InvariantCulture)); break;
 				case InputField f: parts.Add("input <" + f.text + ">"); break;
 			}
 		}
-		if (parts.Count > 0 || depth < 2 || t.childCount > 0)
-			sb.Append(new string(' ', depth * 2)).Append(t.name).Append(parts.Count > 0 ? "  " + string.Join(" ", parts) : "").Append('\n');
-		foreach (Transform child in t) Show(child, depth + 1, sb);
+		int at = sb.Length;
+		bool shown = parts.Count > 0;
+		foreach (Transform child in t) shown |= Show(child, depth + 1, sb);
+		if (shown || depth == 0)
+			sb.Insert(at, new string(' ', depth * 2) + t.name + (parts.Count > 0 ? "  " + string.Join(" ", parts) : "") + "\n");
+		return shown;
 	}
 }

@@ -33,6 +33,7 @@ public class StartTests : GameTest
 		Assert.Equal(snsType, user.snsType);
 		Assert.Equal(user.userId, PopUserManager.main.popUser.userId);
 		Assert.Null(Find("Canvas"));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -98,6 +99,8 @@ public class StartTests : GameTest
 		Until(() => PopUserManager.main.popUser.userId == other.userId);
 		Assert.Equal("LILY9001", ProfileAssistant.main.local_profile.unique_Code);
 		Assert.Contains("Setting_Playername", server.FindUser(other.userId).huIds);
+		Until(() => LevelMap.main.currentLevel == other.maxLevel && UIAssistant.main.GetCurrentPage() == "LevelList");
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

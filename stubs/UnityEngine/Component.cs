@@ -91,6 +91,12 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
         public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
+        public void SetAsFirstSibling()
+        {
+            if (parentRef == null) return;
+            parentRef.children.Remove(this);
+            parentRef.children.Insert(0, this);
+        }
 
         // A '/'-separated path of child names below this transform; inactive children count.
         public Transform Find(string path)

@@ -1,4 +1,4 @@
-// Builds what the scene Game held: the managers and the UI canvas with its pages (the map's page,
+// Builds what the scene Game held: the managers and the UI canvas with its pages (the house map's page,
 // account transfer, feedback, and the network waiting and error pages).
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,14 +12,15 @@ public static class GameScene
 		GameObject ui = new GameObject("UI");
 		ui.AddComponent<Canvas>();
 		UIAssistant pages = ui.AddComponent<UIAssistant>();
-		pages.startPage = "Map";
+		pages.startPage = "LevelList";
 		pages.tips = SceneKit.Make("Tips", ui.transform, false);
 		SceneKit.Label("Text", pages.tips.transform);
 		pages.forbidClick = SceneKit.Make("ForbidClick", ui.transform, false);
 
-		GameObject map = SceneKit.Panel("Map", ui.transform, "Map", "AccountTransfer", "Feedback", "NetWaiting", "NetOff");
+		GameObject map = SceneKit.Panel("Map", ui.transform, "LevelList", "AccountTransfer", "Feedback", "NetWaiting", "NetOff");
 		SceneKit.Button("AccountTransferButton", map.transform, () => UIAssistant.main.ShowPage("AccountTransfer"));
 		SceneKit.Button("FeedbackButton", map.transform, () => UIAssistant.main.ShowPage("Feedback"));
+		GameMap.Build(ui.transform);
 
 		GameObject transfer = SceneKit.Panel("AccountTransfer", ui.transform, "AccountTransfer", "NetWaiting", "NetOff");
 		AccountTransferPanel transferPanel = transfer.AddComponent<AccountTransferPanel>();
