@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,13 +19,10 @@ public abstract class GameTest : IDisposable
 	{
 		dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
 		server = new GameServer.Server(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-		server.Start(port);
+		server.Log = line => { };
+		server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		SplashScene.sns = false;
 		SplashScene.sdk = SDKCenter.SDKType.YSDK;
 		CPanel.uiAnimation = 0;

@@ -32,9 +32,11 @@ namespace UnityEngine
         /// <summary>Counts the resets, so that stand-ins holding per-run state can tell a new run.</summary>
         public static int Generation { get; private set; }
 
-        /// <summary>Starts a fresh player: no objects, time zero, prefs read from GAME_DATA_DIR.</summary>
+        /// <summary>Starts a fresh player: the objects of the last run are destroyed, time is zero, prefs are read from GAME_DATA_DIR.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects.ToList())
+                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); timedDestroys.Clear();
             awoken.Clear(); enabledCalled.Clear(); started.Clear(); Errors.Clear();
             while (mainThread.TryDequeue(out _)) { }
