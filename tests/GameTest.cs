@@ -14,13 +14,14 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string dataDir;
 	protected readonly GameServer.Server server;
+	readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
 
 	protected GameTest()
 	{
 		dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		server = new GameServer.Server(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-		server.Log = line => { };
+		server.Log = line => { lock (log) log.Add(line); };
 		server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		SplashScene.sns = false;
@@ -46,6 +47,22 @@ public abstract class GameTest : IDisposable
 			Assert.True(DateTime.Now < end, "timed out");
 			Engine.Frame();
 			Thread.Sleep(2);
+		}
+	}
+
+	// Whether the server has answered requests of this type so many times.
+	protected bool Answered(string requestType, int times = 1)
+	{
+		lock (log) return log.Count(line => line.StartsWith("GameServer: " + requestType + " ")) >= times;
+	}
+
+	// Runs frames for a moment of real time, so that replies on their way are handled.
+	protected static void Settle()
+	{
+		for (int i = 0; i < 30; i++)
+		{
+			Engine.Frame();
+			Thread.Sleep(5);
 		}
 	}
 

@@ -13,7 +13,8 @@ public class StartTests : GameTest
 	void Splash()
 	{
 		SceneManager.LoadScene("SplashScene");
-		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin);
+		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
+		Settle();
 	}
 
 	[Theory]
@@ -83,7 +84,8 @@ public class StartTests : GameTest
 	{
 		Splash();
 		Click("Canvas/StartButton/Guest");
-		Until(InGame);
+		Until(() => InGame() && Answered("RequestGetFriendsNew", 2) && Answered("RequestMidasInfo"));
+		Settle();
 	}
 
 	[Fact]
