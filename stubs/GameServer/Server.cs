@@ -82,6 +82,7 @@ namespace GameServer
 				{ "RequestAccountTransfer", AccountTransfer },
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
+				{ "RequestGetFriendsNew", FriendsNew },
 			};
 		}
 
@@ -417,6 +418,22 @@ namespace GameServer
 			User user = UserOf(r);
 			user.midasInfo = r["info"]?.DeepClone();
 			return new Reply("ResponseSyncBackgroud", true);
+		}
+
+		// RequestGetFriendsNew{userId} -> ResponseGetFriendsNew: the players among the user's SNS friends, as PopFriendData.
+		Reply FriendsNew(JObject r)
+		{
+			User user = UserOf(r);
+			var friends = new JArray();
+			foreach (User f in users.Where(u => u != user && !string.IsNullOrEmpty(u.snsAccount) && user.snsFriends.Contains(u.snsAccount)))
+			{
+				friends.Add(new JObject
+				{
+					["friendUserId"] = f.userId, ["maxLevel"] = f.maxLevel, ["totalStar"] = f.totalStar,
+					["snsType"] = f.snsType, ["snsAccount"] = f.snsAccount, ["snsName"] = f.snsName, ["snsIcon"] = f.snsIcon,
+				});
+			}
+			return new Reply("ResponseGetFriendsNew", friends);
 		}
 
 		// ---- state ----
