@@ -6,17 +6,25 @@ using UnityEngine.UI;
 
 public static class GameMap
 {
-	// Level buttons on the CommonHouse map, and levels a map section holds (each section ends in a palace).
-	public const int Levels = 20;
+	// Levels a map section holds (each section ends in a palace).
 	public const int SectionLevels = 5;
 	// Distance between two level buttons along the map, and their offset to either side.
 	public const float LevelStep = 300f;
 	public const float LevelSide = 150f;
 
+	// The base levels that ship with the game (001_Load/Data/Levels.json), as the scene's Level objects held them.
+	[System.Serializable]
+	class LevelFile
+	{
+		public List<LevelProfile> levels = new List<LevelProfile>();
+	}
+
 	// ui: the Game scene's UI canvas, which already holds the map page's panel "Map".
 	public static void Build(Transform ui)
 	{
 		Transform page = ui.Find("Map");
+		List<LevelProfile> profiles = JsonUtility.FromJson<LevelFile>(SceneKit.Data("Levels.json")).levels;
+		int Levels = profiles.Count;
 
 		LevelMap levelMap = SceneKit.Make<LevelMap>("LevelMap", page);
 		levelMap.transform.SetAsFirstSibling();
@@ -65,6 +73,8 @@ public static class GameMap
 		CommonHouseImp common = SceneKit.Make<CommonHouseImp>("CommonHouse", houseManager.transform);
 		common.locations = locations;
 		common.levelsTransform = SceneKit.Make("Levels", common.transform).transform;
+		foreach (LevelProfile profile in profiles)
+			SceneKit.Make<Level>("Level" + profile.level, common.levelsTransform).profile = profile;
 		common.path = path;
 		common.player = player;
 		common.levelUI = "LevelList";
