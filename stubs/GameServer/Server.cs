@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-	public class Server : IDisposable
+	public partial class Server : IDisposable
 	{
 		static readonly UTF8Encoding utf8 = new UTF8Encoding(false);
 		const string CodeChars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
