@@ -7,7 +7,7 @@ public static class GameScene
 {
 	public static void Build()
 	{
-		Managers.Build();
+		SceneKit.content = Managers.Build().AddComponent<ContentAssistant>();
 
 		GameObject ui = new GameObject("UI");
 		ui.AddComponent<Canvas>();
