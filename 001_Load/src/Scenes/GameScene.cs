@@ -22,6 +22,11 @@ public static class GameScene
 		SceneKit.Button("FeedbackButton", map.transform, () => UIAssistant.main.ShowPage("Feedback"));
 		GameMap.Build(ui.transform);
 
+		// Where acquired items fly to on the map (the bag), with the layer shown while they fly.
+		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);
+		main.bag = SceneKit.Make("Bag", map.transform);
+		main.modifyLayer = SceneKit.Make<Animator>("ModifyLayer", main.transform).gameObject.AddComponent<ModifyLayer>();
+
 		GameObject transfer = SceneKit.Panel("AccountTransfer", ui.transform, "AccountTransfer", "NetWaiting", "NetOff");
 		AccountTransferPanel transferPanel = transfer.AddComponent<AccountTransferPanel>();
 		SceneKit.Set(transferPanel, "huIdField", SceneKit.Input("HuId", transfer.transform, transferPanel.UpdateState));
