@@ -83,6 +83,9 @@ namespace GameServer
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
+				{ "RequestPlayWheel", PlayWheel },
+				{ "ReqeustAdsWheel", AdsWheel },
+				{ "RequestAdsLife", AdsLife },
 			};
 		}
 
@@ -538,6 +541,7 @@ namespace GameServer
 
 		JObject Json(User user)
 		{
+			RefillAds(user);
 			user.serverTime = Now();
 			return JObject.FromObject(user);
 		}
