@@ -1,4 +1,4 @@
-// The mailbox list: one MyGiftItem row a mail, under contentTransform.
+// The mailbox list: one MyGiftItem row a mail, named by the mail's id, under contentTransform.
 using UnityEngine;
 
 public class MyGiftScrollView : MonoBehaviour
@@ -10,6 +10,7 @@ public class MyGiftScrollView : MonoBehaviour
 	{
 		MyGiftItem item = Instantiate(itemTemplate);
 		item.Init(mail);
+		item.name = "Mail" + mail.id;
 		item.transform.SetParent(contentTransform);
 		item.transform.localScale = new Vector3(1, 1, 1);
 	}

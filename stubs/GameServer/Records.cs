@@ -111,5 +111,9 @@ namespace GameServer
 		public Dictionary<string, LevelVersion> levelVersions = new Dictionary<string, LevelVersion>();
 		/// <summary>What a new user starts with (stamina, coin, diamond, items).</summary>
 		public User newUser = new User { stamina = 5 };
+		/// <summary>The timed events ({eventType, progress, hours, data: the game's PopEventUserData}) and purchase rewards
+		/// ({iapId, rewards, hours}) every user gets, ending their hours after they are asked for.</summary>
+		public JArray events = new JArray();
+		public JArray purchaseRewards = new JArray();
 	}
 }

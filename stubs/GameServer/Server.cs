@@ -86,6 +86,10 @@ namespace GameServer
 				{ "RequestPlayWheel", PlayWheel },
 				{ "ReqeustAdsWheel", AdsWheel },
 				{ "RequestAdsLife", AdsLife },
+				{ "RequestMailGetAll", MailGetAll },
+				{ "RequestMailGetGift", MailGetGift },
+				{ "RequestMailGetAllGift", MailGetAllGift },
+				{ "RequestEventGetAll", EventGetAll },
 			};
 		}
 

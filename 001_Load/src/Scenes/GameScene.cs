@@ -22,6 +22,7 @@ public static class GameScene
 		SceneKit.Button("FeedbackButton", map.transform, () => UIAssistant.main.ShowPage("Feedback"));
 		GameMap.Build(ui.transform);
 		WheelPages.Build(ui.transform);
+		MailPages.Build(ui.transform);
 
 		// Where acquired items fly to on the map (the bag), with the layer shown while they fly.
 		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);
