@@ -88,7 +88,7 @@ public static class MailPages
 		for (int i = 0; i < palaces.childCount; i++)
 		{
 			string picture = "Map" + (i + 1) + "Complete";
-			SceneKit.Template(picture);
+			SceneKit.Template(picture).AddComponent<Text>().text = picture;
 			palaces.GetChild(i).gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => UIAssistant.main.ShowPage("Map1Complete", picture));
 		}
 	}
