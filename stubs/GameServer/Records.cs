@@ -111,5 +111,9 @@ namespace GameServer
 		public Dictionary<string, LevelVersion> levelVersions = new Dictionary<string, LevelVersion>();
 		/// <summary>What a new user starts with (stamina, coin, diamond, items).</summary>
 		public User newUser = new User { stamina = 5 };
+		/// <summary>What diamonds buy: "stamina", "continue" and items by their type's number.</summary>
+		public Dictionary<string, Good> store = new Dictionary<string, Good>();
+		/// <summary>The diamonds of each pack (iap) bought with money.</summary>
+		public Dictionary<string, int> iaps = new Dictionary<string, int>();
 	}
 }

@@ -83,6 +83,13 @@ namespace GameServer
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
+				{ "RequestBuyStamina", BuyStamina },
+				{ "RequestContinue", Continue },
+				{ "RequestBuyItem", BuyItem },
+				{ "RequestMidasPayStart", MidasPayStart },
+				{ "RequestMeizuStart", MeizuStart },
+				{ "RequestOppoStart", OppoStart },
+				{ "RequestOppoComplete", OppoComplete },
 			};
 		}
 

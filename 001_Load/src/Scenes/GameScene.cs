@@ -45,5 +45,6 @@ public static class GameScene
 		GameObject netOff = SceneKit.Panel("NetOff", ui.transform, "NetOff");
 		SceneKit.Label("Text", netOff.transform, "NetOff");
 		SceneKit.Button("OK", netOff.transform, () => UIAssistant.main.ShowPreviousPage());
+		StorePages.Build(ui.transform);
 	}
 }
