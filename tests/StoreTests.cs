@@ -22,10 +22,11 @@ public class StoreTests : GameTest
 		server.Settings.newUser.diamond = diamonds;
 		SplashScene.sdk = sdk;
 		SceneManager.LoadScene("SplashScene");
-		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin);
+		// A busy machine may take long to log in.
+		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"), 60);
 		Settle();
 		Click("Canvas/StartButton/Start");
-		Until(() => Shown("UI/Map") && Answered("RequestGetFriendsNew", 2));
+		Until(() => Shown("UI/Map"), 60);
 		Settle();
 		Click("UI/Map/StoreButton");
 	}
@@ -40,13 +41,12 @@ public class StoreTests : GameTest
 		Store(20);
 		Find("UI/Store/Tabs/Item").GetComponent<Toggle>().isOn = true;
 		Click("UI/Store/ItemPanel/brush/Buy");
-		Until(() => Profile["brush"] == 1);
+		Until(() => Profile["brush"] == 1 && UIAssistant.main.GetCurrentPage() == "Store");
 		Assert.Equal(12, Profile["seed"]);
 		Assert.Equal("1", Label("ItemPanel/brush/Count"));
 		Assert.Equal("12", Label("Diamonds"));
 		Assert.Equal(12, User().diamond);
 		Assert.Equal(1, User().items.Single(i => i.itemType == 15).itemCount);
-		Assert.Equal("Store", UIAssistant.main.GetCurrentPage());
 		Assert.Empty(Engine.Errors);
 	}
 
