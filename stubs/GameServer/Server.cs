@@ -90,6 +90,9 @@ namespace GameServer
 				{ "RequestMeizuStart", MeizuStart },
 				{ "RequestOppoStart", OppoStart },
 				{ "RequestOppoComplete", OppoComplete },
+				{ "RequestPlayWheel", PlayWheel },
+				{ "ReqeustAdsWheel", AdsWheel },
+				{ "RequestAdsLife", AdsLife },
 			};
 		}
 
@@ -545,6 +548,7 @@ namespace GameServer
 
 		JObject Json(User user)
 		{
+			RefillAds(user);
 			user.serverTime = Now();
 			return JObject.FromObject(user);
 		}
