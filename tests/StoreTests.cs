@@ -57,11 +57,13 @@ public class StoreTests : GameTest
 	{
 		server.Settings.newUser.stamina = 3;
 		Store(20);
+		LiveSystemAssistant.lives = 0;
 		StorePages.Buy(id);
 		Until(() => Profile["seed"] != 20);
 		Assert.Equal(20 - BerryStoreAssistant.main.GetItemByID(id).coinNum, User().diamond);
 		Assert.Equal(User().diamond, Profile["seed"]);
 		Assert.Equal(stamina, PopUserManager.main.popUser.stamina);
+		if (id == "live") Until(() => LiveSystemAssistant.lives == 5);
 	}
 
 	[Theory]
@@ -72,6 +74,7 @@ public class StoreTests : GameTest
 	{
 		Store(5);
 		Click("UI/Store/Close");
+		LiveSystemAssistant.lives = 0;
 		StorePages.Buy(id);
 		Settle();
 		Assert.Equal("Store", UIAssistant.main.GetCurrentPage());
