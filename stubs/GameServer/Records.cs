@@ -115,5 +115,9 @@ namespace GameServer
 		/// ({iapId, rewards, hours}) every user gets, ending their hours after they are asked for.</summary>
 		public JArray events = new JArray();
 		public JArray purchaseRewards = new JArray();
+		/// <summary>What diamonds buy: "stamina", "continue" and items by their type's number.</summary>
+		public Dictionary<string, Good> store = new Dictionary<string, Good>();
+		/// <summary>The diamonds of each pack (iap) bought with money.</summary>
+		public Dictionary<string, int> iaps = new Dictionary<string, int>();
 	}
 }
