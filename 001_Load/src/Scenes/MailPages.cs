@@ -2,7 +2,7 @@
 // map's gifts), the booster unlocks, the events and the purchase rewards, and the check-in days; on the map the
 // mailbox button with its badge, the DinaVisible buttons of the tree house event, the purchase-reward offer and the
 // check-in, and the palaces that show their map's completion; the pages MyGift (a MyGiftItem row a mail), Gift,
-// LevelUpWin, BoosterUnlock and Map1Complete.
+// LevelUpWin, BoosterUnlock and Map1Complete; the tree house, the second house, with its map and pages.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
