@@ -1,5 +1,5 @@
 // Base of every piece that sits in a board cell's chip place (cubes, bombs, CatBox…); parentSlot is the cell holding it.
-using System;
+using System.Collections;
 using UnityEngine;
 
 public class Chip : MonoBehaviour
@@ -17,9 +17,60 @@ public class Chip : MonoBehaviour
 	public bool destroying = false;
 	public SlotForChip parentSlot;
 
+	// Seconds a crushed chip stays in its cell before it leaves the board.
+	const float CrushTime = 0.1f;
+
+	/// <summary>
+	/// Crushes the chip: it counts as collected, flies to its goal as ani says (None: only while the
+	/// goal is unfinished), and leaves its cell after a short crush, counted in the session's matching
+	/// meanwhile.
+	/// </summary>
 	public virtual void DestroyChip(bool force = false, int colorType = -1, PopSessionAssistant.CrushAnimation ani = null)
 	{
-		throw new NotImplementedException();
+		if (!destroyable || destroying)
+		{
+			return;
+		}
+		destroying = true;
+		if (ani == null)
+		{
+			ani = new PopSessionAssistant.CrushAnimation();
+		}
+		PopSessionAssistant.CrushAnimation.AnmationType type = ani.animationType;
+		if (type == PopSessionAssistant.CrushAnimation.AnmationType.FlyToTarget || type == PopSessionAssistant.CrushAnimation.AnmationType.None && PopSessionAssistant.main.IsTargetNotFinished(id))
+		{
+			AnimationAssistant.main.FlyToTarget(gameObject, id, ani.delayTime);
+		}
+		else if (type != PopSessionAssistant.CrushAnimation.AnmationType.None)
+		{
+			TargetElement.RefreshAll();
+		}
+		Collect();
+		StartCoroutine(Crushing());
+	}
+
+	IEnumerator Crushing()
+	{
+		DestroyCube cube = GetComponent<DestroyCube>();
+		if (cube)
+		{
+			cube.matching = true;
+		}
+		else
+		{
+			PopSessionAssistant.main.matching++;
+		}
+		yield return new WaitForSeconds(CrushTime);
+		if (cube)
+		{
+			cube.matching = false;
+		}
+		else
+		{
+			PopSessionAssistant.main.matching--;
+		}
+		ParentRemove();
+		ContentAssistant.main.DestroyItem(gameObject);
 	}
 
 	/// <summary>

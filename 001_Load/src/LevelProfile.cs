@@ -55,6 +55,10 @@ public class LevelProfile
 	[SerializeField] int[] appendix;
 	[SerializeField] bool[] wallV;
 	[SerializeField] bool[] wallH;
+	// The level's goals (shown by the targets bars and counted by the session), and the moves (or
+	// seconds, for a Time limitation) the player has.
+	[SerializeField] List<PopSessionAssistant.SessionTarget> goals = new List<PopSessionAssistant.SessionTarget>();
+	[SerializeField] internal int moves;
 
 	T Read<T>(T[] layer, int x, int y)
 	{
@@ -129,9 +133,13 @@ public class LevelProfile
 		return num;
 	}
 
+	/// <summary>
+	/// Fresh copies of the level's goals, so that the bar (in game or on the start and end pages) and
+	/// the session can hold them without touching the level.
+	/// </summary>
 	public List<PopSessionAssistant.SessionTarget> GenerateTargets(bool inGame)
 	{
-		throw new NotImplementedException();
+		return goals.ConvertAll(goal => new PopSessionAssistant.SessionTarget { elementId = goal.elementId, isGroup = goal.isGroup, requireNum = goal.requireNum });
 	}
 
 	/// <summary>

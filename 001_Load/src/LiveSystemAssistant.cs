@@ -57,9 +57,17 @@ public class LiveSystemAssistant : MonoBehaviour
 		return star;
 	}
 
+	/// <summary>
+	/// A won level that earns a star gives back the life its start burnt; true when it did.
+	/// </summary>
 	public static bool LevelCompleteReturnLive(int score)
 	{
-		throw new NotImplementedException();
+		if (GetLevelStar(score) == 0)
+		{
+			return false;
+		}
+		lives++;
+		return true;
 	}
 
 	void Awake()

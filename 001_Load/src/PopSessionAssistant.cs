@@ -1,7 +1,11 @@
-// The match session: the board element table, the session's counters and targets, and the state the board's effects wait on.
+// The match session: the board element table, the session's counters and targets, the turn (swap,
+// crush, fall, refill, chain), the state the board's effects wait on, and the end of the level.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
+using UnityEngine.UI;
 using PopFish;
 
 public class PopSessionAssistant : MonoBehaviour
@@ -28,6 +32,25 @@ public class PopSessionAssistant : MonoBehaviour
 	[HideInInspector] public int matching = 0;
 	[HideInInspector] public int bombChain = 0;
 
+	// Seconds a chip takes to swap with its neighbour, and to fall one cell.
+	const float SwapTime = 0.15f;
+	const float FallTime = 0.1f;
+
+	// The labels of the score and of the moves (or seconds) left, and the stars the end page lights.
+	[SerializeField] List<Text> scoreLabels = new List<Text>();
+	[SerializeField] List<Text> movesLabels = new List<Text>();
+	[SerializeField] List<GameObject> stars = new List<GameObject>();
+
+	List<SessionTarget> sessionTargets = new List<SessionTarget>();
+	// How many of each element id the session has collected.
+	Dictionary<int, int> collected = new Dictionary<int, int>();
+	Limitation limitation;
+	// A Score goal is met by the stars the score earns when the moves run out.
+	bool scoreTarget;
+	float timeLeft;
+	// settle: the board has to fall, refill and crush its lines; falling and swapping: chips are moving.
+	bool settle, falling, swapping;
+
 	void Awake()
 	{
 		main = this;
@@ -46,11 +69,44 @@ public class PopSessionAssistant : MonoBehaviour
 		main.crush = 0;
 		main.matching = 0;
 		main.bombChain = 0;
+		main.collected.Clear();
+		main.settle = main.falling = main.swapping = false;
 	}
 
+	/// <summary>
+	/// Starts the level on the board just built: the level's goals and moves, then the board settles
+	/// (empty cells refill, lines already there crush) before the first move.
+	/// </summary>
 	public void StartSession(List<FieldTarget> fieldTargets, Limitation limitation)
 	{
-		throw new NotImplementedException();
+		this.limitation = limitation;
+		scoreTarget = fieldTargets.Contains(FieldTarget.Score);
+		sessionTargets = LevelProfile.main.GenerateTargets(true);
+		collected.Clear();
+		movesCount = totalMoves = LevelProfile.main.moves;
+		timeLeft = totalMoves;
+		isPlaying = true;
+		settle = true;
+		StartCoroutine(Turns());
+	}
+
+	void Update()
+	{
+		// A Time level counts its seconds down while no pause page is shown.
+		if (isPlaying && limitation == Limitation.Time && movesCount > 0 && GamePauseObject.activeObjectsCount == 0)
+		{
+			timeLeft -= Time.deltaTime;
+			movesCount = Mathf.Max(0, Mathf.CeilToInt(timeLeft));
+			settle |= movesCount == 0;
+		}
+		foreach (Text label in scoreLabels)
+		{
+			label.text = score.ToString();
+		}
+		foreach (Text label in movesLabels)
+		{
+			label.text = movesCount.ToString();
+		}
 	}
 
 	public void EventCounter()
@@ -58,49 +114,327 @@ public class PopSessionAssistant : MonoBehaviour
 		eventCount++;
 	}
 
+	/// <summary>
+	/// True when nothing moves on the board: no swap, fall or crush, no bomb or effect running.
+	/// </summary>
 	public bool CanIMatch()
 	{
-		throw new NotImplementedException();
+		return !falling && !swapping;
 	}
 
+	/// <summary>
+	/// True when the board is at rest and waits for the player: settled, nothing crushing.
+	/// </summary>
 	public bool CanIWait()
 	{
-		throw new NotImplementedException();
+		return !settle && !swapping && crush == 0 && matching == 0 && bombChain == 0;
 	}
 
+	/// <summary>
+	/// Asked after an effect or a booster crushed cells: the board falls (teleports too), refills and
+	/// crushes the lines that form.
+	/// </summary>
 	public void StartTeleportGravity()
 	{
-		throw new NotImplementedException();
+		settle = true;
 	}
 
+	/// <summary>
+	/// The moves (or seconds) used so far.
+	/// </summary>
 	public int GetMovesCount()
 	{
-		throw new NotImplementedException();
+		return totalMoves - movesCount;
 	}
 
+	/// <summary>
+	/// The part of the moves (or time) still left, from 1 at the start to 0.
+	/// </summary>
 	public float GetResource()
 	{
-		throw new NotImplementedException();
+		return totalMoves > 0 ? (float)movesCount / totalMoves : 0f;
 	}
 
 	public void CollectElement(int id)
 	{
-		throw new NotImplementedException();
+		int num;
+		collected.TryGetValue(id, out num);
+		collected[id] = num + 1;
 	}
 
 	public int FindCollectedTargetNum(int elementId, bool isGroup)
 	{
-		throw new NotImplementedException();
+		int num = 0;
+		foreach (KeyValuePair<int, int> pair in collected)
+		{
+			if (Covers(elementId, isGroup, pair.Key))
+			{
+				num += pair.Value;
+			}
+		}
+		return num;
 	}
 
+	/// <summary>
+	/// Whether id counts for a goal of the level that is not met yet.
+	/// </summary>
 	public bool IsTargetNotFinished(int id)
 	{
-		throw new NotImplementedException();
+		return sessionTargets.Exists(target => Covers(target.elementId, target.isGroup, id) && Unfinished(target));
 	}
 
+	/// <summary>
+	/// Each goal's element id with the number collected for it, for the level's end request.
+	/// </summary>
 	public Dictionary<int, int> GetTargetCompletionDict()
 	{
-		throw new NotImplementedException();
+		Dictionary<int, int> dict = new Dictionary<int, int>();
+		foreach (SessionTarget target in sessionTargets)
+		{
+			dict[target.elementId] = FindCollectedTargetNum(target.elementId, target.isGroup);
+		}
+		return dict;
+	}
+
+	/// <summary>
+	/// Whether id is elementId, or with isGroup any id of elementId's element.
+	/// </summary>
+	internal static bool Covers(int elementId, bool isGroup, int id)
+	{
+		PopElements element = isGroup ? GetElementData(elementId) : null;
+		return element != null ? id >= element.levelEditorID && id < element.levelEditorID + element.subTypes : id == elementId;
+	}
+
+	bool Unfinished(SessionTarget target)
+	{
+		if (target.requireNum < 0)
+		{
+			return FieldAssistant.GetFieldElementNum(target.elementId, target.isGroup) > 0;
+		}
+		return FindCollectedTargetNum(target.elementId, target.isGroup) < target.requireNum;
+	}
+
+	/// <summary>
+	/// The player's swap of two neighbouring chips (ControlAssistant), taken while the board waits.
+	/// </summary>
+	internal void Swap(Slot a, Slot b)
+	{
+		if (isPlaying && movesCount > 0 && CanIWait() && Movable(a) && Movable(b))
+		{
+			StartCoroutine(SwapRoutine(a, b));
+		}
+	}
+
+	static bool Movable(Slot slot)
+	{
+		Chip chip = slot ? slot.GetChip() : null;
+		return chip && !chip.destroying && slot.gravity;
+	}
+
+	// A swap that makes a line of one of the two chips costs a move and settles the board; any other
+	// swaps back.
+	IEnumerator SwapRoutine(Slot a, Slot b)
+	{
+		swapping = true;
+		yield return StartCoroutine(Exchange(a, b));
+		if (FindLines().Exists(line => line.Contains(a) || line.Contains(b)))
+		{
+			if (limitation == Limitation.Moves)
+			{
+				movesCount--;
+			}
+			clickEvent++;
+			settle = true;
+		}
+		else
+		{
+			yield return StartCoroutine(Exchange(a, b));
+		}
+		swapping = false;
+	}
+
+	IEnumerator Exchange(Slot a, Slot b)
+	{
+		Chip chipA = a.GetChip();
+		Chip chipB = b.GetChip();
+		a.SetChip(chipB);
+		b.SetChip(chipA);
+		chipA.transform.DOMove(b.transform.position, SwapTime);
+		chipB.transform.DOMove(a.transform.position, SwapTime);
+		yield return new WaitForSeconds(SwapTime);
+	}
+
+	// The turn: whenever the board has to settle and no crush runs, the chips fall and refill, then
+	// the lines crush (the chain goes on); once nothing more happens, the end of the level is checked.
+	IEnumerator Turns()
+	{
+		while (isPlaying)
+		{
+			if (settle && crush == 0 && matching == 0 && bombChain == 0)
+			{
+				falling = true;
+				while (Fall())
+				{
+					yield return new WaitForSeconds(FallTime);
+				}
+				falling = false;
+				if (!CrushLines())
+				{
+					settle = false;
+					CheckEnd();
+				}
+			}
+			yield return 0;
+		}
+	}
+
+	// One step of the fall: each chip that can moves one cell along its cell's gravity (once a step)
+	// and generators drop new chips in; when nothing can fall so, a chip slides into a stuck empty
+	// cell from a cell diagonally above it. True when a chip moved.
+	bool Fall()
+	{
+		List<Chip> moved = new List<Chip>();
+		for (int count = -1; count != moved.Count;)
+		{
+			count = moved.Count;
+			foreach (Slot slot in Slot.all.Values)
+			{
+				if (slot.GetChip() || !slot.gravity || Pull(slot.slotGravity.from, slot, moved))
+				{
+					continue;
+				}
+				SlotGenerator generator = slot.GetComponent<SlotGenerator>();
+				if (generator)
+				{
+					Side up = Utils.MirrorSide(slot.slotGravity.gravityDirection);
+					Vector3 above = slot.transform.position + new Vector3(Utils.SideOffsetX(up) * FieldAssistant.main.slotWidth, Utils.SideOffsetY(up) * FieldAssistant.main.slotHeight, 0);
+					Chip chip = FieldAssistant.main.GetNewCubeForGenerator(slot.x, slot.y, above, generator.generatorType);
+					chip.transform.DOMove(slot.transform.position, FallTime);
+					moved.Add(chip);
+				}
+			}
+		}
+		if (moved.Count > 0)
+		{
+			return true;
+		}
+		foreach (Slot slot in Slot.all.Values)
+		{
+			if (!slot.GetChip() && slot.gravity)
+			{
+				Side up = Utils.MirrorSide(slot.slotGravity.gravityDirection);
+				if (Pull(slot[Utils.RotateSide(up, 1)], slot, moved) || Pull(slot[Utils.RotateSide(up, -1)], slot, moved))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	static bool Pull(Slot from, Slot to, List<Chip> moved)
+	{
+		if (!Movable(from) || moved.Contains(from.GetChip()))
+		{
+			return false;
+		}
+		Chip chip = from.GetChip();
+		to.SetChip(chip);
+		chip.transform.DOMove(to.transform.position, FallTime);
+		moved.Add(chip);
+		return true;
+	}
+
+	// The colour a chip in the slot matches with, or -1.
+	static int MatchColor(Slot slot)
+	{
+		Chip chip = slot ? slot.GetChip() : null;
+		return chip && chip.GetChipMatch() && !chip.destroying ? chip.GetColor() : -1;
+	}
+
+	/// <summary>
+	/// The lines of three or more chips of one colour in a row or a column; lines that share a chip
+	/// make one group (an L, T or cross).
+	/// </summary>
+	static List<List<Slot>> FindLines()
+	{
+		List<List<Slot>> groups = new List<List<Slot>>();
+		foreach (Slot slot in Slot.all.Values)
+		{
+			foreach (Side side in new Side[] { Side.Right, Side.Top })
+			{
+				int dx = Utils.SideOffsetX(side);
+				int dy = Utils.SideOffsetY(side);
+				int color = MatchColor(slot);
+				// A line is read from its first chip on.
+				if (color < 0 || MatchColor(Slot.GetSlot(slot.x - dx, slot.y - dy)) == color)
+				{
+					continue;
+				}
+				List<Slot> line = new List<Slot>();
+				for (Slot s = slot; MatchColor(s) == color; s = Slot.GetSlot(s.x + dx, s.y + dy))
+				{
+					line.Add(s);
+				}
+				if (line.Count < 3)
+				{
+					continue;
+				}
+				foreach (List<Slot> group in groups.FindAll(g => g.Exists(line.Contains)))
+				{
+					groups.Remove(group);
+					line.AddRange(group.FindAll(s => !line.Contains(s)));
+				}
+				groups.Add(line);
+			}
+		}
+		return groups;
+	}
+
+	// Crushes every group of lines as one event: the group scores on its middle chip, and each of its
+	// cells is hit through FieldAssistant.SlotCrush, which also hits the cells around. False when
+	// there is no line.
+	bool CrushLines()
+	{
+		List<List<Slot>> groups = FindLines();
+		if (groups.Count == 0)
+		{
+			return false;
+		}
+		EventCounter();
+		foreach (List<Slot> group in groups)
+		{
+			int color = MatchColor(group[0]);
+			group[group.Count / 2].GetChip().SetScore(Utils.getScore(group.Count));
+			foreach (Slot slot in group)
+			{
+				FieldAssistant.main.SlotCrush(slot.x, slot.y, true, false, color, new CrushAnimation());
+			}
+		}
+		return true;
+	}
+
+	// All goals met wins (a Score level waits for its last move); moves used up end the level, won
+	// only with the goals met and, on a Score level, a star.
+	void CheckEnd()
+	{
+		bool done = !sessionTargets.Exists(Unfinished);
+		if (done && !scoreTarget || movesCount <= 0)
+		{
+			int star = LiveSystemAssistant.GetLevelStar(score);
+			for (int i = 0; i < stars.Count; i++)
+			{
+				stars[i].SetActive(i < star);
+			}
+			if (done && (!scoreTarget || star > 0))
+			{
+				HouseManager.main.GetCurrentHouse().Win();
+			}
+			else
+			{
+				HouseManager.main.GetCurrentHouse().Lose();
+			}
+		}
 	}
 
 	/// <summary>

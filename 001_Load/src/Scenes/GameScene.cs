@@ -21,6 +21,7 @@ public static class GameScene
 		SceneKit.Button("AccountTransferButton", map.transform, () => UIAssistant.main.ShowPage("AccountTransfer"));
 		SceneKit.Button("FeedbackButton", map.transform, () => UIAssistant.main.ShowPage("Feedback"));
 		GameMap.Build(ui.transform);
+		FieldPages.Build(ui.transform);
 
 		// Where acquired items fly to on the map (the bag), with the layer shown while they fly.
 		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);

@@ -27,6 +27,7 @@ public static class Managers
 		socket.port = ServerPort;
 		go.AddComponent<ProfileAssistant>();
 		go.AddComponent<PopUserManager>();
+		go.AddComponent<LiveSystemAssistant>();
 		go.AddComponent<SpineSDK>();
 		go.AddComponent<SpineSDKUserMgr>();
 		go.AddComponent<SnsSDKMgr>();
