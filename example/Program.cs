@@ -126,7 +126,30 @@ static class Program
 	{
 		var sb = new StringBuilder();
 		foreach (GameObject root in Roots()) Show(root.transform, 0, sb);
+		ShowBoard(sb);
 		return sb.ToString();
+	}
+
+	// While a level is on, the board: a row a line from the top, with its y and the columns' x (the
+	// world coordinates that tap and drag take); a cube is its colour's initial, '.' an empty cell, '_' no cell.
+	static void ShowBoard(StringBuilder sb)
+	{
+		if (GameCamera.main == null || !GameCamera.main.playing) return;
+		Field field = FieldAssistant.main.field;
+		float w = FieldAssistant.main.slotWidth, h = FieldAssistant.main.slotHeight;
+		Func<int, int, Vector3> at = (x, y) => FieldAssistant.main.slotFolder.position + new Vector3(w * (x - (field.width - 1) / 2f), h * (y - (field.height - 1) / 2f), 0);
+		sb.Append("Board").Append(string.Concat(Enumerable.Range(0, field.width).Select(x => at(x, 0).x.ToString(" 0.#;-0.#", CultureInfo.InvariantCulture).PadLeft(5)))).Append('\n');
+		for (int y = field.height - 1; y >= 0; y--)
+		{
+			sb.Append(at(0, y).y.ToString("0.#", CultureInfo.InvariantCulture).PadLeft(5));
+			for (int x = 0; x < field.width; x++)
+			{
+				PopFish.Slot slot = PopFish.Slot.GetSlot(x, y);
+				Chip chip = slot ? slot.GetChip() : null;
+				sb.Append((!slot ? "_" : !chip ? "." : chip.GetColor() >= 0 ? Chip.chipTypes[chip.GetColor()].Substring(0, 1) : chip.name.Substring(0, 1)).PadLeft(5));
+			}
+			sb.Append('\n');
+		}
 	}
 
 	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,

@@ -112,7 +112,7 @@ namespace UnityEngine
             map[source] = copy;
             foreach (Component c in source.components)
             {
-                Component cc = copy.AddComponentRaw(c.GetType()); // its Transform, made a RectTransform where the source has one
+                Component cc = copy.AddComponentRaw(c.GetType()); // a Transform stays, a RectTransform replaces it
                 map[c] = cc;
             }
             foreach (Transform child in source.transform.children.ToList())

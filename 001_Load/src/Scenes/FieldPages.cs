@@ -1,6 +1,6 @@
 // Builds the level's part of the scene Game: the board (FieldAssistant with its slot folder, the session
 // with the board's element table, touch control, fly-away animations, the board's and the guide's
-// cameras), the templates the board asks ContentAssistant for, and the level's pages: Loading, the HUD
+// cameras), the templates the board asks ContentAssistant for, and the level's pages: the HUD
 // (Field), GameStartTargetBar, Pause, YouWin and YouLose.
 using System;
 using System.Collections.Generic;
@@ -39,8 +39,6 @@ public static class FieldPages
 		board.AddComponent<GiftUnlockAssistant>();
 
 		Templates();
-
-		SceneKit.Label("Text", SceneKit.Panel("Loading", ui, "Loading").transform, "Loading");
 
 		List<Text> scoreLabels = new List<Text>();
 		List<Text> movesLabels = new List<Text>();
