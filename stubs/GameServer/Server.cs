@@ -83,6 +83,9 @@ namespace GameServer
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
+				{ "RequestPlayWheel", PlayWheel },
+				{ "ReqeustAdsWheel", AdsWheel },
+				{ "RequestAdsLife", AdsLife },
 				{ "RequestSyncBackgroud", SyncBackgroud },
 			};
 		}
@@ -539,6 +542,7 @@ namespace GameServer
 
 		JObject Json(User user)
 		{
+			RefillAds(user);
 			user.serverTime = Now();
 			return JObject.FromObject(user);
 		}
