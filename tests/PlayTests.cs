@@ -146,11 +146,11 @@ public class PlayTests : GameTest
 		Drag(2, 0, 3, 0);
 		Until(() => UIAssistant.main.GetCurrentPage() == "YouLose");
 		Click("UI/YouLose/" + button);
-		Until(() => Answered("RequestSyncBackgroud"));
+		// The end request leaves the queue once the background sync has reached the server.
+		Until(() => Answered("RequestSyncBackgroud") && !PlayerPrefs.GetString("PopRequests").Contains("PopEndLevelRequest"));
 		Settle();
 		Assert.True(Shown("UI/Map"));
-		Assert.Equal(0, Find("Board/Slots").transform.childCount);
-		Assert.DoesNotContain("PopEndLevelRequest", PlayerPrefs.GetString("PopRequests"));
+		Assert.Equal(0, Find("GameField/Slots").transform.childCount);
 		Assert.Equal(1, LevelProfile.main.level);
 		Assert.Empty(Engine.Errors);
 	}

@@ -75,7 +75,7 @@ public class PopSessionAssistant : MonoBehaviour
 
 	/// <summary>
 	/// Starts the level on the board just built: the level's goals and moves, then the board settles
-	/// (empty cells refill, lines already there crush) before the first move.
+	/// (empty cells refill, lines the level placed crush) before the first move.
 	/// </summary>
 	public void StartSession(List<FieldTarget> fieldTargets, Limitation limitation)
 	{
@@ -85,9 +85,35 @@ public class PopSessionAssistant : MonoBehaviour
 		collected.Clear();
 		movesCount = totalMoves = LevelProfile.main.moves;
 		timeLeft = totalMoves;
+		Redraw();
 		isPlaying = true;
 		settle = true;
 		StartCoroutine(Turns());
+	}
+
+	// A chip whose colour the level left to chance (the "any colour" id) does not start in a line: it
+	// takes the next colour, until no such chip is in a line.
+	void Redraw()
+	{
+		for (int tries = Slot.all.Count * LevelProfile.main.chipCount; tries > 0; tries--)
+		{
+			Slot slot = null;
+			foreach (List<Slot> line in FindLines())
+			{
+				slot = slot ?? line.Find(s => {
+					int id = LevelProfile.main.GetChip(s.x, FieldAssistant.height - s.y - 1);
+					PopElements element = GetElementData(id);
+					return element != null && element.color && id == element.levelEditorID;
+				});
+			}
+			if (!slot)
+			{
+				return;
+			}
+			Chip chip = slot.GetChip();
+			FieldAssistant.main.GetNewChip(slot.x, slot.y, GetElementData(chip.id).name, 1, chip.transform.position, (chip.GetColor() + 1) % LevelProfile.main.chipCount);
+			ContentAssistant.main.DestroyItem(chip.gameObject);
+		}
 	}
 
 	void Update()

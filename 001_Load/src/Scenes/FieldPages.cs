@@ -19,7 +19,7 @@ public static class FieldPages
 
 	public static void Build(Transform ui)
 	{
-		GameObject board = SceneKit.Make("Board", null);
+		GameObject board = SceneKit.Make("GameField", null);
 		FieldAssistant field = board.AddComponent<FieldAssistant>();
 		field.slotFolder = SceneKit.Make("Slots", board.transform).transform;
 		// A cell a world unit wide, so that a board's cells lie at whole (or half) coordinates.
