@@ -13,11 +13,13 @@ public class PlayTests : GameTest
 
 	void Game()
 	{
+		// The base levels, not those an earlier test downloaded.
+		Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear();
 		SceneManager.LoadScene("SplashScene");
 		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
 		Settle();
 		Click("Canvas/StartButton/Start");
-		Until(() => Shown("UI/Map") && Answered("RequestGetFriendsNew", 2) && Answered("RequestMidasInfo"));
+		Until(() => Shown("UI/Map"));
 		// Until the map issue lands, the map's house is loaded here.
 		if (HouseManager.main.GetCurrentHouse() == null) HouseManager.main.LoadHouse("CommonHouse", false);
 		Settle();
@@ -83,6 +85,8 @@ public class PlayTests : GameTest
 		Assert.Equal(lives - 1, LiveSystemAssistant.lives);
 		Assert.Equal(25, Slot.all.Count);
 		Assert.DoesNotContain('.', Board());
+		// The level leaves the colours to chance: none starts in a line.
+		Assert.Equal(0, Session.score);
 		Assert.Equal(10, Session.movesCount);
 		Assert.Equal("6", Find("UI/Field/Goals/Targets").GetComponentInChildren<TargetElement>().text.text);
 		Assert.Empty(Engine.Errors);

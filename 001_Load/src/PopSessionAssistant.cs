@@ -141,7 +141,7 @@ public class PopSessionAssistant : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True when nothing moves on the board: no swap, fall or crush, no bomb or effect running.
+	/// True when no chip is on its way (no swap, no fall), so that an effect may crush what lies in the cells.
 	/// </summary>
 	public bool CanIMatch()
 	{
