@@ -76,6 +76,11 @@ public class PlayTests : GameTest
 		Until(() => !Session.isPlaying || Session.CanIWait());
 	}
 
+	void Tap(int x, int y)
+	{
+		Drag(x, y, x, y);
+	}
+
 	[Fact]
 	public void PlayBurnsALifeBuildsTheBoardAndShowsTheTargets()
 	{
@@ -105,7 +110,8 @@ public class PlayTests : GameTest
 		Drag(0, 2, 1, 2);
 		Assert.Equal("GBYB/BYGY/RRGR", Board());
 		Assert.Equal(10, Session.movesCount);
-		Drag(2, 0, 3, 0);
+		Tap(2, 0);
+		Tap(3, 0);
 		Assert.Equal("P..B/GBYY/BYGG", Board());
 		Assert.Equal(9, Session.movesCount);
 		Assert.Equal(30, Session.score);
