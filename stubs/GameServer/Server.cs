@@ -83,6 +83,7 @@ namespace GameServer
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
+				{ "RequestSyncBackgroud", SyncBackgroud },
 				{ "RequestBuyStamina", BuyStamina },
 				{ "RequestContinue", Continue },
 				{ "RequestBuyItem", BuyItem },
@@ -93,7 +94,6 @@ namespace GameServer
 				{ "RequestPlayWheel", PlayWheel },
 				{ "ReqeustAdsWheel", AdsWheel },
 				{ "RequestAdsLife", AdsLife },
-				{ "RequestSyncBackgroud", SyncBackgroud },
 			};
 		}
 
