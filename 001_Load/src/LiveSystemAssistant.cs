@@ -58,14 +58,11 @@ public class LiveSystemAssistant : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A won level that earns a star gives back the life its start burnt; true when it did.
+	/// A completed level gives back the life its start burnt, whatever its score: only a lost level
+	/// costs a life. True when the life came back.
 	/// </summary>
 	public static bool LevelCompleteReturnLive(int score)
 	{
-		if (GetLevelStar(score) == 0)
-		{
-			return false;
-		}
 		lives++;
 		return true;
 	}
