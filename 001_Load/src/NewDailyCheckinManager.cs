@@ -44,6 +44,11 @@ public class PopMsgManager : MonoBehaviour
         msgs = new List<ChatMessage>();
     }
 
+    void OnEnable()
+    {
+        StartCoroutine(StartCheckMessage());
+    }
+
     /// <summary>
     /// Polls every 30 seconds. The full fetch is a no-op failure once it has succeeded, and the
     /// new-message fetch fails until the full fetch has succeeded at least once.

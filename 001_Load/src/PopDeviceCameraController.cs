@@ -1,11 +1,20 @@
-// Shows the device camera's picture for the QR scan.
-using System;
+// Shows the device camera's picture for the QR scan; the camera stops when the scan is hidden.
 using UnityEngine;
 
 public class PopDeviceCameraController : MonoBehaviour
 {
+	WebCamTexture cameraTexture;
+
 	public void TurnOnCamera()
 	{
-		throw new NotImplementedException();
+		if (cameraTexture == null)
+			cameraTexture = new WebCamTexture();
+		cameraTexture.Play();
+	}
+
+	void OnDisable()
+	{
+		if (cameraTexture != null)
+			cameraTexture.Stop();
 	}
 }

@@ -1,4 +1,4 @@
-// Request to the game server: unbinds the user's SNS account, going back to the account with the given unique code.
+// Request to the game server: unbinds the user's SNS account (uniqueCode: the unique code the device holds).
 
 public class RequestUnbindSNS : Request
 {

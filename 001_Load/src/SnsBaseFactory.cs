@@ -12,6 +12,9 @@ public class SnsBaseFactory
 		{
 			switch (type)
 			{
+				case SnsBase.SnsType.FACEBOOK:
+					sns = new SnsFacebookImp();
+					break;
 				case SnsBase.SnsType.WECHAT:
 					sns = new SnsWeChatImp();
 					break;

@@ -23,6 +23,7 @@ namespace UnityEngine
 			AndroidJava.Register(OppoSDKController.ClassName, OppoSDKController.Handle);
 			AndroidJava.Register(VivoSDKController.ClassName, VivoSDKController.Handle);
 			AndroidJava.Register(MeizuSDKController.ClassName, MeizuSDKController.Handle);
+			AndroidJava.Register(UnityPlayerActivity.ClassName, UnityPlayerActivity.Handle);
 		}
 
 		static string Env(string name, string fallback)

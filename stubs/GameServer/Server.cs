@@ -72,6 +72,7 @@ namespace GameServer
 			}
 			mails = seed["mails"] as JArray ?? new JArray();
 			wheelItems = seed["wheelItems"] as JArray ?? new JArray();
+			LoadFriends(seed);
 			handlers = new Dictionary<string, Func<JObject, Reply>>
 			{
 				{ "RequestCheckVersion", CheckVersion },
@@ -83,6 +84,21 @@ namespace GameServer
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
+				{ "RequestBindSns", BindUser },
+				{ "RequestUnbindSNS", UnbindSns },
+				{ "RequestGetFriendsLevelScore", FriendsLevelScore },
+				{ "RequestGetGlobalLevelScore", GlobalLevelScore },
+				{ "RequestSendLifeToFriends", SendLives },
+				{ "RequestGetNearby", Nearby },
+				{ "RequestFindUser", FindPlayer },
+				{ "RequestAddNearby", AddFriend },
+				{ "RequestAddSnsFriends", AddFriend },
+				{ "RequestGetMessage", FriendMessages },
+				{ "RequestAcceptFriend", AcceptFriend },
+				{ "RequestDeclineFriend", DeclineFriend },
+				{ "RequestMessageGetAll", r => ChatLines(r, true) },
+				{ "RequestMessageGetNew", r => ChatLines(r, false) },
+				{ "RequestMessageSend", SendChat },
 			};
 		}
 
@@ -420,12 +436,12 @@ namespace GameServer
 			return new Reply("ResponseSyncBackgroud", true);
 		}
 
-		// RequestGetFriendsNew{userId} -> ResponseGetFriendsNew: the players among the user's SNS friends, as PopFriendData.
+		// RequestGetFriendsNew{userId} -> ResponseGetFriendsNew: the user's friends (see IsFriend), as PopFriendData.
 		Reply FriendsNew(JObject r)
 		{
 			User user = UserOf(r);
 			var friends = new JArray();
-			foreach (User f in users.Where(u => u != user && !string.IsNullOrEmpty(u.snsAccount) && user.snsFriends.Contains(u.snsAccount)))
+			foreach (User f in users.Where(u => IsFriend(user, u)))
 			{
 				friends.Add(new JObject
 				{
@@ -508,10 +524,11 @@ namespace GameServer
 		static JObject UserData(JObject r) { return r["popUser"] as JObject ?? r; }
 
 		// The client's data onto the server's user: progress and scores only go up; stamina, diamonds, items and
-		// the counters the client keeps are taken as they come. The queued popRequests the data carries (what the
-		// player did: level starts and ends, items used) are already in those numbers, so they add nothing here.
+		// the counters the client keeps are taken as they come. Of the queued popRequests the data carries (what the
+		// player did), the won levels raise their scores (ApplyEndLevels); the rest are already in those numbers.
 		static void Merge(User user, JObject data)
 		{
+			ApplyEndLevels(user, data);
 			user.maxLevel = Math.Max(user.maxLevel, Int(data, "maxLevel"));
 			user.totalStar = Math.Max(user.totalStar, Int(data, "totalStar"));
 			foreach (JObject s in (data["scores"] as JArray ?? new JArray()).OfType<JObject>())

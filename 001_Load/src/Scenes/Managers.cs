@@ -21,6 +21,7 @@ public static class Managers
 		settings.appId = "1000000000";
 		settings.build = 1;
 		settings.payMethods.Add(PopSettingAssistant.PayMethod.Spine);
+		settings.shareServer = "http://127.0.0.1:" + (ServerPort + 1);
 		go.AddComponent<PopLevels>().levelsVersion = "v1";
 		MySocket socket = go.AddComponent<MySocket>();
 		socket.host = "127.0.0.1";

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.InputField: keeps the typed text (the example's "type" sets it) and raises onValueChanged.
+// Stand-in for UnityEngine.UI.InputField: keeps the typed text (the example's "type" sets it), shows it in its textComponent and raises onValueChanged.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -9,6 +9,8 @@ namespace UnityEngine.UI
 
         string m_Text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
+        // The label that shows the typed text.
+        public Text textComponent;
         public string text
         {
             get { return m_Text; }
@@ -17,6 +19,7 @@ namespace UnityEngine.UI
                 value = value ?? "";
                 if (m_Text == value) return;
                 m_Text = value;
+                if (textComponent != null) textComponent.text = value;
                 onValueChanged.Invoke(value);
             }
         }
