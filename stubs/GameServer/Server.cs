@@ -99,6 +99,9 @@ namespace GameServer
 				{ "RequestMessageGetAll", r => ChatLines(r, true) },
 				{ "RequestMessageGetNew", r => ChatLines(r, false) },
 				{ "RequestMessageSend", SendChat },
+				{ "RequestPlayWheel", PlayWheel },
+				{ "ReqeustAdsWheel", AdsWheel },
+				{ "RequestAdsLife", AdsLife },
 			};
 		}
 
@@ -555,6 +558,7 @@ namespace GameServer
 
 		JObject Json(User user)
 		{
+			RefillAds(user);
 			user.serverTime = Now();
 			return JObject.FromObject(user);
 		}
