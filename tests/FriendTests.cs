@@ -99,6 +99,11 @@ public class FriendTests : GameTest
 		Until(() => Rows("UI/WorldPanel").Length == 4);
 		Assert.Equal(new[] { "Lily 1 2600", "Player 2 1500", "Tom 3 1200", "Mia 4 800" }, Rows("UI/WorldPanel"));
 		Assert.Equal("2", Find("UI/WorldPanel/MyRank/RankBack/Rank").GetComponent<Text>().text);
+
+		// The page a won level shows for the friend just beaten, with both ranks.
+		UIAssistant.main.ShowPage("FaceBook_FriendBeaten", SnsSDKMgr.friendScore[1][1], null);
+		Assert.Equal(new[] { "Tom", "1500", "1200", "1", "2" },
+			new[] { "FriendName", "PlayerScore", "FriendScore", "PlayerRank", "FriendRank" }.Select(n => Find("UI/FaceBook_FriendBeaten/" + n).GetComponent<Text>().text));
 		Assert.Empty(Engine.Errors);
 	}
 
