@@ -76,8 +76,8 @@ public static class FriendPages
 		SnsPassedFriendScore friendBeaten = beaten.AddComponent<SnsPassedFriendScore>();
 		friendBeaten.player = Player(beaten.transform);
 		friendBeaten.friend = Friend(beaten.transform);
-		foreach (string text in new[] { "friendNameText", "playerScoreText", "friendScoreText", "playerRankText", "friendRankText", "passedText" })
-			SceneKit.Set(friendBeaten, text, SceneKit.Label(char.ToUpper(text[0]) + text.Substring(1, text.Length - 5), beaten.transform));
+		foreach (string label in new[] { "FriendName", "PlayerScore", "FriendScore", "PlayerRank", "FriendRank", "Passed" })
+			SceneKit.Set(friendBeaten, char.ToLower(label[0]) + label.Substring(1) + "Text", SceneKit.Label(label, beaten.transform));
 		Close(beaten.transform);
 
 		Templates();
