@@ -112,14 +112,17 @@ static class Program
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	// A '/'-separated path from a root, or a name that only one active object has.
+	// PATH#N: the N-th of the objects of one path (rows made from one template), in the order show lists them.
 	static GameObject Find(string path)
 	{
+		int hash = path.LastIndexOf('#'), n = 0;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
 		var all = UnityEngine.Object.FindObjectsOfType<Transform>();
 		var hits = all.Where(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path)).ToArray();
 		if (hits.Length == 0) hits = all.Where(t => t.name == path).ToArray();
-		if (hits.Length == 0) throw new ArgumentException("no active object " + path);
-		if (hits.Length > 1) throw new ArgumentException(path + " names " + hits.Length + " objects: " + string.Join(", ", hits.Select(t => PathOf(t))));
-		return hits[0].gameObject;
+		if (hits.Length < Math.Max(n, 1)) throw new ArgumentException("no active object " + path + (n > 0 ? "#" + n : ""));
+		if (hits.Length > 1 && n == 0) throw new ArgumentException(path + " names " + hits.Length + " objects: " + string.Join(", ", hits.Select(t => PathOf(t))));
+		return hits[Math.Max(n, 1) - 1].gameObject;
 	}
 
 	static string Show()

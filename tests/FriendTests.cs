@@ -39,6 +39,7 @@ public class FriendTests : GameTest
 		Click("UI/Map/FaceBookButton");
 		Click("UI/FaceBookPanel/NotLogin/Connect");
 		Until(() => SnsSDKMgr.friends.ContainsKey(9002) && UIAssistant.main.GetCurrentPage() == "LevelList");
+		Settle();
 	}
 
 	string Ask(string type, string request) { return server.Handle("{\"type\":\"" + type + "\",\"request\":" + request + "}"); }
