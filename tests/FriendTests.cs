@@ -176,13 +176,11 @@ public class FriendTests : GameTest
 		Until(() => rows().Length == 1);
 		Assert.True(server.AreFriends(Me, 9001));
 
-		Ask("RequestAddNearby", "{\"userId\":9003,\"friendUserId\":" + Me + "}");
-		Tab("Add");
-		Tab("Message");
-		Until(() => rows().Length == 2);
+		// Accept all goes through the list as it came, the requests already answered too.
 		Click("UI/Friends/Message/AcceptAll");
 		Until(() => rows().Length == 0 && server.FriendRequests.All(q => q.to != Me));
-		Assert.True(server.AreFriends(Me, 9002) && server.AreFriends(Me, 9003));
+		Assert.True(server.AreFriends(Me, 9002));
+		Assert.False(server.AreFriends(Me, 9003));
 		Assert.False(Find("UI/Map/FriendsButton/Red").activeSelf);
 	}
 

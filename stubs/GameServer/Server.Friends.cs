@@ -183,12 +183,14 @@ namespace GameServer
 			return new Reply("PopMails", Content(mails));
 		}
 
-		// The user's friend request of RequestAcceptFriend / RequestDeclineFriend{userId, mailId}, taken out of its messages.
+		// The user's friend request of RequestAcceptFriend / RequestDeclineFriend{userId, mailId}, taken out of its
+		// messages; null when it was answered before (answering again changes nothing).
 		FriendRequest TakeRequest(JObject r)
 		{
 			User user = UserOf(r);
-			FriendRequest q = friendRequests.FirstOrDefault(x => x.id == Int(r, "mailId") && x.to == user.userId);
-			if (q == null) throw new RequestError("no friend request " + Int(r, "mailId") + " to user " + user.userId);
+			int id = Int(r, "mailId");
+			if (id <= 0 || id >= nextRequestId) throw new RequestError("no friend request " + id);
+			FriendRequest q = friendRequests.FirstOrDefault(x => x.id == id && x.to == user.userId);
 			friendRequests.Remove(q);
 			return q;
 		}
@@ -197,7 +199,7 @@ namespace GameServer
 		Reply AcceptFriend(JObject r)
 		{
 			FriendRequest q = TakeRequest(r);
-			if (ById(q.from) != null) friendships.Add(Pair(q.from, q.to));
+			if (q != null && ById(q.from) != null) friendships.Add(Pair(q.from, q.to));
 			return new Reply("ResponseSyncBackgroud", true);
 		}
 
