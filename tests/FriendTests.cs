@@ -26,7 +26,7 @@ public class FriendTests : GameTest
 		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
 		Settle();
 		Click("Canvas/StartButton/Guest");
-		Until(() => SceneManager.GetActiveScene().name == "Game" && Shown("UI/Map") && Answered("RequestGetFriendsNew", 2) && Answered("RequestMidasInfo"));
+		Until(() => Shown("UI/Map") && PopUserManager.main.popUser.snsType == 4 && Answered("RequestMidasInfo"), 30);
 		Settle();
 		HouseManager.main.LoadHouse("CommonHouse");
 		LevelProfile.main = HouseManager.main.GetMainHouse().GetLevel(1);
@@ -75,7 +75,7 @@ public class FriendTests : GameTest
 		Click("UI/FaceBookPanel/LoggedIn/Invite");
 
 		Click("UI/FaceBookPanel/LoggedIn/Disconnect");
-		Until(() => server.FindUser(Me).snsType == 0 && Answered("RequestGetFriendsNew", 4));
+		Until(() => server.FindUser(Me).snsType == 0 && SnsSDKMgr.friends.Count == 0);
 		Settle();
 		Assert.Empty(SnsSDKMgr.friends);
 		Assert.True(Find("UI/FaceBookPanel/NotLogin").activeSelf);
