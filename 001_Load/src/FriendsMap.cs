@@ -1,6 +1,7 @@
-// The friends' markers on the house map, one a friend, standing at the level button of the friend's level.
+// The friends' markers on the house map, one a friend, standing at the level button of the friend's level with the friend's name.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class FriendsMap : MonoBehaviour
 {
@@ -28,6 +29,9 @@ public class FriendsMap : MonoBehaviour
 				friend.info.snsName = RankPanel.getName(data.snsName, userId);
 				friend.info.playerImageUrl = data.snsIcon;
 			}
+			Text label = friend.GetComponentInChildren<Text>(true);
+			if (label != null)
+				label.text = friend.info.snsName;
 		}
 		friends[userId] = friend;
 		levels[userId] = level;

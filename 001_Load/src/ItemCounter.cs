@@ -28,6 +28,12 @@ public class ItemCounter : MonoBehaviour
 		Refresh();
 	}
 
+	// Counts such as the lives also change with time, without a RefreshAll.
+	void Update()
+	{
+		Refresh();
+	}
+
 	void Refresh()
 	{
 		if (ProfileAssistant.main == null || ProfileAssistant.main.local_profile == null)

@@ -6,6 +6,7 @@ namespace PopFish
 		Seed = 1,
 		Live = 2,
 		NoLimitLives = 3,
+		Stamina = 4,
 		Rainbow = 11,
 		Drill = 12,
 		Cleaner = 13,

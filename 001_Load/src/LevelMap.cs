@@ -26,6 +26,12 @@ public class LevelMap : MonoBehaviour
 	void Awake()
 	{
 		main = this;
+		SnsSDKMgr.onFriendsChanged += UpdateFriendPlayer;
+	}
+
+	void OnDestroy()
+	{
+		SnsSDKMgr.onFriendsChanged -= UpdateFriendPlayer;
 	}
 
 	public void LoadHouseMap(string houseName)
@@ -92,10 +98,18 @@ public class LevelMap : MonoBehaviour
 		map.transform.position = map.transform.position + diff;
 	}
 
-	// Puts the map player at the button of the map level (the house places its own player).
+	// Puts the map player at the button of the map level and the friends at theirs (the house places its own players).
 	public void UpdateMapPlayer()
 	{
 		if (house != null)
 			house.UpdateMapPlayer();
+		UpdateFriendPlayer();
+	}
+
+	// The friends the server told of have moved: their markers follow.
+	void UpdateFriendPlayer()
+	{
+		if (house != null)
+			house.UpdateFriendPlayer();
 	}
 }

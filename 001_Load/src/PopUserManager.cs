@@ -15,7 +15,7 @@ public class PopUserManager : MonoBehaviour
 
 	// The items the local profile counts by name and the user record by type. Diamonds ("seed") are
 	// kept in PopUser.diamond, lives in PopUser.stamina and unlimited lives in unlimitedStamiaTime.
-	static readonly ItemType[] profileItems = { ItemType.Rainbow, ItemType.Drill, ItemType.Cleaner, ItemType.Bucket, ItemType.Brush };
+	static readonly ItemType[] profileItems = { ItemType.Stamina, ItemType.Rainbow, ItemType.Drill, ItemType.Cleaner, ItemType.Bucket, ItemType.Brush };
 
 	public static PopUserManager main;
 

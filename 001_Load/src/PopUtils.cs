@@ -13,6 +13,7 @@ namespace PopFish
 			{ ItemType.Seed, "seed" },
 			{ ItemType.Live, "live" },
 			{ ItemType.NoLimitLives, "NoLimitLives" },
+			{ ItemType.Stamina, "stamina" },
 			{ ItemType.Rainbow, "rainbow" },
 			{ ItemType.Drill, "spoon" },
 			{ ItemType.Cleaner, "cleaner" },
@@ -57,9 +58,10 @@ namespace PopFish
 			return string.Empty;
 		}
 
+		// The lives a stamina item of the bag gives.
 		public static int GetItemLives(ItemType itemType)
 		{
-			throw new NotImplementedException();
+			return itemType == ItemType.Stamina ? 1 : 0;
 		}
 
 		public static bool CanBeTargetedByBooster(Slot slot, ItemType booster)

@@ -228,6 +228,7 @@ public class StartPage : MonoBehaviour
         }
         Scene gameScene = SceneManager.GetSceneByName("Game");
         SceneManager.SetActiveScene(gameScene);
+        HouseManager.main.LoadHouse("CommonHouse");
 
         if (SpineSDKUserMgr.main.isLoggedin)
         {

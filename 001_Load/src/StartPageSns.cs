@@ -314,6 +314,7 @@ public class StartPageSns : MonoBehaviour
         }
         Scene gameScene = SceneManager.GetSceneByName("Game");
         SceneManager.SetActiveScene(gameScene);
+        HouseManager.main.LoadHouse("CommonHouse");
         if (SpineSDKUserMgr.main.isLoggedin)
         {
             SpineSDK.main.SDKLanuchAnnoucement();

@@ -83,6 +83,7 @@ namespace GameServer
 				{ "RequestFeedback", AddFeedback },
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
+				{ "RequestSyncBackgroud", SyncBackgroud },
 			};
 		}
 

@@ -112,7 +112,7 @@ namespace UnityEngine
             map[source] = copy;
             foreach (Component c in source.components)
             {
-                Component cc = c is Transform ? copy.transform : copy.AddComponentRaw(c.GetType());
+                Component cc = copy.AddComponentRaw(c.GetType()); // a Transform stays, a RectTransform replaces it
                 map[c] = cc;
             }
             foreach (Transform child in source.transform.children.ToList())

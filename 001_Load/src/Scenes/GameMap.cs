@@ -1,5 +1,6 @@
 // Builds the map objects that the scene Game held: the HouseManager with its CommonHouse house, and
-// on the map page the LevelMap with the CommonHouse map (map sections, level buttons, palaces, the map player).
+// on the map page the LevelMap with the CommonHouse map (map sections, level buttons with their stars and locks,
+// palaces, the map player, the friends' markers).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,9 +56,12 @@ public static class GameMap
 		{
 			Vector3 position = new Vector3(level % 2 == 1 ? -LevelSide : LevelSide, (level - 1) * LevelStep, 0);
 			LevelButton button = SceneKit.Make<LevelButton>(level.ToString(), path.buttonContent);
-			button.gameObject.AddComponent<Button>();
+			button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(button.OnClick);
 			button.transform.localPosition = position;
 			SceneKit.Label("Number", button.transform, level.ToString());
+			for (int star = 1; star <= 3; star++)
+				button.stars.Add(SceneKit.Make<Image>("Star" + star, button.transform).gameObject);
+			button.locker = SceneKit.Make<Image>("Lock", button.transform).gameObject;
 			if (level % SectionLevels == 0 || level == Levels)
 			{
 				GameObject palace = SceneKit.Make(level.ToString(), path.palaceContent);
@@ -69,6 +73,14 @@ public static class GameMap
 		HouseMapPlayer player = SceneKit.Make<HouseMapPlayer>("Player", map.transform);
 		player.gameObject.AddComponent<Image>().sprite = SceneKit.Blank("MapPlayer");
 
+		// The friends' markers: a friend's picture and name.
+		FriendsMap friends = SceneKit.Make<FriendsMap>("Friends", map.transform);
+		friends.path = path;
+		friends.friendTemplate = SceneKit.Template("FriendPlayer").AddComponent<FriendPlayer>();
+		friends.friendTemplate.info = friends.friendTemplate.gameObject.AddComponent<SnsUserInfo>();
+		friends.friendTemplate.gameObject.AddComponent<SnsUserImage>().userInfo = friends.friendTemplate.info;
+		SceneKit.Label("Name", friends.friendTemplate.transform);
+
 		HouseManager houseManager = SceneKit.Make<HouseManager>("HouseManager", ui);
 		CommonHouseImp common = SceneKit.Make<CommonHouseImp>("CommonHouse", houseManager.transform);
 		common.locations = locations;
@@ -77,6 +89,7 @@ public static class GameMap
 			SceneKit.Make<Level>("Level" + profile.level, common.levelsTransform).profile = profile;
 		common.path = path;
 		common.player = player;
+		common.friendsMap = friends;
 		common.levelUI = "LevelList";
 		common.levelButton = "LevelButton";
 		houseManager.houses = new List<HouseData> { new HouseData { name = "CommonHouse", imp = common } };

@@ -26,6 +26,7 @@ public static class GameScene
 		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);
 		main.bag = SceneKit.Make("Bag", map.transform);
 		main.modifyLayer = SceneKit.Make<Animator>("ModifyLayer", main.transform).gameObject.AddComponent<ModifyLayer>();
+		MapPages.Build(ui.transform);
 
 		GameObject transfer = SceneKit.Panel("AccountTransfer", ui.transform, "AccountTransfer", "NetWaiting", "NetOff");
 		AccountTransferPanel transferPanel = transfer.AddComponent<AccountTransferPanel>();
