@@ -12,7 +12,8 @@ public class LevelButton : MonoBehaviour
 
 	int Level { get { return int.Parse(name); } }
 
-	void OnEnable()
+	// The level reached and the scores change with play, account transfers and syncs.
+	void Update()
 	{
 		Refresh();
 	}

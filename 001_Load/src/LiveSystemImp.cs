@@ -59,6 +59,7 @@ public class CustomLiveSystemImp : LiveSystemImp
 			&&
 			ProfileAssistant.main.local_profile.next_live_time <= DateTime.Now) {
 			int updatedLiveValue = GetLives() + 1;
+			ProfileAssistant.main.local_profile.next_live_time += LiveSystemAssistant.refilling_time;
 			SetLives (updatedLiveValue);
 		}
 	}
