@@ -38,6 +38,17 @@ public class LivesTests : MapTest
 	}
 
 	[Fact]
+	public void LivesTheServerHoldsGrowByTheTimeSinceTheirStaminaTime()
+	{
+		long now = PopUtils.GetCurrentTimeInMillis();
+		Account("\"stamina\":2.25,\"staminaTime\":" + (now - 45 * 60000));
+		Game();
+		Assert.Equal(3, Lives);
+		double next = (ProfileAssistant.main.local_profile.next_live_time - now.ConvertLongDateTime()).TotalMinutes;
+		Assert.InRange(next, 7.4, 7.6);
+	}
+
+	[Fact]
 	public void UnlimitedTimeSwitchesTheIconAndCostsNoLife()
 	{
 		server.Settings.newUser.unlimitedStamiaTime = PopUtils.GetCurrentTimeInMillis() + 3600000;

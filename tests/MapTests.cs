@@ -9,10 +9,11 @@ public abstract class MapTest : GameTest
 {
 	protected const string Buttons = "UI/Map/LevelMap/CommonHouse/Buttons/";
 
-	// The phone's account as the server already holds it, with Tom (level 4) among its SNS friends, and this data.
+	// The phone's account (its huId and YSDK account) as the server already holds it, with Tom (level 4) among its
+	// SNS friends, and this data.
 	protected void Account(string data)
 	{
-		server.Handle("{\"type\":\"RequestNewUser\",\"request\":{\"snsType\":4,\"snsAccount\":\"guest-0001\",\"friends\":[\"fb-9002\"]}}");
+		server.Handle("{\"type\":\"RequestNewUser\",\"request\":{\"huId\":\"Setting_Playername\",\"snsType\":4,\"snsAccount\":\"guest-0001\",\"friends\":[\"fb-9002\"]}}");
 		int id = server.Users.Single(u => u.snsAccount == "guest-0001").userId;
 		server.Handle("{\"type\":\"RequestSyncData\",\"request\":{\"userId\":" + id + "," + data + "}}");
 	}
@@ -23,7 +24,7 @@ public abstract class MapTest : GameTest
 		Until(() => Shown("Canvas/StartButton") && Answered("RequestGetFriendsNew"));
 		Settle();
 		Click("Canvas/StartButton/Guest");
-		Until(() => Shown("UI/Map") && Answered("RequestGetFriendsNew", 2) && Answered("RequestMidasInfo"));
+		Until(() => SceneManager.GetActiveScene().name == "Game" && UIAssistant.main.GetCurrentPage() == "LevelList" && Shown("UI/Map"));
 		Settle();
 	}
 
