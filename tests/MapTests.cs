@@ -9,21 +9,24 @@ public abstract class MapTest : GameTest
 {
 	protected const string Buttons = "UI/Map/LevelMap/CommonHouse/Buttons/";
 
-	// The phone's account (its huId and YSDK account) as the server already holds it, with Tom (level 4) among its
-	// SNS friends, and this data.
-	protected void Account(string data)
+	// The level bundles an earlier run loaded stay in LoadLevelData's statics: these runs play the levels shipped.
+	protected MapTest() { Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear(); }
+
+	// The phone's account (its huId and channel account) as the server already holds it, with Tom (level 4) among
+	// its SNS friends, and this data.
+	protected void Account(string data, int snsType = 4)
 	{
-		server.Handle("{\"type\":\"RequestNewUser\",\"request\":{\"huId\":\"Setting_Playername\",\"snsType\":4,\"snsAccount\":\"guest-0001\",\"friends\":[\"fb-9002\"]}}");
+		server.Handle("{\"type\":\"RequestNewUser\",\"request\":{\"huId\":\"Setting_Playername\",\"snsType\":" + snsType + ",\"snsAccount\":\"guest-0001\",\"friends\":[\"fb-9002\"]}}");
 		int id = server.Users.Single(u => u.snsAccount == "guest-0001").userId;
 		server.Handle("{\"type\":\"RequestSyncData\",\"request\":{\"userId\":" + id + "," + data + "}}");
 	}
 
-	protected void Game()
+	protected void Game(string button = "Guest")
 	{
 		SceneManager.LoadScene("SplashScene");
 		Until(() => Shown("Canvas/StartButton") && Answered("RequestGetFriendsNew"));
 		Settle();
-		Click("Canvas/StartButton/Guest");
+		Click("Canvas/StartButton/" + button);
 		Until(() => SceneManager.GetActiveScene().name == "Game" && UIAssistant.main.GetCurrentPage() == "LevelList" && Shown("UI/Map"));
 		Settle();
 	}
@@ -81,8 +84,11 @@ public class MapTests : MapTest
 	[Fact]
 	public void FriendsTheServerHoldsStandAtTheirLevels()
 	{
-		Account("\"maxLevel\":2");
-		Game();
+		// Oppo's sign-in sends no request after the friends query, whose handler a reply on its way as the splash's
+		// socket gives way to the Game scene's could reach instead (YSDK's pay account).
+		SplashScene.sdk = SDKCenter.SDKType.OppoSDK;
+		Account("\"maxLevel\":2", 5);
+		Game("Start");
 		Transform friends = Find("UI/Map/LevelMap/CommonHouse/Friends").transform;
 		Assert.Equal(1, friends.childCount);
 		Assert.Equal(Find(Buttons + "4").transform.position, friends.GetChild(0).position);
