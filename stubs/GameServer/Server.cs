@@ -84,6 +84,9 @@ namespace GameServer
 				{ "RequestMidasInfo", MidasInfo },
 				{ "RequestGetFriendsNew", FriendsNew },
 				{ "RequestSyncBackgroud", SyncBackgroud },
+				{ "RequestPlayWheel", PlayWheel },
+				{ "ReqeustAdsWheel", AdsWheel },
+				{ "RequestAdsLife", AdsLife },
 			};
 		}
 
@@ -539,6 +542,7 @@ namespace GameServer
 
 		JObject Json(User user)
 		{
+			RefillAds(user);
 			user.serverTime = Now();
 			return JObject.FromObject(user);
 		}

@@ -1,4 +1,4 @@
-// Builds what the scene Game held for the map: the lives system, the pages the map opens (the level's popup with
+// Builds what the scene Game held for the map: the pages the map opens (the level's popup with
 // its number, stars and Play, not enough lives, loading), the lives button, the chapter cards with their list
 // (MiniMap, MiniMapLocator) and the bag with its stamina item.
 using System;
@@ -9,7 +9,6 @@ public static class MapPages
 {
 	public static void Build(Transform ui)
 	{
-		SceneKit.content.gameObject.AddComponent<LiveSystemAssistant>();
 		Transform map = ui.Find("Map");
 		// The popups and the bag open over the map.
 		map.GetComponent<CPanel>().pages.AddRange(new[] { "LevelSelectedPopup", "NotEnoughLives", "Bag" });
