@@ -99,6 +99,7 @@ namespace GameServer
 				{ "RequestMessageGetAll", r => ChatLines(r, true) },
 				{ "RequestMessageGetNew", r => ChatLines(r, false) },
 				{ "RequestMessageSend", SendChat },
+				{ "RequestSyncBackgroud", SyncBackgroud },
 				{ "RequestBuyStamina", BuyStamina },
 				{ "RequestContinue", Continue },
 				{ "RequestBuyItem", BuyItem },
