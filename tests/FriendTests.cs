@@ -28,9 +28,9 @@ public class FriendTests : GameTest
 		Click("Canvas/StartButton/Guest");
 		Until(() => Shown("UI/Map") && PopUserManager.main.popUser.snsType == 4 && Answered("RequestMidasInfo"), 30);
 		Settle();
-		HouseManager.main.LoadHouse("CommonHouse");
-		LevelProfile.main = HouseManager.main.GetMainHouse().GetLevel(1);
-		Settle();
+		Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
+		Until(() => Shown("UI/LevelSelectedPopup"));
+		Click("UI/LevelSelectedPopup/Close");
 	}
 
 	// Connects the stand-in Facebook account, whose friend Tom (9002) plays: the map is shown again.
