@@ -20,17 +20,16 @@ public class PlayTests : GameTest
 		Settle();
 		Click("Canvas/StartButton/Start");
 		Until(() => Shown("UI/Map"));
-		// Until the map issue lands, the map's house is loaded here.
-		if (HouseManager.main.GetCurrentHouse() == null) HouseManager.main.LoadHouse("CommonHouse", false);
 		Settle();
 	}
 
-	// Starts a level as LevelSelectedPopup's Play does (a test level replaces it first) and lets the board settle.
+	// Opens the level's popup from the map and plays it (a test level replaces it first); the board settles.
 	void Play(int level, string testLevel = null)
 	{
 		if (testLevel != null) House.all[level] = JsonUtility.FromJson<LevelProfile>(testLevel);
-		LevelProfile.main = House.GetLevel(level);
-		FieldAssistant.main.StartLevel();
+		Click("UI/Map/LevelMap/CommonHouse/Buttons/" + level);
+		Until(() => Shown("UI/LevelSelectedPopup/Play"));
+		Click("UI/LevelSelectedPopup/Play");
 		Until(() => UIAssistant.main.GetCurrentPage() == "Field" && Session.isPlaying && Session.CanIWait());
 	}
 
@@ -146,22 +145,24 @@ public class PlayTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Close and Retry after a lost level, Close and Next after a won one, where the player walks on to the
+	// next level (Next opens it).
 	[Theory]
-	[InlineData("Close")]
-	[InlineData("Retry")]
-	public void LeavingALostLevelGoesBackToTheMapAndSyncsInTheBackground(string button)
+	[InlineData(4, "YouLose/Close", "LevelList", 1, 1)]
+	[InlineData(4, "YouLose/Retry", "LevelSelectedPopup", 1, 1)]
+	[InlineData(3, "YouWin/Close", "LevelList", 2, 1)]
+	[InlineData(3, "YouWin/Next", "LevelSelectedPopup", 2, 2)]
+	public void LeavingALevelGoesBackToTheMapAndSyncsInTheBackground(int redGoal, string button, string page, int mapLevel, int level)
 	{
 		Game();
-		Play(1, Level(1, RedGoal(4), 20, "", SwapBoard));
+		Play(1, Level(1, RedGoal(redGoal), 20, "", SwapBoard));
 		Drag(2, 0, 3, 0);
-		Until(() => UIAssistant.main.GetCurrentPage() == "YouLose");
-		Click("UI/YouLose/" + button);
+		Until(() => UIAssistant.main.GetCurrentPage() == button.Split('/')[0]);
+		Click("UI/" + button);
 		// The end request leaves the queue once the background sync has reached the server.
-		Until(() => Answered("RequestSyncBackgroud") && !PlayerPrefs.GetString("PopRequests").Contains("PopEndLevelRequest"));
-		Settle();
-		Assert.True(Shown("UI/Map"));
+		Until(() => UIAssistant.main.GetCurrentPage() == page && LevelMap.main.currentLevel == mapLevel && !PlayerPrefs.GetString("PopRequests").Contains("PopEndLevelRequest"));
+		Assert.Equal(level, LevelProfile.main.level);
 		Assert.Equal(0, Find("GameField/Slots").transform.childCount);
-		Assert.Equal(1, LevelProfile.main.level);
 		Assert.Empty(Engine.Errors);
 	}
 
