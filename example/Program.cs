@@ -112,21 +112,47 @@ static class Program
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
 	// A '/'-separated path from a root, or a name that only one active object has.
+	// PATH#N: the N-th of the objects of one path (rows made from one template), in the order show lists them.
 	static GameObject Find(string path)
 	{
+		int hash = path.LastIndexOf('#'), n = 0;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
 		var all = UnityEngine.Object.FindObjectsOfType<Transform>();
 		var hits = all.Where(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path)).ToArray();
 		if (hits.Length == 0) hits = all.Where(t => t.name == path).ToArray();
-		if (hits.Length == 0) throw new ArgumentException("no active object " + path);
-		if (hits.Length > 1) throw new ArgumentException(path + " names " + hits.Length + " objects: " + string.Join(", ", hits.Select(t => PathOf(t))));
-		return hits[0].gameObject;
+		if (hits.Length < Math.Max(n, 1)) throw new ArgumentException("no active object " + path + (n > 0 ? "#" + n : ""));
+		if (hits.Length > 1 && n == 0) throw new ArgumentException(path + " names " + hits.Length + " objects: " + string.Join(", ", hits.Select(t => PathOf(t))));
+		return hits[Math.Max(n, 1) - 1].gameObject;
 	}
 
 	static string Show()
 	{
 		var sb = new StringBuilder();
 		foreach (GameObject root in Roots()) Show(root.transform, 0, sb);
+		ShowBoard(sb);
 		return sb.ToString();
+	}
+
+	// While a level is on, the board: a row a line from the top, with its y and the columns' x (the
+	// world coordinates that tap and drag take); a cube is its colour's initial, '.' an empty cell, '_' no cell.
+	static void ShowBoard(StringBuilder sb)
+	{
+		if (GameCamera.main == null || !GameCamera.main.playing) return;
+		Field field = FieldAssistant.main.field;
+		float w = FieldAssistant.main.slotWidth, h = FieldAssistant.main.slotHeight;
+		Func<int, int, Vector3> at = (x, y) => FieldAssistant.main.slotFolder.position + new Vector3(w * (x - (field.width - 1) / 2f), h * (y - (field.height - 1) / 2f), 0);
+		sb.Append("Board").Append(string.Concat(Enumerable.Range(0, field.width).Select(x => at(x, 0).x.ToString(" 0.#;-0.#", CultureInfo.InvariantCulture).PadLeft(5)))).Append('\n');
+		for (int y = field.height - 1; y >= 0; y--)
+		{
+			sb.Append(at(0, y).y.ToString("0.#", CultureInfo.InvariantCulture).PadLeft(5));
+			for (int x = 0; x < field.width; x++)
+			{
+				PopFish.Slot slot = PopFish.Slot.GetSlot(x, y);
+				Chip chip = slot ? slot.GetChip() : null;
+				sb.Append((!slot ? "_" : !chip ? "." : chip.GetColor() >= 0 ? Chip.chipTypes[chip.GetColor()].Substring(0, 1) : chip.name.Substring(0, 1)).PadLeft(5));
+			}
+			sb.Append('\n');
+		}
 	}
 
 	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,

@@ -1,11 +1,13 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using PopFish;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J22 the mailbox, J24 the buttons DinaVisible shows, J9 the tree house.
+// J22 the mailbox, J23 the gifts and unlocks a level reached gives, J24 the buttons DinaVisible shows, J9 the tree
+// house's climb.
 public class MailTests : GameTest
 {
 	void Game()
@@ -14,7 +16,7 @@ public class MailTests : GameTest
 		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin);
 		Settle();
 		Click("Canvas/StartButton/Guest");
-		Until(() => SceneManager.GetActiveScene().name == "Game" && Answered("RequestMidasInfo") && Answered("RequestEventGetAll"));
+		Until(() => SceneManager.GetActiveScene().name == "Game" && Page == "LevelList" && Answered("RequestEventGetAll"));
 		Settle();
 	}
 
@@ -33,8 +35,8 @@ public class MailTests : GameTest
 	public void J22_ClaimGivesAMailsItemsAndRemovesIt()
 	{
 		Game();
+		Until(() => Shown("UI/Map/MyGiftButton/Badge"));
 		Mailbox(2);
-		Assert.True(Shown("UI/Map/MyGiftButton/Badge"));
 		Assert.Equal("Mail_Welcome_Title", Text("UI/MyGift/List/Content/Mail1/Title"));
 		Click("UI/MyGift/List/Content/Mail1/Claim");
 		Until(() => UIAssistant.main.GetCurrentPage() == "Gift" && Find("UI/MyGift/List/Content").transform.childCount == 1);
@@ -117,6 +119,123 @@ public class MailTests : GameTest
 		Click("UI/Map/LevelMap/TreeHouse/Home");
 		Until(() => Shown("UI/Map/LevelMap/CommonHouse"));
 		Assert.Equal("CommonHouse", HouseManager.main.GetCurrentHouseName());
+		Assert.Empty(Engine.Errors);
+	}
+
+	static string Page { get { return UIAssistant.main.GetCurrentPage(); } }
+
+	// Plays the level shown (LevelProfile.main) on a board whose one move, the bottom row's G with the R on its right,
+	// crushes three reds: won when the level asks for three, lost when it asks for four.
+	void Play(bool win, string play)
+	{
+		string chips = "3,4,5,4,4,5,3,5,2,2,3,2", no = string.Join(",", Enumerable.Repeat("false", 12));
+		LevelProfile.main = JsonUtility.FromJson<LevelProfile>("{\"level\":" + LevelProfile.main.level + ",\"width\":4,\"height\":3,\"targets\":[4],\"goals\":[{\"elementId\":2,\"requireNum\":"
+			+ (win ? 3 : 4) + "}],\"moves\":1,\"firstStarScore\":10,\"secondStarScore\":20,\"thirdStarScore\":40,\"chipCount\":5,\"colorInitWeights\":[1,1,1,1,1],\"chipWeights\":[0,0,0,0,1]"
+			+ ",\"chipTurnFilters\":[-1,-1,-1,-1,-1],\"slot\":[" + no.Replace("false", "true") + "],\"chip\":[" + chips + "],\"generator\":[" + no.Replace("false", "0") + "],\"wallH\":[" + no + "]}");
+		Click(play);
+		Until(() => Page == "Field" && PopSessionAssistant.main.isPlaying && PopSessionAssistant.main.CanIWait());
+		Input.Pointer(Slot.GetSlot(2, 0).transform.position, TouchPhase.Began);
+		Engine.Frame();
+		Input.Pointer(Slot.GetSlot(3, 0).transform.position, TouchPhase.Ended);
+		Until(() => Page == (win ? "YouWin" : "YouLose"));
+	}
+
+	// Opens a level of the map shown and plays it.
+	void Level(string house, int level, bool win, string page)
+	{
+		Click("UI/Map/LevelMap/" + house + "/Buttons/" + level);
+		Until(() => Page == page);
+		Play(win, "UI/" + page + "/Play");
+	}
+
+	[Fact]
+	public void J23_ALevelReachedGivesItsBoosterUnlockThenItsMapGiftOnce()
+	{
+		server.Settings.newUser.maxLevel = 3;
+		Game();
+		Level("CommonHouse", 3, true, "LevelSelectedPopup");
+		Click("UI/YouWin/Close");
+		Until(() => Page == "BoosterUnlock");
+		Assert.Equal("cleaner", Text("UI/BoosterUnlock/Shown"));
+		Assert.Equal(1, Profile["cleaner"]);
+		Click("UI/BoosterUnlock/Close");
+		Until(() => LevelMap.main.currentLevel == 4 && Page == "LevelList");
+
+		Level("CommonHouse", 4, true, "LevelSelectedPopup");
+		Click("UI/YouWin/Next");
+		Until(() => Page == "Gift");
+		Assert.Equal("seed x5 bucket x1", Text("UI/Gift/Shown"));
+		Assert.Equal(new[] { 5, 1, 1 }, new[] { Profile["seed"], Profile["bucket"], Profile["gift_unlock5"] });
+		Click("UI/Gift/Close");
+		Until(() => Page == "LevelSelectedPopup" && LevelProfile.main.level == 5);
+		Click("UI/LevelSelectedPopup/Close");
+
+		Level("CommonHouse", 4, true, "LevelSelectedPopup");
+		Click("UI/YouWin/Close");
+		Until(() => Page == "LevelList");
+		Settle();
+		Assert.Equal("LevelList", Page);
+		Assert.Equal(new[] { 5, 1 }, new[] { Profile["seed"], Profile["cleaner"] });
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void J23_TheEventsTimeGiftOpensTheLevelUpBox()
+	{
+		server.Settings.newUser.maxLevel = 5;
+		Game();
+		Level("CommonHouse", 5, true, "LevelSelectedPopup");
+		Click("UI/YouWin/Close");
+		Until(() => Page == "LevelUpWin");
+		Assert.False(Shown("UI/LevelUpWin/Claim"));
+		Assert.True(Shown("UI/LevelUpWin/Items/Item1") && !Shown("UI/LevelUpWin/Items/Item2"));
+		Assert.Equal(5, Profile["seed"]);
+		Click("UI/LevelUpWin/Open");
+		Assert.Contains("LevelUpBoxOpen", Find("UI/LevelUpWin/Box").GetComponent<Animation>().played);
+		Click("UI/LevelUpWin/Claim");
+		Until(() => Page == "LevelList");
+		Until(() => server.FindUser(PopUserManager.main.popUser.userId).diamond == 5);
+		Assert.Empty(Engine.Errors);
+	}
+
+	void TreeHouse(int progress)
+	{
+		server.Settings.events[1]["progress"] = progress;
+		Game();
+		Click("UI/Map/TreeHouse/TreeHouseButton");
+		Until(() => Page == "LevelList" && Shown("UI/Map/LevelMap/TreeHouse"));
+	}
+
+	[Fact]
+	public void J9_TheTreeHousesTopGivesItsRewardsAndGoesHome()
+	{
+		TreeHouse(2);
+		Level("TreeHouse", 3, true, "LevelUpChallenge");
+		Click("UI/YouWin/Close");
+		Until(() => Page == "TreeHouseWin");
+		Assert.Equal("seed x20 brush x2", Text("UI/TreeHouseWin/Shown"));
+		Assert.Equal(20, Profile["seed"]);
+		Click("UI/TreeHouseWin/Close");
+		Until(() => Shown("UI/Map/LevelMap/CommonHouse") && Page == "LevelList");
+		Engine.Run(1.1f);
+		Assert.False(Shown("UI/Map/TreeHouse/TreeHouseButton"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void J9_ATreeHouseStageLostSendsTheClimbBackToItsFirstStage()
+	{
+		TreeHouse(1);
+		Click("UI/Map/LevelMap/TreeHouse/Buttons/2");
+		Until(() => Page == "LevelUpChallenge");
+		Assert.Equal(new[] { true, false, false }, new[] { 1, 2, 3 }.Select(s => Shown("UI/LevelUpChallenge/Stage" + s + "/Done")));
+		Assert.True(Shown("UI/LevelUpChallenge/Stage2/Play"));
+		Play(false, "UI/LevelUpChallenge/Play");
+		Assert.Equal(0, PopEventDataAssistant.main.GetEventByType(LocalEventUserData.EventUserDataType.TreeHouse).progress);
+		Click("UI/YouLose/Close");
+		Until(() => Page == "LevelList" && LevelMap.main.currentLevel == 1);
+		Assert.Equal(1, HouseManager.main.GetCurrentHouse().GetCurrentLevel());
+		Assert.Equal("TreeHouse", HouseManager.main.GetCurrentHouseName());
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -57,9 +57,14 @@ public class LiveSystemAssistant : MonoBehaviour
 		return star;
 	}
 
+	/// <summary>
+	/// A completed level gives back the life its start burnt, whatever its score: only a lost level
+	/// costs a life. True when the life came back.
+	/// </summary>
 	public static bool LevelCompleteReturnLive(int score)
 	{
-		throw new NotImplementedException();
+		lives++;
+		return true;
 	}
 
 	void Awake()

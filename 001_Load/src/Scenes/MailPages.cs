@@ -112,7 +112,7 @@ public static class MailPages
 		for (int level = 1; level <= TreeLevels; level++)
 		{
 			LevelButton button = SceneKit.Make<LevelButton>(level.ToString(), path.buttonContent);
-			button.gameObject.AddComponent<Button>();
+			button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(button.OnClick);
 			button.transform.localPosition = new Vector3(0, (level - 1) * GameMap.LevelStep, 0);
 			SceneKit.Label("Number", button.transform, level.ToString());
 			SceneKit.Make<Level>("Level" + level, tree.levelsTransform).profile = commonLevels.GetChild(level - 1).GetComponent<Level>().profile.GetClone();
