@@ -27,7 +27,7 @@ public class MailTests : GameTest
 	// Opens the mailbox and waits for its rows.
 	void Mailbox(int rows)
 	{
-		Click("UI/Map/MyGiftButton");
+		Click("UI/MyGiftButton");
 		Until(() => Find("UI/MyGift/List/Content").transform.childCount == rows && Shown("UI/MyGift"));
 	}
 
@@ -35,7 +35,7 @@ public class MailTests : GameTest
 	public void J22_ClaimGivesAMailsItemsAndRemovesIt()
 	{
 		Game();
-		Until(() => Shown("UI/Map/MyGiftButton/Badge"));
+		Until(() => Shown("UI/MyGiftButton/Badge"));
 		Mailbox(2);
 		Assert.Equal("Mail_Welcome_Title", Text("UI/MyGift/List/Content/Mail1/Title"));
 		Click("UI/MyGift/List/Content/Mail1/Claim");
@@ -62,7 +62,7 @@ public class MailTests : GameTest
 		Assert.Empty(server.MailsOf(UserId));
 		Settle();
 		Assert.Equal(0, Find("UI/MyGift/List/Content").transform.childCount);
-		Assert.False(Shown("UI/Map/MyGiftButton/Badge"));
+		Assert.False(Shown("UI/MyGiftButton/Badge"));
 		Click("UI/Gift/Close");
 		Click("UI/MyGift/Close");
 		Mailbox(0);

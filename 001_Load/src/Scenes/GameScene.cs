@@ -23,7 +23,6 @@ public static class GameScene
 		GameMap.Build(ui.transform);
 		WheelPages.Build(ui.transform);
 		FieldPages.Build(ui.transform);
-		MailPages.Build(ui.transform);
 
 		// Where acquired items fly to on the map (the bag), with the layer shown while they fly.
 		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);
@@ -31,6 +30,7 @@ public static class GameScene
 		main.modifyLayer = SceneKit.Make<Animator>("ModifyLayer", main.transform).gameObject.AddComponent<ModifyLayer>();
 		FriendPages.Build(ui.transform);
 		MapPages.Build(ui.transform);
+		MailPages.Build(ui.transform);
 
 		GameObject transfer = SceneKit.Panel("AccountTransfer", ui.transform, "AccountTransfer", "NetWaiting", "NetOff");
 		AccountTransferPanel transferPanel = transfer.AddComponent<AccountTransferPanel>();
