@@ -38,6 +38,19 @@ public abstract class GameTest : IDisposable
 		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
 	}
 
+	// The player logs in through the splash's Start and enters the map with the base levels (not those an
+	// earlier test downloaded).
+	protected void EnterMap()
+	{
+		Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
+		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
+		Settle();
+		Click("Canvas/StartButton/Start");
+		Until(() => Shown("UI/Map"));
+		Settle();
+	}
+
 	// Runs frames, letting real time pass for the network, until the condition holds.
 	protected static void Until(Func<bool> done, float seconds = 15f)
 	{

@@ -1,7 +1,6 @@
 using System.Linq;
 using PopFish;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // J10–J13 and J17: playing a level (start, moves, win and lose, back to the map, the HUD), and the
@@ -10,18 +9,6 @@ public class PlayTests : GameTest
 {
 	static CommonHouseImp House { get { return (CommonHouseImp)HouseManager.main.GetCurrentHouse(); } }
 	static PopSessionAssistant Session { get { return PopSessionAssistant.main; } }
-
-	void Game()
-	{
-		// The base levels, not those an earlier test downloaded.
-		Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear();
-		SceneManager.LoadScene("SplashScene");
-		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
-		Settle();
-		Click("Canvas/StartButton/Start");
-		Until(() => Shown("UI/Map"));
-		Settle();
-	}
 
 	// Opens the level's popup from the map and plays it (a test level replaces it first); the board settles.
 	void Play(int level, string testLevel = null)
@@ -36,7 +23,7 @@ public class PlayTests : GameTest
 	// A test level 1: rows from the top, a letter a cell (R, G, B, Y, P a cube of that colour, '.' an
 	// empty cell, '_' no cell; a '-' after a cell is a wall below it), a generator over each column marked
 	// 'g' in gens (they drop purple cubes), a Score goal where goals is empty.
-	static string Level(int moves, string goals, int star, string gens, params string[] rows)
+	internal static string Level(int moves, string goals, int star, string gens, params string[] rows)
 	{
 		var cells = new System.Collections.Generic.List<char>();
 		var walls = new System.Collections.Generic.List<bool>();
@@ -54,7 +41,7 @@ public class PlayTests : GameTest
 	}
 
 	// The board as rows from the top, in Level's letters.
-	static string Board()
+	internal static string Board()
 	{
 		Field field = FieldAssistant.main.field;
 		return string.Join("/", Enumerable.Range(0, field.height).Reverse().Select(y => string.Concat(Enumerable.Range(0, field.width).Select(x =>
@@ -83,7 +70,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void PlayBurnsALifeBuildsTheBoardAndShowsTheTargets()
 	{
-		Game();
+		EnterMap();
 		int lives = LiveSystemAssistant.lives;
 		Play(1);
 		Assert.Equal(lives - 1, LiveSystemAssistant.lives);
@@ -104,7 +91,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void ASwapThatMakesALineCrushesItAndTheBoardRefills_AUselessSwapSwapsBack()
 	{
-		Game();
+		EnterMap();
 		Play(1, Level(10, RedGoal(5), 100, "g", SwapBoard));
 		Drag(0, 2, 1, 2);
 		Assert.Equal("GBYB/BYGY/RRGR", Board());
@@ -127,7 +114,7 @@ public class PlayTests : GameTest
 	[InlineData(0, 40, false)]
 	public void TheLevelEndsInYouWinOrYouLoseWithItsEndRequestQueued(int redGoal, int firstStar, bool won)
 	{
-		Game();
+		EnterMap();
 		int lives = LiveSystemAssistant.lives;
 		Play(1, Level(1, redGoal > 0 ? RedGoal(redGoal) : "", firstStar, "", SwapBoard));
 		Drag(2, 0, 3, 0);
@@ -154,7 +141,7 @@ public class PlayTests : GameTest
 	[InlineData(3, "YouWin/Next", "LevelSelectedPopup", 2, 2)]
 	public void LeavingALevelGoesBackToTheMapAndSyncsInTheBackground(int redGoal, string button, string page, int mapLevel, int level)
 	{
-		Game();
+		EnterMap();
 		Play(1, Level(1, RedGoal(redGoal), 20, "", SwapBoard));
 		Drag(2, 0, 3, 0);
 		Until(() => UIAssistant.main.GetCurrentPage() == button.Split('/')[0]);
@@ -169,7 +156,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void TheHudShowsGoalsMovesScoreAndTheLowMovesWarning_PauseHoldsTheBoard()
 	{
-		Game();
+		EnterMap();
 		Play(1, Level(6, RedGoal(5), 20, "", SwapBoard));
 		Assert.Equal("5", Find("UI/Field/Goals/Targets").GetComponentInChildren<TargetElement>().text.text);
 		Assert.False(Shown("UI/Field/ScoreGoal/Text"));
@@ -199,7 +186,7 @@ public class PlayTests : GameTest
 	[InlineData("G-BY/YGB/RRR", 30, "G../.BY/YGB")]
 	public void TheStartingBoardCrushesItsLinesAndFalls(string rows, int score, string board)
 	{
-		Game();
+		EnterMap();
 		Play(1, Level(5, RedGoal(9), 20, "", rows.Split('/')));
 		Assert.Equal(score, Session.score);
 		Assert.Equal(board, Board());
@@ -209,7 +196,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void LinesTheFallMakesCrushInTheSameMove()
 	{
-		Game();
+		EnterMap();
 		Play(1, Level(5, RedGoal(9), 20, "", "YBG", "YGB", "RRG", "YBR"));
 		Drag(2, 1, 2, 0);
 		Assert.Equal(60, Session.score);

@@ -1,4 +1,4 @@
-// Small helpers of the game: times in milliseconds since 1970 and item types to and from their names.
+// Small helpers of the game: times in milliseconds since 1970, item types to and from their names, the cells a booster takes.
 using System;
 using System.Collections.Generic;
 
@@ -64,9 +64,26 @@ namespace PopFish
 			return itemType == ItemType.Stamina ? 1 : 0;
 		}
 
+		/// <summary>
+		/// Whether a booster takes the tapped cell: the cleaner any cell (its column), the drill a cell
+		/// with something its hit reaches, the bucket and the brush a cube of a colour that no appendix
+		/// protects (the brush only a chip of the chips table, which it replaces by the same chip in
+		/// another colour).
+		/// </summary>
 		public static bool CanBeTargetedByBooster(Slot slot, ItemType booster)
 		{
-			throw new NotImplementedException();
+			if (booster == ItemType.Cleaner)
+			{
+				return true;
+			}
+			if (booster == ItemType.Drill)
+			{
+				return FieldAssistant.main.IsSlotCanCrush(slot.x, slot.y, false, true) != -1;
+			}
+			Chip chip = slot.GetChip();
+			AppendixInterface appendix = slot.GetAppendix();
+			return chip && chip.GetColor() >= 0 && !(appendix && appendix.ProtectColor())
+				&& (booster != ItemType.Brush || PopSessionAssistant.main.chips.Contains(PopSessionAssistant.GetElementData(chip.id)));
 		}
 	}
 }

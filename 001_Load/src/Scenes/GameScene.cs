@@ -50,5 +50,6 @@ public static class GameScene
 		SceneKit.Label("Text", netOff.transform, "NetOff");
 		SceneKit.Button("OK", netOff.transform, () => UIAssistant.main.ShowPreviousPage());
 		StorePages.Build(ui.transform);
+		BoosterPages.Build(ui.transform);
 	}
 }
