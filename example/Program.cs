@@ -130,7 +130,7 @@ static class Program
 	}
 
 	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,
-	// an input) or holds such objects; a button's own label is shown on the button's line.
+	// an input) or holds such objects; a button's own label (and its icon's sprite) is shown on the button's line.
 	static bool Show(Transform t, int depth, StringBuilder sb)
 	{
 		if (!t.gameObject.activeInHierarchy) return false;
@@ -143,7 +143,8 @@ static class Program
 				case Text text when text.text.Length > 0: parts.Add("\"" + text.text.Replace("\n", " ") + "\""); break;
 				case Button b:
 					Text label = b.GetComponentInChildren<Text>();
-					parts.Add("[button" + (label != null && label.transform != t ? " \"" + label.text + "\"" : "") + (b.interactable ? "]" : " off]"));
+					Image icon = b.GetComponent<Image>();
+					parts.Add("[button" + (label != null && label.transform != t ? " \"" + label.text + "\"" : "") + (icon != null && icon.sprite != null ? " " + icon.sprite.name : "") + (b.interactable ? "]" : " off]"));
 					break;
 				case Toggle tg: parts.Add(tg.isOn ? "[x]" : "[ ]"); break;
 				case Slider sl: parts.Add("slider " + sl.value.ToString("0.00", CultureInfo.InvariantCulture)); break;

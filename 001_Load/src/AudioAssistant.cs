@@ -1,4 +1,5 @@
-// Sound: plays the named sound effects unless effects are muted; mute is the music switch, both kept in PlayerPrefs.
+// Sound: plays the named sound effects unless effects are muted; mute is the music switch, both kept in PlayerPrefs
+// and switched by the sound buttons (ToggleMute, ToggleEffectMute).
 using UnityEngine;
 
 public class AudioAssistant : MonoBehaviour
@@ -11,6 +12,17 @@ public class AudioAssistant : MonoBehaviour
 	{
 		main = this;
 		mute = PlayerPrefs.GetInt("Mute") == 1;
+	}
+
+	public void ToggleMute()
+	{
+		mute = !mute;
+		PlayerPrefs.SetInt("Mute", mute ? 1 : 0);
+	}
+
+	public void ToggleEffectMute()
+	{
+		PlayerPrefs.SetInt("EffectMute", EffectMute() ? 0 : 1);
 	}
 
 	public static bool EffectMute()

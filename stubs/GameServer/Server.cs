@@ -186,6 +186,7 @@ namespace GameServer
 
 		void ServeRequests(TcpClient client)
 		{
+			if (IsRaw(client)) { ServeRaw(client); return; }
 			NetworkStream stream = client.GetStream();
 			var reader = new StreamReader(stream, utf8);
 			var writer = new StreamWriter(stream, utf8) { AutoFlush = true, NewLine = "\n" };

@@ -47,5 +47,6 @@ public static class GameScene
 		SceneKit.Label("Text", netOff.transform, "NetOff");
 		SceneKit.Button("OK", netOff.transform, () => UIAssistant.main.ShowPreviousPage());
 		StorePages.Build(ui.transform);
+		LookPages.Build(ui.transform);
 	}
 }
