@@ -62,7 +62,8 @@ static class Program
 			case "wait": Wait(F(w[1])); break;
 			case "click":
 				Button button = Find(w[1]).GetComponent<Button>();
-				if (button.interactable) button.onClick.Invoke();
+				if (button == null) Find(w[1]).GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+				else if (button.interactable) button.onClick.Invoke();
 				else Console.WriteLine("! " + w[1] + " is not interactable");
 				Engine.Frame();
 				break;
@@ -156,7 +157,7 @@ static class Program
 	}
 
 	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,
-	// an input) or holds such objects; a button's own label (and its icon's sprite) is shown on the button's line.
+	// an input, a click trigger) or holds such objects; a button's own label (and its icon's sprite) is shown on the button's line.
 	static bool Show(Transform t, int depth, StringBuilder sb)
 	{
 		if (!t.gameObject.activeInHierarchy) return false;
@@ -175,6 +176,7 @@ static class Program
 				case Toggle tg: parts.Add(tg.isOn ? "[x]" : "[ ]"); break;
 				case Slider sl: parts.Add("slider " + sl.value.ToString("0.00", CultureInfo.InvariantCulture)); break;
 				case InputField f: parts.Add("input <" + f.text + ">"); break;
+				case UnityEngine.EventSystems.EventTrigger e when e.triggers.Count > 0: parts.Add("[click]"); break;
 			}
 		}
 		int at = sb.Length;

@@ -29,6 +29,8 @@ public abstract class GameTest : IDisposable
 		CPanel.uiAnimation = 0;
 		Engine.Reset();
 		Scenes.Register();
+		// The guides a Game scene registers, as a new run starts without them.
+		Guide.all.Clear();
 	}
 
 	public virtual void Dispose()

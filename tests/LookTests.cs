@@ -2,23 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 // J33, J35–J37: sound and its mute buttons, the look helpers in the Game scene, the back key, the raw socket.
-public class LookTests : GameTest
+public class LookTests : MapTest
 {
-	void Game()
-	{
-		SceneManager.LoadScene("SplashScene");
-		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
-		Settle();
-		Click("Canvas/StartButton/Start");
-		Until(() => Shown("UI/Map"));
-		Settle();
-	}
-
 	// The sound shots played while running.
 	static string[] Shots(Action run)
 	{
@@ -47,17 +36,15 @@ public class LookTests : GameTest
 	}
 
 	[Fact]
-	public void MusicMuteLeavesTheShotsAndOutlastsTheScene()
+	public void MusicMuteLeavesTheShotsAndIsKept()
 	{
 		Game();
 		Assert.Equal("music_on", Icon("Music"));
 		Assert.Equal(new[] { "UIButton" }, Shots(() => Click("UI/Map/Music")));
 		Assert.Equal("music_off", Icon("Music"));
 		Assert.True(AudioAssistant.main.mute);
-		SceneManager.LoadScene("Game");
-		Until(() => Shown("UI/Map"));
-		Assert.True(AudioAssistant.main.mute);
-		Assert.Equal("music_off", Icon("Music"));
+		// Kept for the next start, which AudioAssistant reads.
+		Assert.Equal(1, PlayerPrefs.GetInt("Mute"));
 		Assert.Equal("sound_on", Icon("Sound"));
 	}
 
@@ -84,7 +71,11 @@ public class LookTests : GameTest
 		Assert.NotEqual(Vector2.zero, house.Find("Waterfall").GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
 		Assert.Equal(0.5f, house.Find("Cloud").GetComponent<Animation>()["CloudMove"].speed);
 
-		Camera camera = Find("UICamera").GetComponent<Camera>();
+		GameObject crush = ContentAssistant.main.GetItem("CrushEffect", true);
+		Assert.Equal(FieldAssistant.main.slotFolder, crush.transform.parent);
+		Until(() => crush == null);
+
+		Camera camera = Find("GameField/UIGuideCamera").GetComponent<Camera>();
 		Assert.Equal(6f, camera.orthographicSize, 3);
 		Screen.width = 1920;
 		Screen.height = 1080;

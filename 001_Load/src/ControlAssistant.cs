@@ -61,9 +61,12 @@ public class ControlAssistant : MonoBehaviour
 
 	void Swap(Slot a, Slot b)
 	{
-		if (b)
+		// Under a guide, only the cells of its step swap, and their swap ends the step.
+		GuideProfile guide = GuideProfile.main;
+		if (b && (guide == null || guide.isSlotElementTouchable(a.x, a.y) && guide.isSlotElementTouchable(b.x, b.y)))
 		{
 			PopSessionAssistant.main.Swap(a, b);
+			if (guide != null) guide.CheckClickInput(a.x, a.y);
 		}
 		pressed = null;
 		selected = null;
