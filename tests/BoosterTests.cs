@@ -6,7 +6,7 @@ using Xunit;
 
 // J16: the boosters of the level's bar (Drill, Cleaner, Bucket, Brush), the bar per limitation, the Rainbow
 // start booster chosen on the level's popup, and the cells a booster takes.
-public class BoosterTests : GameTest
+public class BoosterTests : MapTest
 {
 	static PopSessionAssistant Session { get { return PopSessionAssistant.main; } }
 	static UserProfile Profile { get { return ProfileAssistant.main.local_profile; } }
@@ -29,9 +29,9 @@ public class BoosterTests : GameTest
 	{
 		foreach (ItemType type in new[] { ItemType.Rainbow, ItemType.Drill, ItemType.Cleaner, ItemType.Bucket, ItemType.Brush })
 			server.Settings.newUser.items.Add(new GameServer.Item { itemType = (int)type, itemCount = count });
-		EnterMap();
+		Game();
 		((CommonHouseImp)HouseManager.main.GetCurrentHouse()).all[1] = JsonUtility.FromJson<LevelProfile>(level);
-		Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
+		Click(Buttons + "1");
 		Until(() => Shown("UI/LevelSelectedPopup/Play"));
 		choose?.Invoke();
 		Click("UI/LevelSelectedPopup/Play");

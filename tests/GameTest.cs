@@ -29,6 +29,8 @@ public abstract class GameTest : IDisposable
 		CPanel.uiAnimation = 0;
 		Engine.Reset();
 		Scenes.Register();
+		// The guides a Game scene registers, as a new run starts without them.
+		Guide.all.Clear();
 	}
 
 	public virtual void Dispose()
@@ -36,19 +38,6 @@ public abstract class GameTest : IDisposable
 		server.Stop();
 		Engine.Reset();
 		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
-	}
-
-	// The player logs in through the splash's Start and enters the map with the base levels (not those an
-	// earlier test downloaded).
-	protected void EnterMap()
-	{
-		Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
-		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
-		Settle();
-		Click("Canvas/StartButton/Start");
-		Until(() => Shown("UI/Map"));
-		Settle();
 	}
 
 	// Runs frames, letting real time pass for the network, until the condition holds.

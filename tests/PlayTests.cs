@@ -1,6 +1,7 @@
 using System.Linq;
 using PopFish;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // J10–J13 and J17: playing a level (start, moves, win and lose, back to the map, the HUD), and the
@@ -9,6 +10,18 @@ public class PlayTests : GameTest
 {
 	static CommonHouseImp House { get { return (CommonHouseImp)HouseManager.main.GetCurrentHouse(); } }
 	static PopSessionAssistant Session { get { return PopSessionAssistant.main; } }
+
+	void Game()
+	{
+		// The base levels, not those an earlier test downloaded.
+		Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear();
+		SceneManager.LoadScene("SplashScene");
+		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
+		Settle();
+		Click("Canvas/StartButton/Start");
+		Until(() => Shown("UI/Map"));
+		Settle();
+	}
 
 	// Opens the level's popup from the map and plays it (a test level replaces it first); the board settles.
 	void Play(int level, string testLevel = null)
@@ -70,7 +83,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void PlayBurnsALifeBuildsTheBoardAndShowsTheTargets()
 	{
-		EnterMap();
+		Game();
 		int lives = LiveSystemAssistant.lives;
 		Play(1);
 		Assert.Equal(lives - 1, LiveSystemAssistant.lives);
@@ -91,7 +104,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void ASwapThatMakesALineCrushesItAndTheBoardRefills_AUselessSwapSwapsBack()
 	{
-		EnterMap();
+		Game();
 		Play(1, Level(10, RedGoal(5), 100, "g", SwapBoard));
 		Drag(0, 2, 1, 2);
 		Assert.Equal("GBYB/BYGY/RRGR", Board());
@@ -114,7 +127,7 @@ public class PlayTests : GameTest
 	[InlineData(0, 40, false)]
 	public void TheLevelEndsInYouWinOrYouLoseWithItsEndRequestQueued(int redGoal, int firstStar, bool won)
 	{
-		EnterMap();
+		Game();
 		int lives = LiveSystemAssistant.lives;
 		Play(1, Level(1, redGoal > 0 ? RedGoal(redGoal) : "", firstStar, "", SwapBoard));
 		Drag(2, 0, 3, 0);
@@ -141,7 +154,7 @@ public class PlayTests : GameTest
 	[InlineData(3, "YouWin/Next", "LevelSelectedPopup", 2, 2)]
 	public void LeavingALevelGoesBackToTheMapAndSyncsInTheBackground(int redGoal, string button, string page, int mapLevel, int level)
 	{
-		EnterMap();
+		Game();
 		Play(1, Level(1, RedGoal(redGoal), 20, "", SwapBoard));
 		Drag(2, 0, 3, 0);
 		Until(() => UIAssistant.main.GetCurrentPage() == button.Split('/')[0]);
@@ -156,7 +169,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void TheHudShowsGoalsMovesScoreAndTheLowMovesWarning_PauseHoldsTheBoard()
 	{
-		EnterMap();
+		Game();
 		Play(1, Level(6, RedGoal(5), 20, "", SwapBoard));
 		Assert.Equal("5", Find("UI/Field/Goals/Targets").GetComponentInChildren<TargetElement>().text.text);
 		Assert.False(Shown("UI/Field/ScoreGoal/Text"));
@@ -186,7 +199,7 @@ public class PlayTests : GameTest
 	[InlineData("G-BY/YGB/RRR", 30, "G../.BY/YGB")]
 	public void TheStartingBoardCrushesItsLinesAndFalls(string rows, int score, string board)
 	{
-		EnterMap();
+		Game();
 		Play(1, Level(5, RedGoal(9), 20, "", rows.Split('/')));
 		Assert.Equal(score, Session.score);
 		Assert.Equal(board, Board());
@@ -196,7 +209,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void LinesTheFallMakesCrushInTheSameMove()
 	{
-		EnterMap();
+		Game();
 		Play(1, Level(5, RedGoal(9), 20, "", "YBG", "YGB", "RRG", "YBR"));
 		Drag(2, 1, 2, 0);
 		Assert.Equal(60, Session.score);
