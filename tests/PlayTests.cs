@@ -36,7 +36,7 @@ public class PlayTests : GameTest
 	// A test level 1: rows from the top, a letter a cell (R, G, B, Y, P a cube of that colour, '.' an
 	// empty cell, '_' no cell; a '-' after a cell is a wall below it), a generator over each column marked
 	// 'g' in gens (they drop purple cubes), a Score goal where goals is empty.
-	static string Level(int moves, string goals, int star, string gens, params string[] rows)
+	internal static string Level(int moves, string goals, int star, string gens, params string[] rows)
 	{
 		var cells = new System.Collections.Generic.List<char>();
 		var walls = new System.Collections.Generic.List<bool>();
@@ -54,7 +54,7 @@ public class PlayTests : GameTest
 	}
 
 	// The board as rows from the top, in Level's letters.
-	static string Board()
+	internal static string Board()
 	{
 		Field field = FieldAssistant.main.field;
 		return string.Join("/", Enumerable.Range(0, field.height).Reverse().Select(y => string.Concat(Enumerable.Range(0, field.width).Select(x =>
