@@ -128,10 +128,9 @@ public class MailTests : GameTest
 	// crushes three reds: won when the level asks for three, lost when it asks for four.
 	void Play(bool win, string play)
 	{
-		string chips = "3,4,5,4,4,5,3,5,2,2,3,2", no = string.Join(",", Enumerable.Repeat("false", 12));
-		LevelProfile.main = JsonUtility.FromJson<LevelProfile>("{\"level\":" + LevelProfile.main.level + ",\"width\":4,\"height\":3,\"targets\":[4],\"goals\":[{\"elementId\":2,\"requireNum\":"
-			+ (win ? 3 : 4) + "}],\"moves\":1,\"firstStarScore\":10,\"secondStarScore\":20,\"thirdStarScore\":40,\"chipCount\":5,\"colorInitWeights\":[1,1,1,1,1],\"chipWeights\":[0,0,0,0,1]"
-			+ ",\"chipTurnFilters\":[-1,-1,-1,-1,-1],\"slot\":[" + no.Replace("false", "true") + "],\"chip\":[" + chips + "],\"generator\":[" + no.Replace("false", "0") + "],\"wallH\":[" + no + "]}");
+		LevelProfile level = JsonUtility.FromJson<LevelProfile>(PlayTests.Level(1, "{\"elementId\":2,\"requireNum\":" + (win ? 3 : 4) + "}", 10, "", "GBYB", "BYGY", "RRGR"));
+		level.level = LevelProfile.main.level;
+		LevelProfile.main = level;
 		Click(play);
 		Until(() => Page == "Field" && PopSessionAssistant.main.isPlaying && PopSessionAssistant.main.CanIWait());
 		Input.Pointer(Slot.GetSlot(2, 0).transform.position, TouchPhase.Began);
@@ -151,26 +150,26 @@ public class MailTests : GameTest
 	[Fact]
 	public void J23_ALevelReachedGivesItsBoosterUnlockThenItsMapGiftOnce()
 	{
-		server.Settings.newUser.maxLevel = 3;
+		server.Settings.newUser.maxLevel = 5;
 		Game();
-		Level("CommonHouse", 3, true, "LevelSelectedPopup");
+		Level("CommonHouse", 5, true, "LevelSelectedPopup");
 		Click("UI/YouWin/Close");
 		Until(() => Page == "BoosterUnlock");
 		Assert.Equal("cleaner", Text("UI/BoosterUnlock/Shown"));
 		Assert.Equal(1, Profile["cleaner"]);
 		Click("UI/BoosterUnlock/Close");
-		Until(() => LevelMap.main.currentLevel == 4 && Page == "LevelList");
+		Until(() => LevelMap.main.currentLevel == 6 && Page == "LevelList");
 
-		Level("CommonHouse", 4, true, "LevelSelectedPopup");
+		Level("CommonHouse", 6, true, "LevelSelectedPopup");
 		Click("UI/YouWin/Next");
 		Until(() => Page == "Gift");
 		Assert.Equal("seed x5 bucket x1", Text("UI/Gift/Shown"));
-		Assert.Equal(new[] { 5, 1, 1 }, new[] { Profile["seed"], Profile["bucket"], Profile["gift_unlock5"] });
+		Assert.Equal(new[] { 5, 1, 1 }, new[] { Profile["seed"], Profile["bucket"], Profile["gift_unlock7"] });
 		Click("UI/Gift/Close");
-		Until(() => Page == "LevelSelectedPopup" && LevelProfile.main.level == 5);
+		Until(() => Page == "LevelSelectedPopup" && LevelProfile.main.level == 7);
 		Click("UI/LevelSelectedPopup/Close");
 
-		Level("CommonHouse", 4, true, "LevelSelectedPopup");
+		Level("CommonHouse", 6, true, "LevelSelectedPopup");
 		Click("UI/YouWin/Close");
 		Until(() => Page == "LevelList");
 		Settle();
@@ -182,9 +181,9 @@ public class MailTests : GameTest
 	[Fact]
 	public void J23_TheEventsTimeGiftOpensTheLevelUpBox()
 	{
-		server.Settings.newUser.maxLevel = 5;
+		server.Settings.newUser.maxLevel = 7;
 		Game();
-		Level("CommonHouse", 5, true, "LevelSelectedPopup");
+		Level("CommonHouse", 7, true, "LevelSelectedPopup");
 		Click("UI/YouWin/Close");
 		Until(() => Page == "LevelUpWin");
 		Assert.False(Shown("UI/LevelUpWin/Claim"));

@@ -24,9 +24,9 @@ public static class MailPages
 		GiftUnlockAssistant gifts = managers.AddComponent<GiftUnlockAssistant>();
 		gifts.giftSprite = SceneKit.Blank("Gift");
 		gifts.livesSprite = SceneKit.Blank("Lives");
-		gifts.mapGifts.Add(new MapGift { level = 5, type = (int)GiftUnlock.GiftType.Gift, gifts = { { "1", 5 }, { "14", 1 } } });
+		gifts.mapGifts.Add(new MapGift { level = 7, type = (int)GiftUnlock.GiftType.Gift, gifts = { { "1", 5 }, { "14", 1 } } });
 		managers.AddComponent<ItemUnlockAssistant>().itemUnlocks.Add(
-			new ItemUnlock { level = 4, item = "cleaner", itemCount = 1, unlockMark = "item_unlock4", showBooster = "cleaner" });
+			new ItemUnlock { level = 6, item = "cleaner", itemCount = 1, unlockMark = "item_unlock6", showBooster = "cleaner" });
 		PopSettingAssistant settings = managers.GetComponent<PopSettingAssistant>();
 		settings.checkinDays = new List<PopCheckIn>();
 		for (int day = 1; day <= 7; day++)
