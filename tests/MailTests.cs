@@ -35,8 +35,8 @@ public class MailTests : GameTest
 	public void J22_ClaimGivesAMailsItemsAndRemovesIt()
 	{
 		Game();
-		Until(() => Shown("UI/MyGiftButton/Badge"));
 		Mailbox(2);
+		Assert.True(Shown("UI/MyGiftButton/Badge"));
 		Assert.Equal("Mail_Welcome_Title", Text("UI/MyGift/List/Content/Mail1/Title"));
 		Click("UI/MyGift/List/Content/Mail1/Claim");
 		Until(() => UIAssistant.main.GetCurrentPage() == "Gift" && Find("UI/MyGift/List/Content").transform.childCount == 1);
