@@ -228,7 +228,7 @@ public class MailTests : GameTest
 		Click("UI/Map/LevelMap/TreeHouse/Buttons/2");
 		Until(() => Page == "LevelUpChallenge");
 		Assert.Equal(new[] { true, false, false }, new[] { 1, 2, 3 }.Select(s => Shown("UI/LevelUpChallenge/Stage" + s + "/Done")));
-		Assert.True(Shown("UI/LevelUpChallenge/Stage2/Play"));
+		Assert.True(Shown("UI/LevelUpChallenge/Stage2/Here"));
 		Play(false, "UI/LevelUpChallenge/Play");
 		Assert.Equal(0, PopEventDataAssistant.main.GetEventByType(LocalEventUserData.EventUserDataType.TreeHouse).progress);
 		Click("UI/YouLose/Close");

@@ -124,7 +124,7 @@ public static class MailPages
 			stage.id = level;
 			stage.completeMark = SceneKit.Label("Done", stage.transform, "Done").transform;
 			stage.completeBtn = SceneKit.Label("Number", stage.transform, level.ToString()).transform;
-			stage.playMark = SceneKit.Label("Play", stage.transform, "Here").transform;
+			stage.playMark = SceneKit.Label("Here", stage.transform, "Here").transform;
 		}
 		SceneKit.Make(TreeLevels.ToString(), path.palaceContent).transform.localPosition = new Vector3(0, TreeLevels * GameMap.LevelStep, 0);
 		SceneKit.Button("Home", map.transform, () => HouseManager.main.LoadHouse("CommonHouse"));
