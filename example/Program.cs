@@ -134,7 +134,8 @@ static class Program
 	}
 
 	// While a level is on, the board: a row a line from the top, with its y and the columns' x (the
-	// world coordinates that tap and drag take); a cube is its colour's initial, '.' an empty cell, '_' no cell.
+	// world coordinates that tap and drag take); a cube is its colour's initial (another piece of a colour
+	// adds its name's, e.g. RC a red CrossBomb), '.' an empty cell, '_' no cell.
 	static void ShowBoard(StringBuilder sb)
 	{
 		if (GameCamera.main == null || !GameCamera.main.playing) return;
@@ -149,7 +150,7 @@ static class Program
 			{
 				PopFish.Slot slot = PopFish.Slot.GetSlot(x, y);
 				Chip chip = slot ? slot.GetChip() : null;
-				sb.Append((!slot ? "_" : !chip ? "." : chip.GetColor() >= 0 ? Chip.chipTypes[chip.GetColor()].Substring(0, 1) : chip.name.Substring(0, 1)).PadLeft(5));
+				sb.Append((!slot ? "_" : !chip ? "." : chip.GetColor() >= 0 ? Chip.chipTypes[chip.GetColor()].Substring(0, 1) + (chip.GetComponent<DestroyCube>() ? "" : chip.name.Substring(0, 1)) : chip.name.Substring(0, 1)).PadLeft(5));
 			}
 			sb.Append('\n');
 		}

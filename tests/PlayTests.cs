@@ -188,13 +188,13 @@ public class PlayTests : GameTest
 	}
 
 	// The board a level starts with settles first: its lines crush (lines sharing a chip as one group,
-	// 10 a chip), chips fall along gravity, not through holes or walls, and slide in diagonally
-	// where nothing can fall straight.
+	// 10 a chip; four or more leave a bomb in the group's middle), chips fall along gravity, not through
+	// holes or walls, and slide in diagonally where nothing can fall straight.
 	[Theory]
 	[InlineData("RRGR", 0, "RRGR")]
-	[InlineData("R/R/R/R", 40, "./././.")]
-	[InlineData("RGB/RBG/RRR", 50, ".../..B/GBG")]
-	[InlineData("GRG/RRR/BRY", 50, ".../G../BGY")]
+	[InlineData("R/R/R/R", 40, "./././R")]
+	[InlineData("RGB/RBG/RRR", 50, ".../.GB/RBG")]
+	[InlineData("GRG/RRR/BRY", 50, ".../G.G/BRY")]
 	[InlineData("GBY/_YB/RRR", 30, ".../_GY/BYB")]
 	[InlineData("G-BY/YGB/RRR", 30, "G../.BY/YGB")]
 	public void TheStartingBoardCrushesItsLinesAndFalls(string rows, int score, string board)

@@ -257,13 +257,75 @@ public class PopSessionAssistant : MonoBehaviour
 		return chip && !chip.destroying && slot.gravity;
 	}
 
+	// The two cells of the last swap: a bomb that a line of the swap makes forms in one of them.
+	List<Slot> moved = new List<Slot>();
+
+	// Two bombs swapped together: the mix (a powerup of the element table) that goes off in their place.
+	static readonly Dictionary<BombPair, string> mixes = new Dictionary<BombPair, string> {
+		{ new BombPair("CrossBomb", "CrossBomb"), "CrossCrossMix" },
+		{ new BombPair("RainbowHeart", "RainbowHeart"), "ColorColorMix" },
+		{ new BombPair("RainbowHeart", "CrossBomb"), "ColorCrossBombMix" },
+		{ new BombPair("RainbowHeart", "Bomb"), "ColorBombMix" },
+	};
+
+	static string PowerupName(Slot slot)
+	{
+		PopElements element = GetElementData(slot.GetChip().id);
+		return element != null && element.category == ElementCategory.PowerUps ? element.name : null;
+	}
+
+	// Two powerups swapped together go off: as their mix where the table has one (the mix takes the
+	// cell the swap moved to, in the other bomb's colour beside a colour bomb, and that cell holds it
+	// until it has run), otherwise each as it is crushed. False for any other swap.
+	bool Mix(Slot a, Slot b)
+	{
+		string nameA = PowerupName(a), nameB = PowerupName(b), mix;
+		if (nameA == null || nameB == null)
+		{
+			return false;
+		}
+		if (!mixes.TryGetValue(new BombPair(nameA, nameB), out mix))
+		{
+			FieldAssistant.main.SlotCrush(a.x, a.y, false);
+			FieldAssistant.main.SlotCrush(b.x, b.y, false);
+			return true;
+		}
+		int color = (nameA == "RainbowHeart" ? b : a).GetChip().GetColor();
+		a.GetChip().HideChip(false);
+		b.GetChip().HideChip(false);
+		FieldAssistant.main.GetNewBomb(b.x, b.y, mix, b.transform.position, color).GetComponent<BombMixEffect>().hasChangedGravity = true;
+		b.gravity = false;
+		return true;
+	}
+
+	// A group of four or more makes a bomb of its colour where the swap moved a chip, else in its
+	// middle: five in a line a colour bomb, an L or a T a bomb, four in a line a cross bomb.
+	void MakeBomb(List<Slot> group, int color)
+	{
+		int line = 0;
+		foreach (Slot s in group)
+		{
+			line = Math.Max(line, Math.Max(group.FindAll(t => t.x == s.x).Count, group.FindAll(t => t.y == s.y).Count));
+		}
+		Slot slot = group.Find(moved.Contains) ?? group[group.Count / 2];
+		if (line >= 5 || line < group.Count)
+		{
+			FieldAssistant.main.GetNewBomb(slot.x, slot.y, line >= 5 ? "RainbowHeart" : "Bomb", slot.transform.position, color);
+		}
+		else if (line == 4)
+		{
+			FieldAssistant.main.GetNewCrossBomb(slot.x, slot.y, slot.transform.position, color);
+		}
+	}
+
 	// A swap that makes a line of one of the two chips costs a move and settles the board; any other
 	// swaps back.
 	IEnumerator SwapRoutine(Slot a, Slot b)
 	{
 		swapping = true;
 		yield return StartCoroutine(Exchange(a, b));
-		if (FindLines().Exists(line => line.Contains(a) || line.Contains(b)))
+		moved = new List<Slot> { a, b };
+		if (Mix(a, b) || FindLines().Exists(line => line.Contains(a) || line.Contains(b)))
 		{
 			if (limitation == Limitation.Moves)
 			{
@@ -436,7 +498,9 @@ public class PopSessionAssistant : MonoBehaviour
 			{
 				FieldAssistant.main.SlotCrush(slot.x, slot.y, true, false, color, new CrushAnimation());
 			}
+			MakeBomb(group, color);
 		}
+		moved.Clear();
 		return true;
 	}
 

@@ -120,6 +120,7 @@ public static class FieldPages
 			cube.AddComponent<ChipMatch>();
 			cube.AddComponent<DestroyCube>();
 		}
+		BombPages.Templates();
 		GameObject bubble = SceneKit.Template("ScoreBubble");
 		bubble.AddComponent<Text>();
 		bubble.AddComponent<ScoreBubble>();
