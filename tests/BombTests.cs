@@ -1,32 +1,26 @@
 using System.Linq;
 using PopFish;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // J15: bombs and combos. A board is rows from the top, cells split by spaces: R, G, B, Y, P a cube of
 // that colour, the colour with c a CrossBomb, b a Bomb, r a RainbowHeart (colour bomb), m a Missile,
 // '.' an empty cell; nothing refills (chips fall, and slide in diagonally where nothing can fall).
-public class BombTests : GameTest
+public class BombTests : MapTest
 {
 	static PopSessionAssistant Session { get { return PopSessionAssistant.main; } }
 
+	// A new player plays level 1 as a test level of these rows, with a score to reach and five moves.
 	void Play(params string[] rows)
 	{
-		Assets._Solsalor.Match_Tree_Engine.Scripts.Load.LoadLevelData.allLevel.Clear();
-		SceneManager.LoadScene("SplashScene");
-		Until(() => Shown("Canvas/StartButton") && SpineSDKUserMgr.main.isLoggedin && Answered("RequestGetFriendsNew"));
-		Settle();
-		Click("Canvas/StartButton/Start");
-		Until(() => Shown("UI/Map"));
-		Settle();
+		Game();
 		var cells = rows.SelectMany(r => r.Split(' ')).ToList();
 		string Join(System.Func<string, object> f) { return string.Join(",", cells.Select(f)).ToLower(); }
 		((CommonHouseImp)HouseManager.main.GetCurrentHouse()).all[1] = JsonUtility.FromJson<LevelProfile>("{\"level\":1,\"width\":" + cells.Count / rows.Length
 			+ ",\"height\":" + rows.Length + ",\"targets\":[1],\"moves\":5,\"firstStarScore\":9999,\"chipCount\":5,\"colorInitWeights\":[1,1,1,1,1],\"chipWeights\":[1,1,1,1,1],\"chipTurnFilters\":[-1,-1,-1,-1,-1],\"slot\":["
 			+ Join(c => true) + "],\"chip\":[" + Join(c => c.Length == 1 && c != "." && c != "m" ? "RGBYP".IndexOf(c) + 2 : 0)
 			+ "],\"powerup\":[" + Join(c => c == "m" ? 231 : c.Length == 2 ? 202 + 10 * "cbr".IndexOf(c[1]) + "RGBYP".IndexOf(c[0]) : 0) + "]}");
-		Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
+		Click(Buttons + "1");
 		Until(() => Shown("UI/LevelSelectedPopup/Play"));
 		Click("UI/LevelSelectedPopup/Play");
 		Until(() => UIAssistant.main.GetCurrentPage() == "Field" && Session.isPlaying && Session.CanIWait());
