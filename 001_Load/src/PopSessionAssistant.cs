@@ -318,8 +318,8 @@ public class PopSessionAssistant : MonoBehaviour
 		}
 	}
 
-	// A swap that makes a line of one of the two chips costs a move and settles the board; any other
-	// swaps back.
+	// A swap that makes a line of one of the two chips, or brings two bombs together, costs a move and
+	// settles the board; any other swaps back.
 	IEnumerator SwapRoutine(Slot a, Slot b)
 	{
 		swapping = true;
