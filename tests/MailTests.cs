@@ -23,6 +23,7 @@ public class MailTests : GameTest
 	int UserId { get { return PopUserManager.main.popUser.userId; } }
 	static UserProfile Profile { get { return ProfileAssistant.main.local_profile; } }
 	static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+	static string Page { get { return UIAssistant.main.GetCurrentPage(); } }
 
 	// Opens the mailbox and waits for its rows.
 	void Mailbox(int rows)
@@ -121,8 +122,6 @@ public class MailTests : GameTest
 		Assert.Equal("CommonHouse", HouseManager.main.GetCurrentHouseName());
 		Assert.Empty(Engine.Errors);
 	}
-
-	static string Page { get { return UIAssistant.main.GetCurrentPage(); } }
 
 	// Plays the level shown (LevelProfile.main) on a board whose one move, the bottom row's G with the R on its right,
 	// crushes three reds: won when the level asks for three, lost when it asks for four.
