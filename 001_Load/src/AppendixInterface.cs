@@ -24,4 +24,21 @@ public abstract class AppendixInterface : MonoBehaviour
 	/// True when a hit on the cell crushes this appendix instead of the block and chip under it.
 	/// </summary>
 	public abstract bool ProtectInnerElement();
+
+	// The appendix breaks: it flies to its goal while the goal is open, counts as collected and leaves
+	// the cell, whose chip may then fall again (with gravity, where no block holds the cell).
+	protected void Crushed(PopSessionAssistant.CrushAnimation ani, bool gravity)
+	{
+		if (PopSessionAssistant.main.IsTargetNotFinished(id))
+		{
+			AnimationAssistant.main.FlyToTarget(gameObject, id, ani != null ? ani.delayTime : 0f);
+		}
+		PopSessionAssistant.main.CollectElement(id);
+		slot.SetAppendix(null);
+		if (gravity && !slot.GetBlock())
+		{
+			slot.gravity = true;
+		}
+		ContentAssistant.main.DestroyItem(gameObject);
+	}
 }

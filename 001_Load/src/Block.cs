@@ -1,32 +1,51 @@
-// A block over a board cell that takes level hits before it breaks.
-using System;
-
+// A block over a board cell that takes level hits before it breaks: it holds the cell (nothing falls
+// into it), a crush on it or beside it takes one level (once an event, unless forced), and the last
+// level's hit breaks it, counting it collected.
 public class Block : BlockInterface
 {
 	public int level = 1;
 
+	int hitEvent = -1;
+
 	public override void Initialize()
 	{
-		throw new NotImplementedException();
+		slot.gravity = false;
 	}
 
 	public override bool CanBlockCrush(bool force, int colorType)
 	{
-		throw new NotImplementedException();
+		return level > 0 && (force || hitEvent != PopSessionAssistant.main.eventCount);
 	}
 
 	public override void BlockCrush(bool force, int colorType, PopSessionAssistant.CrushAnimation ani = null)
 	{
-		throw new NotImplementedException();
+		if (!CanBlockCrush(force, colorType))
+		{
+			return;
+		}
+		hitEvent = PopSessionAssistant.main.eventCount;
+		if (--level > 0)
+		{
+			return;
+		}
+		if (PopSessionAssistant.main.IsTargetNotFinished(id))
+		{
+			AnimationAssistant.main.FlyToTarget(gameObject, id, ani != null ? ani.delayTime : 0f);
+		}
+		Collect();
+		slot.gravity = true;
+		slot.SetBlock(null);
+		SlotGravity.Reshading();
+		ContentAssistant.main.DestroyItem(gameObject);
 	}
 
 	public override bool CanBeCrushedByNearSlot()
 	{
-		throw new NotImplementedException();
+		return true;
 	}
 
 	public override bool CanBeTargetedByCrushItem()
 	{
-		throw new NotImplementedException();
+		return true;
 	}
 }

@@ -1,16 +1,15 @@
-// One pin of a BowlingHouse: knocked down by a hit, shaking when a neighbour falls.
-using System;
+// One pin of a BowlingHouse: a hit knocks it down (it leaves the house), and it shakes when a neighbour falls.
 using UnityEngine;
 
 public class Bowling : MonoBehaviour
 {
 	public void Crush()
 	{
-		throw new NotImplementedException();
+		gameObject.SetActive(false);
 	}
 
 	public void Shake()
 	{
-		throw new NotImplementedException();
+		GetComponent<Animation>().Play("BowlingShake");
 	}
 }

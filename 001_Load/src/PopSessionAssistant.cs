@@ -50,6 +50,8 @@ public class PopSessionAssistant : MonoBehaviour
 	float timeLeft;
 	// settle: the board has to fall, refill and crush its lines; falling and swapping: chips are moving.
 	bool settle, falling, swapping;
+	// The move (clickEvent) whose end the pieces have had.
+	int turnEnded;
 
 	void Awake()
 	{
@@ -71,6 +73,8 @@ public class PopSessionAssistant : MonoBehaviour
 		main.bombChain = 0;
 		main.collected.Clear();
 		main.settle = main.falling = main.swapping = false;
+		main.turnEnded = 0;
+		Ice.lastIceCrush = 0;
 	}
 
 	/// <summary>
@@ -304,7 +308,7 @@ public class PopSessionAssistant : MonoBehaviour
 					yield return new WaitForSeconds(FallTime);
 				}
 				falling = false;
-				if (!CrushLines())
+				if (!CrushLines() && !EndTurn())
 				{
 					settle = false;
 					CheckEnd();
@@ -314,11 +318,15 @@ public class PopSessionAssistant : MonoBehaviour
 		}
 	}
 
-	// One step of the fall: each chip that can moves one cell along its cell's gravity (once a step)
-	// and generators drop new chips in; when nothing can fall so, a chip slides into a stuck empty
+	// One step of the fall: toys on a toy exit leave, or else each chip that can moves one cell along its cell's gravity (once a step)
+	// and generators drop new chips in (a special generator its toy); when nothing can fall so, a chip slides into a stuck empty
 	// cell from a cell diagonally above it. True when a chip moved.
 	bool Fall()
 	{
+		if (ToysExit())
+		{
+			return true;
+		}
 		List<Chip> moved = new List<Chip>();
 		for (int count = -1; count != moved.Count;)
 		{
@@ -330,13 +338,18 @@ public class PopSessionAssistant : MonoBehaviour
 					continue;
 				}
 				SlotGenerator generator = slot.GetComponent<SlotGenerator>();
-				if (generator)
+				SlotSpecialGenerator special = slot.GetComponent<SlotSpecialGenerator>();
+				if (generator || special)
 				{
 					Side up = Utils.MirrorSide(slot.slotGravity.gravityDirection);
 					Vector3 above = slot.transform.position + new Vector3(Utils.SideOffsetX(up) * FieldAssistant.main.slotWidth, Utils.SideOffsetY(up) * FieldAssistant.main.slotHeight, 0);
-					Chip chip = FieldAssistant.main.GetNewCubeForGenerator(slot.x, slot.y, above, generator.generatorType);
-					chip.transform.DOMove(slot.transform.position, FallTime);
-					moved.Add(chip);
+					Chip chip = special && NeedsToy(special.generatorChipType) ? FieldAssistant.main.GetToyChip(slot.x, slot.y, special.generatorChipType, above)
+						: generator ? FieldAssistant.main.GetNewCubeForGenerator(slot.x, slot.y, above, generator.generatorType) : null;
+					if (chip)
+					{
+						chip.transform.DOMove(slot.transform.position, FallTime);
+						moved.Add(chip);
+					}
 				}
 			}
 		}
@@ -344,9 +357,10 @@ public class PopSessionAssistant : MonoBehaviour
 		{
 			return true;
 		}
+		// A teleport's entrance takes its chips only from straight above, or chips would circle through it.
 		foreach (Slot slot in Slot.all.Values)
 		{
-			if (!slot.GetChip() && slot.gravity)
+			if (!slot.GetChip() && slot.gravity && slot.slotTeleport.targetID == 0)
 			{
 				Side up = Utils.MirrorSide(slot.slotGravity.gravityDirection);
 				if (Pull(slot[Utils.RotateSide(up, 1)], slot, moved) || Pull(slot[Utils.RotateSide(up, -1)], slot, moved))
@@ -369,6 +383,56 @@ public class PopSessionAssistant : MonoBehaviour
 		chip.transform.DOMove(to.transform.position, FallTime);
 		moved.Add(chip);
 		return true;
+	}
+
+	// A special generator drops its toy while the level still asks for it and none is on the board.
+	bool NeedsToy(int id)
+	{
+		return IsTargetNotFinished(id) && !Array.Exists(FindObjectsOfType<Toy>(), toy => toy.GetComponent<Chip>().id == id);
+	}
+
+	// Toys that reached a toy exit leave the board, counted for their goal. True when one left.
+	static bool ToysExit()
+	{
+		bool left = false;
+		foreach (Slot slot in Slot.all.Values)
+		{
+			Chip chip = slot.GetChip();
+			if (slot.toyExitSlot && chip && chip.GetComponent<Toy>())
+			{
+				AnimationAssistant.main.FlyToTarget(chip.gameObject, chip.id, 0f);
+				chip.HideChip(true);
+				left = true;
+			}
+		}
+		return left;
+	}
+
+	// The end of a move, once the board has settled: ice spreads where no crush of the move reached
+	// ice, and each time bomb counts down; one at zero loses the level. True when the level is lost.
+	bool EndTurn()
+	{
+		if (turnEnded == clickEvent)
+		{
+			return false;
+		}
+		turnEnded = clickEvent;
+		if (Ice.all.Count > 0 && Ice.lastIceCrush != clickEvent)
+		{
+			Ice.seed = 1;
+			Ice.Grow();
+		}
+		bool lost = false;
+		foreach (TimeBomb bomb in FindObjectsOfType<TimeBomb>())
+		{
+			bomb.Initialize(bomb.getCountDown() - 1);
+			lost |= bomb.getCountDown() <= 0;
+		}
+		if (lost)
+		{
+			HouseManager.main.GetCurrentHouse().Lose();
+		}
+		return lost;
 	}
 
 	// The colour a chip in the slot matches with, or -1.

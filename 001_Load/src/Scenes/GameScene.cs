@@ -23,6 +23,7 @@ public static class GameScene
 		GameMap.Build(ui.transform);
 		WheelPages.Build(ui.transform);
 		FieldPages.Build(ui.transform);
+		PiecePages.Build();
 
 		// Where acquired items fly to on the map (the bag), with the layer shown while they fly.
 		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);
