@@ -153,6 +153,12 @@ static class Program
 			}
 			sb.Append('\n');
 		}
+		// The pieces other than cubes (chips, blocks, appendixes), each by its element's name at its cell's x
+		// and y, from the top row.
+		Func<float, string> f = v => v.ToString("0.#", CultureInfo.InvariantCulture);
+		var pieces = PopFish.Slot.all.Values.OrderBy(s => -s.y).ThenBy(s => s.x).SelectMany(s => new[] { s.GetChip() ? s.GetChip().id : 0, s.GetBlock() ? s.GetBlock().id : 0, s.GetAppendix() ? s.GetAppendix().id : 0 }
+			.Select(PopSessionAssistant.GetElementData).Where(e => e != null && e.name != "Cube").Select(e => e.name + " " + f(at(s.x, s.y).x) + " " + f(at(s.x, s.y).y))).ToList();
+		if (pieces.Count > 0) sb.Append("Pieces: ").Append(string.Join(", ", pieces)).Append('\n');
 	}
 
 	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,

@@ -421,6 +421,7 @@ public class PopSessionAssistant : MonoBehaviour
 		{
 			Ice.seed = 1;
 			Ice.Grow();
+			TargetElement.RefreshAll();
 		}
 		bool lost = false;
 		foreach (TimeBomb bomb in FindObjectsOfType<TimeBomb>())

@@ -64,12 +64,10 @@ public static class PiecePages
 		{
 			Chip light = MakeChip<Chip>("LightCube" + Chip.chipTypes[color], 111 + color, false);
 			light.gameObject.AddComponent<ChipMatch>();
-			light.gameObject.AddComponent<DestroyCube>();
 			SceneKit.Set(light.gameObject.AddComponent<LightCube>(), "sprites", Sprites("LightCube", Chip.chipTypes.Length));
 			MakeChip<Chip>("MagicHat" + Chip.chipTypes[color], 131 + color, true).gameObject.AddComponent<MagicHat>();
 			Chip bomb = MakeChip<Chip>("TimeBomb" + Chip.chipTypes[color], 141 + color, false);
 			bomb.gameObject.AddComponent<ChipMatch>();
-			bomb.gameObject.AddComponent<DestroyCube>();
 			bomb.gameObject.AddComponent<TimeBomb>();
 		}
 	}
