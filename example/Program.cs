@@ -62,7 +62,8 @@ static class Program
 			case "wait": Wait(F(w[1])); break;
 			case "click":
 				Button button = Find(w[1]).GetComponent<Button>();
-				if (button.interactable) button.onClick.Invoke();
+				if (button == null) Find(w[1]).GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+				else if (button.interactable) button.onClick.Invoke();
 				else Console.WriteLine("! " + w[1] + " is not interactable");
 				Engine.Frame();
 				break;
@@ -134,7 +135,8 @@ static class Program
 	}
 
 	// While a level is on, the board: a row a line from the top, with its y and the columns' x (the
-	// world coordinates that tap and drag take); a cube is its colour's initial, '.' an empty cell, '_' no cell.
+	// world coordinates that tap and drag take); a cube is its colour's initial (another piece of a colour
+	// adds its name's, e.g. RC a red CrossBomb), '.' an empty cell, '_' no cell.
 	static void ShowBoard(StringBuilder sb)
 	{
 		if (GameCamera.main == null || !GameCamera.main.playing) return;
@@ -149,20 +151,20 @@ static class Program
 			{
 				PopFish.Slot slot = PopFish.Slot.GetSlot(x, y);
 				Chip chip = slot ? slot.GetChip() : null;
-				sb.Append((!slot ? "_" : !chip ? "." : chip.GetColor() >= 0 ? Chip.chipTypes[chip.GetColor()].Substring(0, 1) : chip.name.Substring(0, 1)).PadLeft(5));
+				sb.Append((!slot ? "_" : !chip ? "." : chip.GetColor() >= 0 ? Chip.chipTypes[chip.GetColor()].Substring(0, 1) + (chip.GetComponent<DestroyCube>() ? "" : chip.name.Substring(0, 1)) : chip.name.Substring(0, 1)).PadLeft(5));
 			}
 			sb.Append('\n');
 		}
-		// The pieces other than cubes (chips, blocks, appendixes), each by its element's name at its cell's x
-		// and y, from the top row.
+		// The pieces other than cubes and bombs (chips, blocks, appendixes), each by its element's name at its
+		// cell's x and y, from the top row.
 		Func<float, string> f = v => v.ToString("0.#", CultureInfo.InvariantCulture);
 		var pieces = PopFish.Slot.all.Values.OrderBy(s => -s.y).ThenBy(s => s.x).SelectMany(s => new[] { s.GetChip() ? s.GetChip().id : 0, s.GetBlock() ? s.GetBlock().id : 0, s.GetAppendix() ? s.GetAppendix().id : 0 }
-			.Select(PopSessionAssistant.GetElementData).Where(e => e != null && e.name != "Cube").Select(e => e.name + " " + f(at(s.x, s.y).x) + " " + f(at(s.x, s.y).y))).ToList();
+			.Select(PopSessionAssistant.GetElementData).Where(e => e != null && e.name != "Cube" && e.category != ElementCategory.PowerUps).Select(e => e.name + " " + f(at(s.x, s.y).x) + " " + f(at(s.x, s.y).y))).ToList();
 		if (pieces.Count > 0) sb.Append("Pieces: ").Append(string.Join(", ", pieces)).Append('\n');
 	}
 
 	// A line an active object that shows something (a text, a button with its label, a toggle, a slider,
-	// an input) or holds such objects; a button's own label is shown on the button's line.
+	// an input, a click trigger) or holds such objects; a button's own label (and its icon's sprite) is shown on the button's line.
 	static bool Show(Transform t, int depth, StringBuilder sb)
 	{
 		if (!t.gameObject.activeInHierarchy) return false;
@@ -175,11 +177,13 @@ static class Program
 				case Text text when text.text.Length > 0: parts.Add("\"" + text.text.Replace("\n", " ") + "\""); break;
 				case Button b:
 					Text label = b.GetComponentInChildren<Text>();
-					parts.Add("[button" + (label != null && label.transform != t ? " \"" + label.text + "\"" : "") + (b.interactable ? "]" : " off]"));
+					Image icon = b.GetComponent<Image>();
+					parts.Add("[button" + (label != null && label.transform != t ? " \"" + label.text + "\"" : "") + (icon != null && icon.sprite != null ? " " + icon.sprite.name : "") + (b.interactable ? "]" : " off]"));
 					break;
 				case Toggle tg: parts.Add(tg.isOn ? "[x]" : "[ ]"); break;
 				case Slider sl: parts.Add("slider " + sl.value.ToString("0.00", CultureInfo.InvariantCulture)); break;
 				case InputField f: parts.Add("input <" + f.text + ">"); break;
+				case UnityEngine.EventSystems.EventTrigger e when e.triggers.Count > 0: parts.Add("[click]"); break;
 			}
 		}
 		int at = sb.Length;

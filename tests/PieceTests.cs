@@ -50,17 +50,6 @@ public class PieceTests : MapTest
 		Until(() => !Session.isPlaying || Session.CanIWait());
 	}
 
-	// The board's chips as rows from the top: a cube's colour initial, a piece's id, '.' an empty cell.
-	static string Board()
-	{
-		Field field = FieldAssistant.main.field;
-		return string.Join("/", Enumerable.Range(0, field.height).Reverse().Select(y => string.Join(" ", Enumerable.Range(0, field.width).Select(x =>
-		{
-			Chip chip = Slot.GetSlot(x, y).GetChip();
-			return !chip ? "." : chip.id < 8 ? "RGBYP"[chip.GetColor()].ToString() : chip.id.ToString();
-		}))));
-	}
-
 	const string Top = "G B Y B", Goal = "{\"elementId\":2,\"requireNum\":99}";
 
 	// The move turns the bottom row into RRR G: a piece in the line or beside it (blocks, appendixes
@@ -128,31 +117,32 @@ public class PieceTests : MapTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	// A cat box breaks only by forced hits (boosters), a level each.
+	// A cat box breaks only by forced hits (the Drill's), a level each.
 	[Fact]
 	public void ACatBoxTakesAForcedHitALevel()
 	{
+		server.Settings.newUser.items.Add(new GameServer.Item { itemType = (int)ItemType.Drill, itemCount = 2 });
 		Play(Goal, "", Top, "B 12 G Y", "R R G R");
-		FieldAssistant.main.SlotCrush(1, 1, false, true);
-		Settle();
-		Assert.Equal("11", Board().Split('/')[1].Split(' ')[1]);
-		FieldAssistant.main.SlotCrush(1, 1, false, true);
-		Settle();
-		Assert.Equal(1, Session.FindCollectedTargetNum(11, true));
-		Assert.Equal(0, FieldAssistant.GetFieldElementNum(11, true));
+		for (int drills = 1; drills <= 2; drills++)
+		{
+			BoosterTests.Use("Drill", 1, 1);
+			Until(() => UIAssistant.main.GetCurrentPage() == "Field" && Session.CanIWait());
+			Assert.Equal(drills - 1, Session.FindCollectedTargetNum(11, true));
+			Assert.Equal(2 - drills, FieldAssistant.GetFieldElementNum(11, true));
+		}
 		Assert.Empty(Engine.Errors);
 	}
 
 	// The board the level starts with settles along its cells' gravity (2: up, 1: left), through
 	// teleports (a cell's id y * width + x, y from the top), and refills from generators of type 2.
 	[Theory]
-	[InlineData(",\"gravity\":[2,2,2,2,2,2,2,2,2,2,2,2]", "R Y Y B/R G . ./. . . .")]
-	[InlineData(",\"gravity\":[1,1,1,1,1,1,1,1,1,1,1,1]", "Y B . ./R Y . ./R G . .")]
-	[InlineData(",\"teleport\":[0,0,0,0,0,0,0,0,2]", ". . . ./. Y R R/. G Y B")]
-	[InlineData(",\"generator\":[0,0,2]", ". . B ./R Y B B/R G Y B")]
+	[InlineData(",\"gravity\":[2,2,2,2,2,2,2,2,2,2,2,2]", "RYYB/RG../....")]
+	[InlineData(",\"gravity\":[1,1,1,1,1,1,1,1,1,1,1,1]", "YB../RY../RG..")]
+	[InlineData(",\"teleport\":[0,0,0,0,0,0,0,0,2]", "..../.YRR/.GYB")]
+	[InlineData(",\"generator\":[0,0,2]", "..B./RYBB/RGYB")]
 	public void TheBoardFallsAlongItsGravityAndTeleportsAndRefills(string extra, string board)
 	{
 		Play(Goal, extra, ". Y . B", "R . Y .", "R G . .");
-		Assert.Equal(board, Board());
+		Assert.Equal(board, PlayTests.Board());
 	}
 }

@@ -23,7 +23,6 @@ public static class GameScene
 		GameMap.Build(ui.transform);
 		WheelPages.Build(ui.transform);
 		FieldPages.Build(ui.transform);
-		PiecePages.Build();
 
 		// Where acquired items fly to on the map (the bag), with the layer shown while they fly.
 		UIMain main = SceneKit.Make<UIMain>("UIMain", ui.transform);
@@ -51,5 +50,8 @@ public static class GameScene
 		SceneKit.Label("Text", netOff.transform, "NetOff");
 		SceneKit.Button("OK", netOff.transform, () => UIAssistant.main.ShowPreviousPage());
 		StorePages.Build(ui.transform);
+		LookPages.Build(ui.transform);
+		PiecePages.Build();
+		BoosterPages.Build(ui.transform);
 	}
 }

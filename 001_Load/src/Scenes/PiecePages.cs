@@ -1,7 +1,7 @@
 // The board pieces' templates that ContentAssistant hands out (the prefabs the scene Game held): the
 // blocks (Block, Ice, WindMill, BowlingHouse, Toaster), the appendixes (Bubble, Cage, Fence), the
 // chips (Stone, CatBox, Sugar, Toy, and LightCube, MagicHat and TimeBomb in each colour), the toy
-// exit's sign and the crush effect; their ids are those of 001_Load/Data/PopElements.json.
+// exit's sign; their ids are those of 001_Load/Data/PopElements.json.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,12 +9,8 @@ public static class PiecePages
 {
 	public static void Build()
 	{
-		GameObject effect = SceneKit.Template("CrushEffect");
-		ParticleSystem.MainModule main = effect.AddComponent<ParticleSystem>().main;
-		main.duration = 0.2f;
-		main.startLifetimeMultiplier = 0.1f;
-		effect.AddComponent<SpriteRenderer>();
-		effect.AddComponent<ParticleEffect>();
+		// The crush effect LookPages made.
+		GameObject effect = SceneKit.content.cItems.Find(item => item.name == "CrushEffect");
 		SceneKit.Template("SugarDrop").AddComponent<SpriteRenderer>().sprite = SceneKit.Blank("SugarDrop");
 
 		Piece<Block>("Block").id = 20;
