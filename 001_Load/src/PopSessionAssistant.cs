@@ -380,11 +380,12 @@ public class PopSessionAssistant : MonoBehaviour
 		}
 	}
 
-	// One step of the fall: toys on a toy exit leave, or else each chip that can moves one cell along its cell's gravity (once a step)
-	// and generators drop new chips in (a special generator its toy); when nothing can fall so, a chip slides into a stuck empty
+	// One step of the fall: each chip that can moves one cell along its cell's gravity (once a step)
+	// and generators drop new chips in; when nothing can fall so, a chip slides into a stuck empty
 	// cell from a cell diagonally above it. True when a chip moved.
 	bool Fall()
 	{
+		// Toys on a toy exit leave first; a special generator drops its toy while one is needed.
 		if (ToysExit())
 		{
 			return true;
