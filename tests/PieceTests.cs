@@ -11,22 +11,21 @@ public class PieceTests : MapTest
 	static PopSessionAssistant Session { get { return PopSessionAssistant.main; } }
 
 	// Plays a test level 1 from the map: rows from the top, cells split by spaces: a cube's colour
-	// letter (R G B Y P), '.' an empty cell, '_' no cell, or an element id; "+id" adds an appendix, a
-	// leading '^' a generator. Refills are purple; extra JSON overrides the rest.
+	// letter (R G B Y P), '.' an empty cell, '_' no cell, or an element id; "+id" adds an appendix.
+	// Extra JSON overrides the rest (a generator's refill is purple).
 	void Play(string goals, string extra, params string[] rows)
 	{
 		Game();
 		string[] cells = string.Join(" ", rows).Split(' ');
 		var layers = new Dictionary<string, int[]>();
-		foreach (string name in new[] { "generator", "chip", "block", "appendix" }) layers[name] = new int[cells.Length];
+		foreach (string name in new[] { "chip", "block", "appendix" }) layers[name] = new int[cells.Length];
 		for (int i = 0; i < cells.Length; i++)
 		{
-			string[] parts = cells[i].TrimStart('^').Split('+');
-			layers["generator"][i] = cells[i][0] == '^' ? 1 : 0;
+			string[] parts = cells[i].Split('+');
 			if (parts.Length > 1) layers["appendix"][i] = int.Parse(parts[1]);
 			int id = "RGBYP".IndexOf(parts[0][0]) + 2;
 			if (id < 2 && !int.TryParse(parts[0], out id)) continue;
-			layers[id < 2 || id > 7 && PopSessionAssistant.GetElementData(id).category == ElementCategory.Blocks ? "block" : "chip"][i] = id;
+			layers[id > 7 && PopSessionAssistant.GetElementData(id).category == ElementCategory.Blocks ? "block" : "chip"][i] = id;
 		}
 		string level = "{\"level\":1,\"width\":" + rows[0].Split(' ').Length + ",\"height\":" + rows.Length + ",\"targets\":[4],\"goals\":[" + goals
 			+ "],\"moves\":10,\"firstStarScore\":20,\"chipCount\":5,\"realChipColorCount\":1,\"colorInitWeights\":[1,1,1,1,1],\"chipWeights\":[0,0,0,0,1]"
@@ -37,17 +36,6 @@ public class PieceTests : MapTest
 		Until(() => Shown("UI/LevelSelectedPopup/Play"));
 		Click("UI/LevelSelectedPopup/Play");
 		Until(() => UIAssistant.main.GetCurrentPage() == "Field" && Session.isPlaying && Session.CanIWait());
-	}
-
-	// Swaps the chip of the cell (x, y) (y from the bottom) with its neighbour (x2, y2), by a drag, and
-	// lets the board settle.
-	static void Drag(int x, int y, int x2, int y2)
-	{
-		Input.Pointer(Slot.GetSlot(x, y).transform.position, TouchPhase.Began);
-		Engine.Frame();
-		Input.Pointer(Slot.GetSlot(x2, y2).transform.position, TouchPhase.Ended);
-		Engine.Frame();
-		Until(() => !Session.isPlaying || Session.CanIWait());
 	}
 
 	const string Top = "G B Y B", Goal = "{\"elementId\":2,\"requireNum\":99}";
@@ -79,7 +67,7 @@ public class PieceTests : MapTest
 	public void APieceInTheLineOrBesideItTakesItsHitLeavesOnItsLastAndCounts(string middle, string bottom, int id, int collected, bool left, string extra)
 	{
 		Play(Goal, extra, Top, middle, bottom);
-		Drag(2, 0, 3, 0);
+		PlayTests.Drag(2, 0, 3, 0);
 		Assert.Equal(collected, Session.FindCollectedTargetNum(id, true));
 		Assert.Equal(left, FieldAssistant.GetFieldElementNum(id, true) > 0);
 		Assert.Equal(9, Session.movesCount);
@@ -90,7 +78,7 @@ public class PieceTests : MapTest
 	public void IceSpreadsToANeighbourAfterAMoveThatCrushedNoIce()
 	{
 		Play(Goal, "", "30 B Y B", "B Y G Y", "R R G R");
-		Drag(2, 0, 3, 0);
+		PlayTests.Drag(2, 0, 3, 0);
 		Assert.Equal(2, FieldAssistant.GetFieldElementNum(30, false));
 		Assert.Empty(Engine.Errors);
 	}
@@ -99,7 +87,7 @@ public class PieceTests : MapTest
 	public void ATimeBombAtZeroLosesTheLevel()
 	{
 		Play(Goal, ",\"timeBombCountDown\":1", "G B 144 B", "B Y G Y", "R R G R");
-		Drag(2, 0, 3, 0);
+		PlayTests.Drag(2, 0, 3, 0);
 		Assert.Equal("YouLose", UIAssistant.main.GetCurrentPage());
 		Assert.Equal(9, Session.movesCount);
 		Assert.Empty(Engine.Errors);
@@ -111,7 +99,7 @@ public class PieceTests : MapTest
 	public void ToysLeaveAtTheirExitAndTheSpecialGeneratorDropsThemWhileNeeded()
 	{
 		Play("{\"elementId\":15,\"requireNum\":2}", ",\"specialGenerator\":[0,15],\"toyExit\":[0,0,0,0,0,0,0,0,0,true]", "G . Y B", "B 15 G Y", "R R G R");
-		Drag(2, 0, 3, 0);
+		PlayTests.Drag(2, 0, 3, 0);
 		Until(() => UIAssistant.main.GetCurrentPage() == "YouWin");
 		Assert.Equal(2, Session.FindCollectedTargetNum(15, false));
 		Assert.Empty(Engine.Errors);
@@ -144,5 +132,6 @@ public class PieceTests : MapTest
 	{
 		Play(Goal, extra, ". Y . B", "R . Y .", "R G . .");
 		Assert.Equal(board, PlayTests.Board());
+		Assert.Empty(Engine.Errors);
 	}
 }

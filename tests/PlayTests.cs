@@ -66,7 +66,7 @@ public class PlayTests : GameTest
 	}
 
 	// A finger on the cell (x, y) of the board (y from the bottom) dragged to the cell (x2, y2).
-	void Drag(int x, int y, int x2, int y2)
+	internal static void Drag(int x, int y, int x2, int y2)
 	{
 		Input.Pointer(Slot.GetSlot(x, y).transform.position, TouchPhase.Began);
 		Engine.Frame();
