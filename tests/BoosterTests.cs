@@ -39,7 +39,7 @@ public class BoosterTests : MapTest
 	}
 
 	// Opens the booster from the bar; once it waits for its tap, a finger taps the cell (x, y).
-	static void Use(string booster, int x, int y)
+	internal static void Use(string booster, int x, int y)
 	{
 		Click("UI/Field/Boosters/" + booster);
 		Assert.Equal(booster, Page);

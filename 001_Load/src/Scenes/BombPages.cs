@@ -23,7 +23,7 @@ public static class BombPages
 			// A colour bomb with a bomb of this colour turns each cube of it into such a bomb.
 			foreach (string target in new[] { "CrossBomb", "Bomb" })
 			{
-				ColorMixEffect mix = Mix<ColorMixEffect>("Color" + target + "Mix" + name, (target == "Bomb" ? 252 : 242) + color, null);
+				ColorMixEffect mix = Mix<ColorMixEffect>("Color" + target + "Mix" + name, (target == "Bomb" ? 252 : 272) + color, null);
 				mix.targetBomb = target;
 				mix.colorList = colors;
 			}

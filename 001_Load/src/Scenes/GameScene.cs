@@ -52,6 +52,7 @@ public static class GameScene
 		SceneKit.Button("OK", netOff.transform, () => UIAssistant.main.ShowPreviousPage());
 		StorePages.Build(ui.transform);
 		LookPages.Build(ui.transform);
+		PiecePages.Build();
 		BoosterPages.Build(ui.transform);
 	}
 }
