@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // J1–J5: the splash, the account, the version answers, account transfer and feedback.
-public class StartTests : GameTest
+public class StartTests : MapTest
 {
 	static bool InGame() { return SceneManager.GetActiveScene().name == "Game" && Shown("UI/Map"); }
 
@@ -78,14 +78,6 @@ public class StartTests : GameTest
 		Assert.Equal(new[] { 1, 2 }, LoadLevelData.allLevel.Keys.OrderBy(k => k));
 		Assert.Equal(6, LoadLevelData.allLevel[1].width);
 		Assert.Equal("v2", PlayerPrefs.GetString("levelVersion"));
-	}
-
-	void Game()
-	{
-		Splash();
-		Click("Canvas/StartButton/Guest");
-		Until(() => InGame() && Answered("RequestGetFriendsNew", 2) && Answered("RequestMidasInfo"));
-		Settle();
 	}
 
 	[Fact]
