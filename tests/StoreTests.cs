@@ -19,6 +19,12 @@ public class StoreTests : GameTest
 	// Logs in through the channel as a new user with these diamonds and opens the store.
 	void Store(int diamonds, SDKCenter.SDKType sdk = SDKCenter.SDKType.YSDK)
 	{
+		Enter(diamonds, sdk);
+		Click("UI/Map/StoreButton");
+	}
+
+	void Enter(int diamonds, SDKCenter.SDKType sdk = SDKCenter.SDKType.YSDK)
+	{
 		server.Settings.newUser.diamond = diamonds;
 		SplashScene.sdk = sdk;
 		SceneManager.LoadScene("SplashScene");
@@ -28,7 +34,6 @@ public class StoreTests : GameTest
 		Click("Canvas/StartButton/Start");
 		Until(() => Shown("UI/Map"), 60);
 		Settle();
-		Click("UI/Map/StoreButton");
 	}
 
 	GameServer.User User() { return server.FindUser(PopUserManager.main.popUser.userId); }
@@ -50,20 +55,37 @@ public class StoreTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// A life bought on NotEnoughLives; moves bought on YouLose, with which the lost level plays on.
 	[Theory]
-	[InlineData("live", 5.0)]
-	[InlineData("move", 3.0)]
-	public void DiamondsBuyLivesOrMoves(string id, double stamina)
+	[InlineData("live")]
+	[InlineData("move")]
+	public void DiamondsBuyALifeWhenNoneIsLeftAndMovesWhenALevelIsLost(string id)
 	{
-		server.Settings.newUser.stamina = 3;
-		Store(20);
-		LiveSystemAssistant.lives = 0;
-		StorePages.Buy(id);
-		Until(() => Profile["seed"] != 20);
+		Enter(20);
+		if (id == "live")
+		{
+			LiveSystemAssistant.lives = 0;
+			Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
+			Until(() => Shown("UI/NotEnoughLives/Buy"));
+			Click("UI/NotEnoughLives/Buy");
+			Until(() => LiveSystemAssistant.lives == 5);
+		}
+		else
+		{
+			((CommonHouseImp)HouseManager.main.GetCurrentHouse()).all[1] = JsonUtility.FromJson<LevelProfile>(PlayTests.Level(1, "{\"elementId\":2,\"requireNum\":9}", 100, "", "GBYB", "BYGY", "RRGR"));
+			Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
+			Until(() => Shown("UI/LevelSelectedPopup/Play"));
+			Click("UI/LevelSelectedPopup/Play");
+			Until(() => PopSessionAssistant.main.isPlaying && PopSessionAssistant.main.CanIWait());
+			PlayTests.Drag(2, 0, 3, 0);
+			Until(() => Shown("UI/YouLose/Continue"));
+			Click("UI/YouLose/Continue");
+			Until(() => UIAssistant.main.GetCurrentPage() == "Field" && PopSessionAssistant.main.isPlaying);
+			Assert.Equal(5, PopSessionAssistant.main.movesCount);
+		}
 		Assert.Equal(20 - BerryStoreAssistant.main.GetItemByID(id).coinNum, User().diamond);
 		Assert.Equal(User().diamond, Profile["seed"]);
-		Assert.Equal(stamina, PopUserManager.main.popUser.stamina);
-		if (id == "live") Until(() => LiveSystemAssistant.lives == 5);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Theory]

@@ -95,6 +95,18 @@ public class PopSessionAssistant : MonoBehaviour
 		StartCoroutine(Turns());
 	}
 
+	// The level lost for want of moves plays on with the moves the store's continue bought.
+	public void Continue(int moves)
+	{
+		movesCount += moves;
+		totalMoves += moves;
+		timeLeft += moves;
+		isPlaying = true;
+		GameCamera.main.ShowField();
+		UIAssistant.main.ShowPageAfterAni("Field");
+		StartCoroutine(Turns());
+	}
+
 	// A chip whose colour the level left to chance (the "any colour" id) does not start in a line: it
 	// takes the next colour, until no such chip is in a line.
 	void Redraw()

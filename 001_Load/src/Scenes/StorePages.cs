@@ -1,6 +1,7 @@
 // Builds the store that the scene Game held: the store's assistants with the goods diamonds buy, and the Store page
 // (gift, item and diamond tabs; the diamond packs with their prices and unlimited-lives hours; the items with their
 // prices and counts), opened by the store button on the map.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,6 +60,15 @@ public static class StorePages
 		}
 		SceneKit.Button("Close", page.transform, () => UIAssistant.main.ShowPreviousPage());
 		SceneKit.Button("StoreButton", ui.Find("Map"), () => UIAssistant.main.ShowPage("Store"));
+		// Diamonds for a life when none is left, and for moves when a level is lost (the level then plays on).
+		SceneKit.Button("Buy", ui.Find("NotEnoughLives"), () => Buy("live"));
+		SceneKit.Button("Continue", ui.Find("YouLose"), () =>
+		{
+			Action done = () => store.onPurchaseSuccess = store.onPurchaseFailed = delegate { };
+			store.onPurchaseSuccess = () => { done(); PopSessionAssistant.main.Continue(store.GetItemByID("move").itemNum); };
+			store.onPurchaseFailed = done;
+			if (Buy("move") != 0) done();
+		});
 	}
 
 	static BerryStoreAssistant.ItemInfo Good(string id, int diamonds, int count)
@@ -67,9 +77,9 @@ public static class StorePages
 	}
 
 	// Spends diamonds on one of the store's goods (BerryStoreAssistant.Purchase): a store, life or continue button.
-	public static void Buy(string id)
+	public static int Buy(string id)
 	{
 		BerryStoreAssistant.ItemInfo item = BerryStoreAssistant.main.GetItemByID(id);
-		BerryStoreAssistant.main.Purchase(item.coinNum, item.id, item.itemNum);
+		return BerryStoreAssistant.main.Purchase(item.coinNum, item.id, item.itemNum);
 	}
 }
