@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using PopFish;
 using UnityEngine;
@@ -128,6 +129,8 @@ public class BoosterTests : MapTest
 		Assert.Equal(0, Profile["rainbow"]);
 		Assert.Empty(SUBoosterButton.bag);
 		Assert.Equal(count, FieldAssistant.main.slotFolder.GetComponentsInChildren<SUBoosterRainbow>().Length);
+		Settle();
+		Assert.Equal(count, Slot.all.Values.Count(s => s.GetChip() && s.GetChip().name.StartsWith("RainbowHeart")));
 		Assert.Empty(Engine.Errors);
 	}
 }
