@@ -12,7 +12,7 @@ public class FriendTests : GameTest
 {
 	int Me { get { return PopUserManager.main.popUser.userId; } }
 
-	// The channel build's guest in the Game scene, with level 1 chosen on the map.
+	// The channel build's guest in the Game scene, on the map (the level in view: level 1, the one reached).
 	void Game()
 	{
 		// The panels keep their last reply and its time (real time) in statics: a new player starts without.
@@ -28,9 +28,6 @@ public class FriendTests : GameTest
 		Click("Canvas/StartButton/Guest");
 		Until(() => Shown("UI/Map") && PopUserManager.main.popUser.snsType == 4 && Answered("RequestMidasInfo"), 30);
 		Settle();
-		Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
-		Until(() => Shown("UI/LevelSelectedPopup"));
-		Click("UI/LevelSelectedPopup/Close");
 	}
 
 	// Connects the stand-in Facebook account, whose friend Tom (9002) plays: the map is shown again.
@@ -108,6 +105,32 @@ public class FriendTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Choosing a level shows its friends ranking on the popup; a win over a friend's score then shows that friend beaten.
+	[Fact]
+	public void TheChosenLevelsPopupRanksItsFriendsAndAWinOverOneShowsItBeaten()
+	{
+		// Ann, with 20 on level 1, is a Facebook friend beside Tom.
+		server.Handle("{\"type\":\"RequestNewUser\",\"request\":{\"huId\":\"ann\",\"snsType\":1,\"snsAccount\":\"fb-7777\"}}");
+		int ann = server.Users.Single(u => u.snsAccount == "fb-7777").userId;
+		Ask("RequestSyncData", "{\"userId\":" + ann + ",\"scores\":[{\"level\":1,\"score\":20}]}");
+		Environment.SetEnvironmentVariable("GAME_ACCOUNT_FRIENDS", "fb-9002,fb-7777");
+		Game();
+		Connect();
+		Environment.SetEnvironmentVariable("GAME_ACCOUNT_FRIENDS", null);
+		((CommonHouseImp)HouseManager.main.GetCurrentHouse()).all[1] = JsonUtility.FromJson<LevelProfile>(PlayTests.OneMoveWin());
+		Click("UI/Map/LevelMap/CommonHouse/Buttons/1");
+		Until(() => Rows("UI/LevelSelectedPopup/Ranking").Length == 3);
+		Assert.Equal(new[] { "Tom 1 1200", ann + " 2 20", Me + " 3 0" }, Rows("UI/LevelSelectedPopup/Ranking"));
+		Click("UI/LevelSelectedPopup/Play");
+		Until(() => UIAssistant.main.GetCurrentPage() == "Field" && PopSessionAssistant.main.isPlaying && PopSessionAssistant.main.CanIWait());
+		PlayTests.Drag(2, 0, 3, 0);
+		Until(() => UIAssistant.main.GetCurrentPage() == "YouWin");
+		Click("UI/YouWin/Close");
+		Until(() => UIAssistant.main.GetCurrentPage() == "FaceBook_FriendBeaten");
+		Assert.Equal(ann.ToString(), Find("UI/FaceBook_FriendBeaten/FriendName").GetComponent<Text>().text);
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Fact]
 	public void APlayerWithoutScoreRanksLastAmongFriendsAndDropsOutOfAFullWorldList()
 	{
@@ -129,6 +152,11 @@ public class FriendTests : GameTest
 		Game();
 		Click("UI/Map/FriendsButton");
 		Until(() => Find("UI/Friends/Add/Nearby/Content").GetComponentsInChildren<AddFriendItem>().Length == 4);
+		// Opened again within the minute, the list replays the last reply in place of its rows.
+		Click("UI/Friends/Close");
+		Click("UI/Map/FriendsButton");
+		Settle();
+		Assert.Equal(4, Find("UI/Friends/Add/Nearby/Content").GetComponentsInChildren<AddFriendItem>().Length);
 		AddFriendItem mia = Find("UI/Friends/Add/Nearby/Content").GetComponentsInChildren<AddFriendItem>().First(i => i.text2.text == "Mia");
 		mia.GetComponent<Button>().onClick.Invoke();
 		Assert.Equal("2", Find("UI/Friends/Add/Player/Level").GetComponent<Text>().text);

@@ -28,9 +28,12 @@ public abstract class GameTest : IDisposable
 		SplashScene.sdk = SDKCenter.SDKType.YSDK;
 		CPanel.uiAnimation = 0;
 		Engine.Reset();
+		// A player who has passed level 1 once (the mark its first win writes): a start goes to the map.
+		PlayerPrefs.SetInt("FirstPass", 1);
 		Scenes.Register();
-		// The guides a Game scene registers, as a new run starts without them.
+		// The guides a Game scene registers and the level chosen, as a new run starts without them.
 		Guide.all.Clear();
+		LevelProfile.main = null;
 	}
 
 	public virtual void Dispose()

@@ -41,6 +41,7 @@ public class MailTests : GameTest
 		Assert.Equal("Mail_Welcome_Title", Text("UI/MyGift/List/Content/Mail1/Title"));
 		Click("UI/MyGift/List/Content/Mail1/Claim");
 		Until(() => UIAssistant.main.GetCurrentPage() == "Gift" && Find("UI/MyGift/List/Content").transform.childCount == 1);
+		Assert.True(Shown("UI/MyGift"));
 		Assert.Equal("seed x10 spoon x1", Text("UI/Gift/Shown"));
 		Assert.Equal(10, Profile["seed"]);
 		Assert.Equal(1, Profile["spoon"]);
@@ -162,6 +163,7 @@ public class MailTests : GameTest
 		Level("CommonHouse", 6, true, "LevelSelectedPopup");
 		Click("UI/YouWin/Next");
 		Until(() => Page == "Gift");
+		Assert.False(Shown("UI/MyGift"));
 		Assert.Equal("seed x5 bucket x1", Text("UI/Gift/Shown"));
 		Assert.Equal(new[] { 5, 1, 1 }, new[] { Profile["seed"], Profile["bucket"], Profile["gift_unlock7"] });
 		Click("UI/Gift/Close");

@@ -101,6 +101,9 @@ public class PlayTests : GameTest
 	// Swapping the bottom row's G with the R on its right makes RRR there.
 	static readonly string[] SwapBoard = { "GBYB", "BYGY", "RRGR" };
 
+	// A test level 1 that Drag(2, 0, 3, 0) wins, with a score of 30.
+	internal static string OneMoveWin() { return Level(1, RedGoal(3), 20, "", SwapBoard); }
+
 	[Fact]
 	public void ASwapThatMakesALineCrushesItAndTheBoardRefills_AUselessSwapSwapsBack()
 	{

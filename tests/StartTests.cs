@@ -58,6 +58,38 @@ public class StartTests : MapTest
 		Assert.Equal(userId, PopUserManager.main.popUser.userId);
 	}
 
+	// A player who never passed level 1 goes straight into it; once won, its end walks the player on the map
+	// to level 2, and the next start goes to the map.
+	[Theory]
+	[InlineData(false, "Canvas/StartButton/Start", "Canvas/StartButton/Start")]
+	[InlineData(true, "Canvas/LoginMethod/Guest", "Canvas/Start")]
+	public void ANewPlayerPlaysLevel1FirstAndAfterItsWinStartsAtTheMap(bool sns, string button, string nextButton)
+	{
+		PlayerPrefs.DeleteKey("FirstPass");
+		LoadLevelData.allLevel[1] = JsonUtility.FromJson<LevelProfile>(PlayTests.OneMoveWin());
+		SplashScene.sns = sns;
+		SceneManager.LoadScene("SplashScene");
+		Until(() => Shown(button) && Answered("RequestCheckVersion"));
+		Settle();
+		Click(button);
+		Until(() => UIAssistant.main.GetCurrentPage() == "Field" && PopSessionAssistant.main.isPlaying && PopSessionAssistant.main.CanIWait());
+		Assert.Equal(1, LevelProfile.main.level);
+		PlayTests.Drag(2, 0, 3, 0);
+		Until(() => UIAssistant.main.GetCurrentPage() == "YouWin");
+		Click("UI/YouWin/Close");
+		Until(() => LevelMap.main.currentLevel == 2 && UIAssistant.main.GetCurrentPage() == "LevelList" && !Shown("UI/ForbidClick"));
+		Assert.Equal(Find(Buttons + "2").transform.position, Find("UI/Map/LevelMap/CommonHouse/Player").transform.position);
+		Assert.Empty(Engine.Errors);
+
+		Engine.Reset();
+		Scenes.Register();
+		SceneManager.LoadScene("SplashScene");
+		Until(() => Shown(nextButton) && Answered("RequestCheckVersion", 2));
+		Settle();
+		Click(nextButton);
+		Until(() => InGame() && UIAssistant.main.GetCurrentPage() == "LevelList");
+	}
+
 	[Fact]
 	public void AnOldBuildShowsTheUpdateDialogWhoseButtonOpensTheStore()
 	{

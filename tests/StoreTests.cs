@@ -141,6 +141,9 @@ public class StoreTests : GameTest
 		Find("UI/Store/Tabs/Item").GetComponent<Toggle>().isOn = true;
 		Assert.True(Shown("UI/Store/ItemPanel"));
 		Assert.False(Shown("UI/Store/GiftPanel"));
+		Find("UI/Store/Tabs/Gold").GetComponent<Toggle>().isOn = true;
+		Assert.True(Shown("UI/Store/GoldPanel") && !Shown("UI/Store/ItemPanel"));
+		Assert.False(Find("UI/Store/Tabs/Item").GetComponent<Toggle>().isOn);
 	}
 
 	// The channel's pack: its order is started (none for Vivo), its pay answers unpaid, nothing is granted.

@@ -117,6 +117,7 @@ public class WheelTests : GameTest
 		Until(() => Shown("UI/WheelPanel/ClaimPanel"));
 		Click("UI/WheelPanel/ClaimPanel/ShowAds");
 		Until(() => Shown("UI/NetOff"));
+		Assert.Equal(new[] { "WheelPanel" }, new[] { "WheelPanel", "Store", "AccountTransfer", "Feedback", "Map" }.Where(p => Shown("UI/" + p)));
 		Assert.False(Find("UI/WheelPanel/ClaimPanel/ShowAds").GetComponent<Button>().interactable);
 		Assert.Equal(change.Value, ProfileAssistant.main.local_profile[((ItemType)int.Parse(change.Key)).ConvertItemTypeString()]);
 	}

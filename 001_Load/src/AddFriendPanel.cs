@@ -85,15 +85,15 @@ public class AddFriendPanel : MonoBehaviour {
 	public void SendGetNearbyRequest() {
 		//流量控制
 		long now = ScoreScroll.GetTime();
+		//清空之前的item
+		AddFriendItem[] DestroyTargets = GetComponentsInChildren<AddFriendItem>(true);
+		foreach (AddFriendItem item in DestroyTargets) {
+			Destroy(item.gameObject);
+		}
 		// A query goes out only when more than 60000 GetTime units have passed since the last one.
 		// Otherwise the cached reply is replayed, and with none cached the list stays empty.
 		if (now - messageTime > 60000L) {
-			//清空之前的item
 			messageTime = now;
-			AddFriendItem[] DestroyTargets = GetComponentsInChildren<AddFriendItem>(true);
-			foreach (AddFriendItem item in DestroyTargets) {
-				Destroy(item.gameObject);
-			}
 			//发请求
 			int id = PopUserManager.main.popUser.userId;
 			MySocket.main.SocketSuccess += OnGetNearbySuccess;

@@ -7,7 +7,8 @@ public class CPanel : MonoBehaviour
 {
 	public static int uiAnimation = 0;
 
-	// The pages this panel belongs to. A panel of no page is left as it is when the page changes.
+	// The pages this panel belongs to, its own first: the others only keep it shown under them (as the
+	// waiting sign keeps the page that raised it). A panel of no page is left as it is when the page changes.
 	public List<string> pages = new List<string>();
 	// The clips of this object's Animation played when the panel shows and hides.
 	public string show = "Show";

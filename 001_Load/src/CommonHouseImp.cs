@@ -27,7 +27,7 @@ public class CommonHouseImp : HouseImp {
 
 	public override void Init()
 	{
-		
+		LevelProfile.main = GetLevel(GetCurrentLevel());
 	}
 
 	public override HouseMapPlayer GetMapPlayer()

@@ -29,6 +29,14 @@ public class LevelMap : MonoBehaviour
 		SnsSDKMgr.onFriendsChanged += UpdateFriendPlayer;
 	}
 
+	// The first pass goes into level 1 with only the house's data loaded: its map is loaded as well, so
+	// that the level's end finds the map player where it stands.
+	void Start()
+	{
+		if (path == null && HouseManager.main.GetCurrentHouse() != null)
+			LoadHouseMap(HouseManager.main.GetCurrentHouseName(), false);
+	}
+
 	void OnDestroy()
 	{
 		SnsSDKMgr.onFriendsChanged -= UpdateFriendPlayer;

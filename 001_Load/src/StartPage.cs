@@ -228,7 +228,10 @@ public class StartPage : MonoBehaviour
         }
         Scene gameScene = SceneManager.GetSceneByName("Game");
         SceneManager.SetActiveScene(gameScene);
-        HouseManager.main.LoadHouse("CommonHouse");
+        if (PlayerPrefs.GetInt("FirstPass") == 0)
+            FirstPass();
+        else
+            HouseManager.main.LoadHouse("CommonHouse");
 
         if (SpineSDKUserMgr.main.isLoggedin)
         {

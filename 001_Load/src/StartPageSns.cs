@@ -314,7 +314,10 @@ public class StartPageSns : MonoBehaviour
         }
         Scene gameScene = SceneManager.GetSceneByName("Game");
         SceneManager.SetActiveScene(gameScene);
-        HouseManager.main.LoadHouse("CommonHouse");
+        if (PlayerPrefs.GetInt("FirstPass") == 0)
+            FirstPass();
+        else
+            HouseManager.main.LoadHouse("CommonHouse");
         if (SpineSDKUserMgr.main.isLoggedin)
         {
             SpineSDK.main.SDKLanuchAnnoucement();

@@ -6,7 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // A page is the set of CPanels under this object that name it in their pages. Showing a page shows
-// its panels and hides the panels of other pages (panels of no page stay as they are).
+// the panels whose own (first) page it is, keeps its other panels as they are (shown only when they
+// were shown with the page before) and hides the panels of other pages (panels of no page stay as they are).
 public class UIAssistant : MonoBehaviour
 {
 	public static UIAssistant main;
@@ -188,7 +189,7 @@ public class UIAssistant : MonoBehaviour
 	{
 		foreach (CPanel panel in GetComponentsInChildren<CPanel>(true))
 			if (panel.pages.Count > 0)
-				panel.SetVisible(panel.pages.Contains(pageName), immediate);
+				panel.SetVisible(panel.pages.Contains(pageName) && (panel.pages[0] == pageName || panel.visible), immediate);
 	}
 
 	void Close(Page page)

@@ -142,7 +142,7 @@ public static class FriendPages
 	}
 
 	// The player's own row over the ScoreScroll of ranking rows, as FriendPanel and WorldPanel hold them.
-	static T Ranking<T>(T panel) where T : MonoBehaviour
+	internal static T Ranking<T>(T panel) where T : MonoBehaviour
 	{
 		GameObject my = SceneKit.Make("MyRank", panel.transform);
 		GameObject rankBack = SceneKit.Make("RankBack", my.transform);

@@ -38,9 +38,8 @@ public static class MailPages
 
 		Transform map = ui.Find("Map");
 		map.GetComponent<CPanel>().pages.AddRange(new[] { "MyGift", "Gift", "LevelUpWin", "BoosterUnlock", "Map1Complete", "LevelUpChallenge", "TreeHouseWin" });
-		// The mailbox button shows with the map, but not under the waiting and network-error signs, which show the map
-		// over other pages: it asks for the mails whenever it shows, and that request would come between a page's request
-		// and its reply.
+		// The mailbox button shows with the map, but not under the waiting and network-error signs: it asks for the mails
+		// whenever it shows, and that request would come between a page's request and its reply.
 		MyGiftButton giftButton = SceneKit.Button("MyGiftButton", ui, () => UIAssistant.main.ShowPage("MyGift"), false).gameObject.AddComponent<MyGiftButton>();
 		giftButton.gameObject.AddComponent<CPanel>().pages.AddRange(map.GetComponent<CPanel>().pages.Where(p => p != "NetWaiting" && p != "NetOff"));
 		giftButton.redTransform = SceneKit.Label("Badge", giftButton.transform, "New").transform;

@@ -1,5 +1,5 @@
 // Builds what the scene Game held for the map: the pages the map opens (the level's popup with
-// its number, stars and Play, not enough lives, loading), the lives button, the chapter cards with their list
+// its number, stars, Play and friends ranking, not enough lives, loading), the lives button, the chapter cards with their list
 // (MiniMap, MiniMapLocator) and the bag with its stamina item.
 using System;
 using UnityEngine;
@@ -19,6 +19,10 @@ public static class MapPages
 		info.stars = SceneKit.Label("Stars", popup);
 		StarLevelButton play = SceneKit.Make<StarLevelButton>("Play", popup);
 		play.GetComponent<Button>().onClick.AddPersistentListener(play.OnClick);
+		// The level's friends ranking, with the way to add friends and to the world ranking.
+		FriendPanel ranking = FriendPages.Ranking(SceneKit.Make<FriendPanel>("Ranking", popup));
+		ranking.addButton = SceneKit.Button("AddFriends", ranking.contentTransform, () => UIAssistant.main.ShowPage("Friends")).gameObject;
+		SceneKit.Button("World", popup, () => UIAssistant.main.ShowPage("WorldPanel"));
 		Close(popup);
 
 		Transform noLives = SceneKit.Panel("NotEnoughLives", ui, "NotEnoughLives").transform;

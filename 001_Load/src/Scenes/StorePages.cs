@@ -32,10 +32,13 @@ public static class StorePages
 		SceneKit.Make<ItemCounter>("Diamonds", page.transform).itemId = "seed";
 		StoreTogglePanel tabs = page.AddComponent<StoreTogglePanel>();
 		Transform toggles = SceneKit.Make("Tabs", page.transform).transform;
+		ToggleGroup group = toggles.gameObject.AddComponent<ToggleGroup>();
 		foreach (string tab in new[] { "gift", "item", "gold" })
 		{
 			string name = char.ToUpper(tab[0]) + tab.Substring(1);
-			SceneKit.Set(tabs, tab + "Toggle", SceneKit.Make<Toggle>(name, toggles));
+			Toggle toggle = SceneKit.Make<Toggle>(name, toggles);
+			toggle.group = group;
+			SceneKit.Set(tabs, tab + "Toggle", toggle);
 			SceneKit.Set(tabs, tab + "Panel", SceneKit.Make(name + "Panel", page.transform, false));
 		}
 		Transform items = page.transform.Find("ItemPanel");
