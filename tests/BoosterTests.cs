@@ -133,4 +133,15 @@ public class BoosterTests : MapTest
 		Assert.Equal(count, Slot.all.Values.Count(s => s.GetChip() && s.GetChip().name.StartsWith("RainbowHeart")));
 		Assert.Empty(Engine.Errors);
 	}
+
+	// With every cube matching there is no cube to take a colour bomb: none is added, and the game goes on.
+	[Fact]
+	public void NoColourBombIsAddedWhileEveryCubeIsMatching()
+	{
+		Play(0, Level());
+		foreach (DestroyCube cube in UnityEngine.Object.FindObjectsOfType<DestroyCube>()) cube.matching = true;
+		var add = System.Threading.Tasks.Task.Run(() => FieldAssistant.main.AddPowerup("RainbowHeart"));
+		Assert.True(add.Wait(5000), "AddPowerup did not return");
+		Assert.Null(add.Result);
+	}
 }

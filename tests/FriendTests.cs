@@ -62,7 +62,16 @@ public class FriendTests : GameTest
 	public void ConnectBindsTheStandInAccountWithItsFriendsAndDisconnectUnbindsIt()
 	{
 		Game();
+		// Opened and closed before, the panel still takes the bind result once.
+		for (int i = 0; i < 2; i++)
+		{
+			Click("UI/Map/FaceBookButton");
+			Click("UI/FaceBookPanel/Close");
+		}
+		// The map shown again asks for the mails: their replies come before the bind.
+		Settle();
 		Connect();
+		Assert.Single(SnsSDKMgr.onBindSnsSuccess.GetInvocationList(), d => d.Target is FBPanel);
 		GameServer.User user = server.FindUser(Me);
 		Assert.Equal((1, "guest-0001"), (user.snsType, user.snsAccount));
 		Assert.Equal("Tom", SnsSDKMgr.friends[9002].snsName);
@@ -218,6 +227,12 @@ public class FriendTests : GameTest
 		Game();
 		Connect();
 		Tab("Message");
+		// A second full load asked while the first is on its way leaves the first to finish.
+		PopMsgManager.main.GetMessagetAll();
+		PopMsgManager.main.GetMessagetAll();
+		Until(() => Answered("RequestMessageGetAll"));
+		Settle();
+		Assert.Equal(2, PopMsgManager.main.GetMessages(-1).Count);
 		Text lines = Find("UI/Friends/Message/Chat/Lines").GetComponent<Text>();
 		Until(() => lines.text == "9001: Hello everyone!\n9002: Who is on level 5?");
 		Find("UI/Friends/Message/Chat/Text").GetComponent<InputField>().text = "Hi all";

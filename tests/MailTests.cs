@@ -83,6 +83,14 @@ public class MailTests : GameTest
 		Assert.Equal("MyGift", UIAssistant.main.GetCurrentPage());
 		Assert.Equal(0, Profile["seed"]);
 		Assert.True(Shown("UI/MyGift/List/Content/Mail1"));
+
+		// Opened again, it lists what the server holds now, though another request's reply comes first.
+		Click("UI/MyGift/Close");
+		MySocket.main.Send(new RequestGetNearby(UserId));
+		Click("UI/MyGiftButton");
+		Until(() => PopMailManager.main.mPopMails.content.Count == 0);
+		Settle();
+		Assert.Equal(0, Find("UI/MyGift/List/Content").transform.childCount);
 	}
 
 	// Each button on the map as its rule says, for the events, offers and check-in state the server gives.

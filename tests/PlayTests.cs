@@ -166,6 +166,8 @@ public class PlayTests : GameTest
 		Until(() => UIAssistant.main.GetCurrentPage() == page && LevelMap.main.currentLevel == mapLevel && !PlayerPrefs.GetString("PopRequests").Contains("PopEndLevelRequest"));
 		Assert.Equal(level, LevelProfile.main.level);
 		Assert.Equal(0, Find("GameField/Slots").transform.childCount);
+		// The targets put away with the level no longer take its refresh.
+		Assert.DoesNotContain(TargetElement.refresh.GetInvocationList(), d => d.Target is TargetElement t && !t.gameObject.activeInHierarchy);
 		Assert.Empty(Engine.Errors);
 	}
 

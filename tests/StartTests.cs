@@ -110,6 +110,38 @@ public class StartTests : MapTest
 		Assert.Equal(new[] { 1, 2 }, LoadLevelData.allLevel.Keys.OrderBy(k => k));
 		Assert.Equal(6, LoadLevelData.allLevel[1].width);
 		Assert.Equal("v2", PlayerPrefs.GetString("levelVersion"));
+
+		// The next version's download fails (the server has no bundles for it yet); a later start fetches it.
+		server.Settings.levelVersion = "v3";
+		Restart();
+		GameServer.LevelVersion v3 = new GameServer.LevelVersion { levels = (Newtonsoft.Json.Linq.JArray)server.Settings.levelVersions["v2"].levels.DeepClone() };
+		v3.levels[0]["firstStarScore"] = 333;
+		server.Settings.levelVersions["v3"] = v3;
+		Restart();
+		Until(() => LoadLevelData.allLevel.Count > 0);
+		Assert.Equal(333, LoadLevelData.allLevel[1].firstStarScore);
+	}
+
+	void Restart()
+	{
+		Engine.Reset();
+		Scenes.Register();
+		LoadLevelData.allLevel.Clear();
+		Splash();
+	}
+
+	// The Oppo SDK answers the callbacks it is asked with: the account's token and id, and its user info.
+	[Fact]
+	public void TheOppoSdkAnswersTheUserInfoItIsAskedFor()
+	{
+		SplashScene.sdk = SDKCenter.SDKType.OppoSDK;
+		Splash();
+		bool token = false, user = false;
+		SDKCenter.Instance.SDKGetUserInfo(() => token = true, null);
+		((OppoSDK)SDKCenter.Instance.SDK).GetSnsUserInfo(() => user = true, null);
+		Until(() => token && user);
+		OppoSDK.OppoUserInfo info = (OppoSDK.OppoUserInfo)SDKCenter.Instance.GetUserInfo();
+		Assert.Equal(("token-guest-0001", "guest-0001"), (info.token, info.ssoid));
 	}
 
 	[Fact]

@@ -69,6 +69,12 @@ public class AddFriendPanel : MonoBehaviour {
 		MySocket.main.SocketFailed -= OnAddNearbyFail2;
 	}
 
+	// A search still on its way when the panel goes is answered to nobody.
+	void OnDestroy() {
+		MySocket.main.SocketSuccess -= OnFindUserSuccess;
+		MySocket.main.SocketFailed -= OnFindUserFail;
+	}
+
 	private void add(PopOtherUser u) {
 		GameObject o = ContentAssistant.main.GetItem ("PlayerNearby", true);
 		AddFriendItem item = o.GetComponent<AddFriendItem> ();
@@ -200,8 +206,11 @@ public class AddFriendPanel : MonoBehaviour {
 	//显示添加附近玩家的页面
 	//-------------------
 	public void showAddNearby(string name) {
-		// Needs a nearby reply to have filled userList. The first entry whose name matches is
-		// shown, and later duplicates are never reached.
+		// Needs a nearby reply to have filled userList; a blank item shown without one does nothing.
+		// The first entry whose name matches is shown, and later duplicates are never reached.
+		if (userList == null) {
+			return;
+		}
 		int length = userList.Count;
 		for(int i=0;i<length;i++) {
 			if(userList[i].name == name) {

@@ -159,13 +159,11 @@ public class BerryStorePurchaserIAP : MonoBehaviour
     {
         Debug.Log("OnPurchaseSuccess");
 
-        // The three strings are compared with string.Empty, so a null value still passes this
-        // check.
         if (
             PopUserManager.main.popUser != null
-            && oid != string.Empty
-            && currency != string.Empty
-            && value != string.Empty)
+            && !string.IsNullOrEmpty(oid)
+            && !string.IsNullOrEmpty(currency)
+            && !string.IsNullOrEmpty(value))
         {
             SpineSDK.main.SDKAnalyticsPay(
                 PopUserManager.main.popUser.userId.ToString(), "0", "0",

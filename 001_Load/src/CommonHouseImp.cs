@@ -313,8 +313,7 @@ public class CommonHouseImp : HouseImp {
 	}
 
 	private void SyncData() {
-		// A null popUser throws here.
-		if (PopUserManager.main.popUser.userId != PopUserManager.TEMP_USER_ID) {
+		if (PopUserManager.main.popUser != null && PopUserManager.main.popUser.userId != PopUserManager.TEMP_USER_ID) {
 			RequestSyncBackgroud request = PopUserManager.main.GenerateSyncBackgroudData();
 			if (request != null) {
 				MySocket.main.Send(request);
@@ -500,7 +499,7 @@ public class CommonHouseImp : HouseImp {
 				UIAssistant.main.ShowPage(pageName, giftUnlock.gifts, () => {
 					if (needLoadNextLevel) {
 						// The next level is opened only if it is not beyond the unlocked frontier.
-						if (LevelProfile.main.level + 1 >= ProfileAssistant.main.local_profile.current_level) {
+						if (LevelProfile.main.level + 1 <= ProfileAssistant.main.local_profile.current_level) {
 							LoadLevel(LevelProfile.main.level + 1);
 						}
 					}
@@ -508,7 +507,7 @@ public class CommonHouseImp : HouseImp {
 			} 
 		}
 		else if (needLoadNextLevel) {
-			if (LevelProfile.main.level + 1 >= ProfileAssistant.main.local_profile.current_level) {
+			if (LevelProfile.main.level + 1 <= ProfileAssistant.main.local_profile.current_level) {
 				LoadLevel(LevelProfile.main.level + 1);
 			}
 		}

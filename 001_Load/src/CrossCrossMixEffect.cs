@@ -80,7 +80,7 @@ public class CrossCrossMixEffect : BombMixEffect {
 		// Four fronts step outward one cell per crushInterval, so the cross spreads over time. The
 		// loop ends only when every front has left the board.
 		while (true) {
-			if (crushLeftX < 0 && crushRightX > width && crushDownY < 0 && crushUpY > height)
+			if (crushLeftX < 0 && crushRightX >= width && crushDownY < 0 && crushUpY >= height)
 				break;
 			
 			if (crushLeftX >= 0) {

@@ -27,8 +27,9 @@ public class FBPanel : MonoBehaviour {
 
 	void OnEnable (){
 		Refresh();
-		// Handlers are added on every enable and never removed, because OnDisable is empty. Each
-		// re-enable stacks one more subscription.
+		// Handlers stay while the panel is hidden (the bind result comes under NetWaiting), so each
+		// enable drops them before adding them once, and they go when the panel is destroyed.
+		OnDestroy();
 		SnsSDKMgr.onBindSnsSuccess += OnLoginSuccess;
 		SnsSDKMgr.onBindSnsFail += OnLoginFail;
 		SnsSDKMgr.onUnbindSnsSuccess += OnLogoutSuccess;
@@ -36,6 +37,13 @@ public class FBPanel : MonoBehaviour {
 	}
 
 	void OnDisable () {
+	}
+
+	void OnDestroy () {
+		SnsSDKMgr.onBindSnsSuccess -= OnLoginSuccess;
+		SnsSDKMgr.onBindSnsFail -= OnLoginFail;
+		SnsSDKMgr.onUnbindSnsSuccess -= OnLogoutSuccess;
+		SnsSDKMgr.onUnbindSnsFail -= OnLogoutFail;
 	}
 
 	void OnLoginSuccess () {

@@ -1243,9 +1243,9 @@ public class FieldAssistant : MonoBehaviour
 			return null;
 		}
 
-		// For colour elements the offset from the base ID is the colour index. Other elements get
-		// level offset plus one.
-		int color = chipData.color ? (chipType - chipData.levelEditorID) : -1;
+		// For colour elements the base ID is any colour and the offset minus one is the colour
+		// index. Other elements get level offset plus one.
+		int color = chipData.color ? (chipType - chipData.levelEditorID - 1) : -1;
 
 		if(chipData.color && color < 0)
 		{
@@ -1499,18 +1499,21 @@ public class FieldAssistant : MonoBehaviour
 	//追加增益效果
 	public Chip AddPowerup(string powerup)
 	{
-		DestroyCube[] cubes = GameObject.FindObjectsOfType<DestroyCube>();
+		List<DestroyCube> cubes = new List<DestroyCube>(GameObject.FindObjectsOfType<DestroyCube>());
 
 
-		if(cubes.Length == 0)
+		if(cubes.Count == 0)
 		{return null;}
 		
 		DestroyCube cube = null;
-		// Redraws random cubes until one is not matching and not under an appendix that protects
-		// its colour.
+		// Draws random cubes, each at most once, until one is not matching and not under an
+		// appendix that protects its colour; with none such there is no powerup.
 		while(cube == null || cube.matching)
 		{
-			cube = cubes[UnityEngine.Random.Range(0, cubes.Length)];
+			if(cubes.Count == 0)
+			{return null;}
+			cube = cubes[UnityEngine.Random.Range(0, cubes.Count)];
+			cubes.Remove(cube);
 			SlotForChip sfc = cube.chip.parentSlot;
 			PopFish.Slot slot = PopFish.Slot.GetSlot(sfc.slot.x, sfc.slot.y);
 			AppendixInterface appendix = slot.GetAppendix();

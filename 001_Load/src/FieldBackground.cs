@@ -21,6 +21,11 @@ public class FieldBackground : MonoBehaviour
     {
 		LoadBackground();
     }
+
+	void OnDestroy()
+	{
+		UIAssistant.onScreenResize -= LoadBackground;
+	}
     
     void LoadBackground()
     {

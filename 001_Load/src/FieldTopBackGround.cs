@@ -17,6 +17,11 @@ public class FieldTopBackGround : MonoBehaviour {
 	{
 		LoadBackground();
 	}
+
+	void OnDestroy()
+	{
+		UIAssistant.onScreenResize -= LoadBackground;
+	}
 	
 	/// <summary>
 	/// Each image is updated only when both its sprite and its Image are set. A null one is left

@@ -92,7 +92,7 @@ public class FriendPanel : MonoBehaviour
 			psiu.score = GetMyScore(LevelProfile.main.level);
 			add(0,psiu);
 			addButton.transform.SetParent(contentTransform);
-			GetComponentInChildren<ScoreScroll>().Init(1,1);
+			GetComponentInChildren<ScoreScroll>().Init(1,0);
 			return ;
 		}
 		List<PopScoreWithUserInfo> list = SnsSDKMgr.friendScore[LevelProfile.main.level];

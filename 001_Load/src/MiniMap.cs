@@ -136,8 +136,9 @@ public class MiniMap : MonoBehaviour
 		{
 			int playerMapLevel = player - startLevel;
 			int totalMapLevel = endLevel - startLevel;
-			// For example, start 1, end 11 and current level 6 give 5 / 10 = 0.5.
-			float progress = (float)playerMapLevel/(float)totalMapLevel;
+			// For example, start 1, end 11 and current level 6 give 5 / 10 = 0.5; a chapter of one
+			// level gives 0.
+			float progress = totalMapLevel > 0 ? (float)playerMapLevel/(float)totalMapLevel : 0f;
 			SetProgress(progress);
 			SetPlayerVisible(true);
 			SetPlayerProgress(progress);

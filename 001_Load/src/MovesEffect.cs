@@ -20,7 +20,7 @@ public class MovesEffect : MonoBehaviour
 	
 	void OnDisable()
 	{
-		StopCoroutine(CheckMoves());
+		StopAllCoroutines();
 	}
 
 	IEnumerator CheckMoves()

@@ -18,7 +18,10 @@ public class MyGiftPanel : MonoBehaviour
         {
             return;
         }
-        // These handlers detach themselves on success or failure, so each claim subscribes afresh.
+        // These handlers detach themselves on success or failure, so each claim subscribes afresh,
+        // once however often it is tapped before the reply.
+        PopMailManager.main.GetAllGiftSuccessCallBack -= OnGetAllGiftSuccess;
+        PopMailManager.main.GetAllGiftFailedCallBack -= OnGetAllGiftFailed;
         PopMailManager.main.GetAllGiftSuccessCallBack += OnGetAllGiftSuccess;
         PopMailManager.main.GetAllGiftFailedCallBack += OnGetAllGiftFailed;
         PopMailManager.main.GetAllGift();
@@ -99,9 +102,9 @@ public class MyGiftPanel : MonoBehaviour
                     } 
                     else 
                     { 
-                        // The first gift object of each id is stored as is, so later sums change
-                        // that mail's gift in place.
-                        itemWithNumList.Add(item); 
+                        // A copy of the first gift of each id is stored, so the sums leave the
+                        // mail's gift as it is.
+                        itemWithNumList.Add(new GameItemWithNum(item.itemId, item.itemNum)); 
                     }
                 }
             }

@@ -65,13 +65,13 @@ public class PopMsgManager : MonoBehaviour
 
     /// <summary>
     /// Loads the full history at most once. Any call made while loading is in progress, or after it
-    /// has finished, reports failure at once instead of sending.
+    /// has finished, reports failure at once instead of sending, and leaves a load in progress be.
     /// </summary>
     public void GetMessagetAll()
     {
         if (isInited || isIniting)
         {
-            OnGetMessagetAllFail(null, null);
+            onGetMessageFail();
             return;
         }
 
@@ -100,11 +100,14 @@ public class PopMsgManager : MonoBehaviour
 
     void OnGetMessagetAllSuccess(object sender, EventArgs e)
     {
+        // Another request's reply that comes first is passed over.
+        if (!(e is PopMsg))
+        {
+            return;
+        }
         Debug.Log("OnGetMessagetAllSuccess");
         MySocket.main.SocketSuccess -= OnGetMessagetAllSuccess;
         MySocket.main.SocketFailed -= OnGetMessagetAllFail;
-        // Marked as loaded even when the payload is not a PopMsg; in that case no messages are
-        // added and no callback fires.
         isInited = true;
         isIniting = false;
         var popMsg = e as PopMsg;
@@ -157,6 +160,10 @@ public class PopMsgManager : MonoBehaviour
 
     void OnGetMessagetNewSuccess(object sender, EventArgs e)
     {
+        if (!(e is PopMsg))
+        {
+            return;
+        }
         Debug.Log("OnGetMessagetNewSuccess!");
         MySocket.main.SocketSuccess -= OnGetMessagetNewSuccess;
         MySocket.main.SocketFailed -= OnGetMessagetNewFail;

@@ -169,8 +169,8 @@ public class OppoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsU
     /// </summary>
     public class OppoUserInfo
     {
-        private string token;
-        private string ssoid;
+        public string token;
+        public string ssoid;
     }
 
     public OppoUserInfo TokenSsoidUserInfo;
@@ -181,6 +181,8 @@ public class OppoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsU
     /// <param name="GetUserInfoFaildCallback"></param>
     public void GetUserInfo(SDKCenter.CallBack GetUserInfoSuccessCallback, SDKCenter.CallBack GetUserInfoFaildCallback)
     {
+        GetUserInfoSuccess = GetUserInfoSuccessCallback;
+        GetUserInfoFaild = GetUserInfoFaildCallback;
         if (ajo != null)
         {
             ajo.Call("OppoGetUserInfo");
@@ -237,6 +239,7 @@ public class OppoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsU
     /// <param name="GetUserInfoFaildCallback"></param>
     public void GetSnsUserInfo(SDKCenter.CallBack GetUserInfoSuccessCallback, SDKCenter.CallBack GetUserInfoFaildCallback)
     {
+        GetSnsUserInfoSuccess = GetUserInfoSuccessCallback;
         if (ajo != null)
         {
             ajo.Call("OppoGet");
@@ -253,6 +256,10 @@ public class OppoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsU
     public void RecvSnsUserInfo(string jsonString)
     {
         OppoSnsUserInfo snsUserInfo = JsonUtility.FromJson<OppoSnsUserInfo>(jsonString);
+        if (GetSnsUserInfoSuccess != null)
+        {
+            GetSnsUserInfoSuccess.Invoke();
+        }
         SpineSDKUserMgr.main.RequestFailed += SysUserFaild;
         SpineSDKUserMgr.main.RequestSuccess += SysUserSuccess;
         SpineSDKUserMgr.main.SynUserInGameData(5, snsUserInfo.ssoid, snsUserInfo.userName, string.Empty, null, null);

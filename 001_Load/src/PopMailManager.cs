@@ -203,9 +203,9 @@ public class PopMailManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Success and failure handlers are attached to the shared socket events before sending. Each
-    /// handler removes both when it runs, so any other response that completes first will also
-    /// trigger them.
+    /// Success and failure handlers are attached to the shared socket events before sending. The
+    /// success handler passes over any other reply that completes first; each handler removes both
+    /// when it takes its reply.
     /// </summary>
     void SendCheckAllMailRequest()
     {
@@ -218,11 +218,13 @@ public class PopMailManager : MonoBehaviour
     }
     void OnGetAllMailSuccess(object sender, EventArgs e)
     {
+        if (!(e is PopMails))
+        {
+            return;
+        }
         MySocket.main.SocketSuccess -= OnGetAllMailSuccess;
         MySocket.main.SocketFailed -= OnGetAllMailFail;
 
-        // If the payload is not a PopMails, the previous list is kept and success is still
-        // reported with it, which may be null.
         PopMails checkMailPopMessage = e as PopMails;
         if (checkMailPopMessage != null)
         {
@@ -275,6 +277,8 @@ public class PopMailManager : MonoBehaviour
     void SendGetGiftAllRequest()
     {
         int userId = PopUserManager.main.popUser.userId;
+        MySocket.main.SocketSuccess -= OnGetAllGiftSuccess;
+        MySocket.main.SocketFailed -= OnGetAllGiftFail;
         MySocket.main.SocketSuccess += OnGetAllGiftSuccess;
         MySocket.main.SocketFailed += OnGetAllGiftFail;
         Request getAllGiftMessage = new RequestMailGetAllGift(userId);

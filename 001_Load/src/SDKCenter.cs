@@ -71,14 +71,14 @@ public class SDKCenter : MonoBehaviour
         {
             try {
                 ((ISDKLogin)SDK).Login(c1, c2);
-            }catch{}
+            }catch{ c2(); }
         }
         else
         {
             try
             {
                 ((ISDKMultLogin)SDK).Login(LoginType, c1, c2);
-            }catch{}
+            }catch{ c2(); }
         }
     }
 
@@ -253,7 +253,7 @@ public class SDKCenter : MonoBehaviour
             SplashTips = GameObject.Find("Canvas").transform.FindChild("Tips").gameObject;
         }
       SplashTips.SetActive(true);
-      SplashTips.GetComponent<Tips>().textComponent.text="请保持网络通畅！";
+      SplashTips.GetComponent<Tips>().textComponent.text=TipText;
 
       StartCoroutine(WaitForTime(1.3f, delegate ()
       {

@@ -226,10 +226,9 @@ public class SpineSDKUserMgr : MonoBehaviour
 							{
 								inviters = tempInviters;
 							}
-							// The settings type is sent here, not the local snsType from the
-							// fallback above. When settings hold NONE this passes 0, and
-							// SynUserInGameData then takes the non-SNS branch.
-							SynUserInGameData((int)PopSettingAssistant.main.loginSnsType, obj.id, obj.name, obj.playerImageUrl, friends, inviters);
+							// The SNS that is logged in is sent, the server user's type where
+							// settings hold NONE.
+							SynUserInGameData((int)snsType, obj.id, obj.name, obj.playerImageUrl, friends, inviters);
 						});
 					});
 				}

@@ -119,10 +119,10 @@ public class StartPage : MonoBehaviour
                     string local_version = PlayerPrefs.GetString("levelVersion");//获取本地的version
                     if (!version.levelVersionInfo.levelVersionName.Equals(local_version))
                     {
-                        PlayerPrefs.SetString("levelVersion", version.levelVersionInfo.levelVersionName);//保存服务器的version
                         PlayerPrefs.SetString("levelVersionUrl", version.levelVersionInfo.levelVersionUrl);//保存服务器的URL
                         yield return StartCoroutine(loadAssetbundleToLocal(version.levelVersionInfo.levelVersionUrl, "UpdateLevel.assetbundle"));
                         yield return StartCoroutine(loadAssetbundleToLocal(version.levelVersionInfo.levelVersionUrl, "UpdateLevelTree.assetbundle"));
+                        PlayerPrefs.SetString("levelVersion", version.levelVersionInfo.levelVersionName);//下载之后保存服务器的version
                     }
                     else
                     {
@@ -349,6 +349,8 @@ public class StartPage : MonoBehaviour
         {
             Debug.Log(w.error);
             Debug.Log("re try " + path);
+            // The old bundle of this name goes, so that the next start downloads it again.
+            DeleteFile(Application.persistentDataPath + "/", name);
             yield break;
         }
         if (w.isDone)
@@ -415,6 +417,9 @@ public class StartPage : MonoBehaviour
         {
             UpdateLevel(ref LoadLevelData.allTree, source);
         }
+        // The levels are read, so the bundle and its download are let go.
+        resources.Unload(false);
+        www.Dispose();
     }
 
     private void UpdateLevel(ref Dictionary<int, LevelProfile> all, GameObject ga)

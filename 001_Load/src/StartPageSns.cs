@@ -115,10 +115,10 @@ public class StartPageSns : MonoBehaviour
                     string s_version = PlayerPrefs.GetString("levelVersion");
                     if (!response.levelVersionInfo.levelVersionName.Equals(s_version))
                     {
-                        PlayerPrefs.SetString("levelVersion", response.levelVersionInfo.levelVersionName);
                         PlayerPrefs.SetString("levelVersionUrl", response.levelVersionInfo.levelVersionUrl);
                         yield return StartCoroutine(loadAssetbundleToLocal(response.levelVersionInfo.levelVersionUrl, "UpdateLevel.assetbundle"));
                         yield return StartCoroutine(loadAssetbundleToLocal(response.levelVersionInfo.levelVersionUrl, "UpdateLevelTree.assetbundle"));
+                        PlayerPrefs.SetString("levelVersion", response.levelVersionInfo.levelVersionName);
                     }
                     else
                     {
@@ -398,6 +398,8 @@ public class StartPageSns : MonoBehaviour
         {
             Debug.Log(w.error);
             Debug.Log("re try " + path);
+            // The old bundle of this name goes, so that the next start downloads it again.
+            DeleteFile(Application.persistentDataPath + "/", name);
             yield break;
         }
         if (w.isDone)
@@ -463,6 +465,9 @@ public class StartPageSns : MonoBehaviour
             {
                 UpdateLevel(ref LoadLevelData.allTree, obj);
             }
+            // The levels are read, so the bundle and its download are let go.
+            loadedAssetBundle.Unload(false);
+            www.Dispose();
         }
     }
 

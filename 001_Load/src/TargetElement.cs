@@ -24,6 +24,12 @@ public class TargetElement : MonoBehaviour
        
     }
 
+    // A pooled or destroyed element leaves the shared refresh; InitInvoke adds it again when reused.
+    void OnDisable()
+    {
+        refresh -= UpdateLabel;
+    }
+
     private float lastTime;
     void Update()
     {

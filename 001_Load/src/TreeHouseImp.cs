@@ -70,8 +70,8 @@ public class TreeHouseImp : HouseImp
                 }
             }
             // Progress is the last finished stage, so the stage to play is one past it: progress 2
-            // gives stage 3.
-            currentTreeLevel = userData.progress + 1;
+            // gives stage 3, clamped to the top stage once all are finished.
+            SetCurrentLevel(userData.progress + 1);
         }
     }
 
@@ -382,7 +382,7 @@ public class TreeHouseImp : HouseImp
                 if (needLoadNextLevel)
                 {
                     // Auto-loads the next stage only when it is not past the unlocked one.
-                    if (LevelProfile.main.level + 1 >= GetCurrentLevel())
+                    if (LevelProfile.main.level + 1 <= GetCurrentLevel())
                     {
                         LoadLevel(LevelProfile.main.level + 1);
                     }
@@ -395,9 +395,9 @@ public class TreeHouseImp : HouseImp
             Transform toPalaceTransform = path.GetPalaceTransform(currentLevel);
             player.Move(fromLevelButton, toPalaceTransform, delegate
             {
-                // Reward keys use progress numbering: after clearing stage N, progress is N, and
-                // playLevel is clamped to N, so N - 1 is looked up.
-                int level = playLevel - 1;
+                // Reward keys use progress numbering: after clearing stage N, progress is N, and N
+                // is looked up.
+                int level = eventData.progress;
                 if (eventData.levelRewards.ContainsKey(level) && 
                     !eventData.rewardCollect.Contains(level))
                 {

@@ -73,6 +73,8 @@ public class Wheel : MonoBehaviour {
 	{
 		mSpeed = 0.0f;
 		mState = WheelState.Stay;
+		SetPointerSpeed(mSpeed);
+		SetWheelSpeed(mSpeed);
 	}
 
 	public void SlowDownTo(int partID)

@@ -72,6 +72,8 @@ public class WheelPanel : MonoBehaviour
 		SpineSDKUserMgr.main.RequestSuccess -= OnUserLoginSuccess;
 		SpineSDKUserMgr.main.RequestFailed -= OnUserLoginFailed;
 
+		// The play button comes back, so that the player can try again.
+		SetState(WheelPanelState.Play);
 		UIAssistant.main.ShowTips("NetOff_Desc");
 	}
 
@@ -263,8 +265,15 @@ public class WheelPanel : MonoBehaviour
 
 	void OnDisable()
 	{
-		// Disabling always stops the wheel and the lights, whatever state it was in.
+		// Disabling always stops the wheel and the lights, whatever state it was in, and drops the
+		// wait for full speed; CheckState adds it again on enable.
+		Wheel.OnReachMaxSpeed -= OnWheelReachMaxSpeed;
 		SetState(WheelPanelState.Disable);
+	}
+
+	void OnDestroy()
+	{
+		Wheel.OnSlowDownToEnd -= OnWheelStop;
 	}
 
     public void Claim()

@@ -38,7 +38,7 @@ public class WheelPart : MonoBehaviour {
 
 		// "NoLimitLives" always shows its count as hours, even 1, and overrides the text set
 		// above.
-		if (itemString == "NoLimitLives")
+		if (itemString == "NoLimitLives" && itemName)
 		{
 			itemName.text = itemCount.ToString() + "H";
 		}

@@ -63,6 +63,13 @@ namespace UnityEngine
             error = err;
             isDone = true;
         }
+
+        /// <summary>Lets the downloaded bytes and the bundle made of them go.</summary>
+        public void Dispose()
+        {
+            bytes = new byte[0];
+            bundle = null;
+        }
     }
 
     public class AssetBundle : Object
@@ -71,6 +78,13 @@ namespace UnityEngine
         public Object mainAsset { get; private set; }
 
         AssetBundle(Object mainAsset) { this.mainAsset = mainAsset; }
+
+        /// <summary>Lets the bundle go; with unloadAllLoadedObjects its main object is destroyed as well.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects && mainAsset != null) Destroy(mainAsset);
+            mainAsset = null;
+        }
 
         /// <summary>
         /// Makes a bundle from downloaded bytes in the game server's format: UTF-8 JSON of one GameObject tree,
