@@ -136,12 +136,12 @@ public class BoosterTests : MapTest
 
 	// With every cube matching there is no cube to take a colour bomb: none is added, and the game goes on.
 	[Fact]
-	public void NoColourBombIsAddedWhileEveryCubeIsMatching()
+	public async System.Threading.Tasks.Task NoColourBombIsAddedWhileEveryCubeIsMatching()
 	{
 		Play(0, Level());
 		foreach (DestroyCube cube in UnityEngine.Object.FindObjectsOfType<DestroyCube>()) cube.matching = true;
 		var add = System.Threading.Tasks.Task.Run(() => FieldAssistant.main.AddPowerup("RainbowHeart"));
-		Assert.True(add.Wait(5000), "AddPowerup did not return");
-		Assert.Null(add.Result);
+		Assert.Same(add, await System.Threading.Tasks.Task.WhenAny(add, System.Threading.Tasks.Task.Delay(5000)));
+		Assert.Null(await add);
 	}
 }
