@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// J34: the guide of level 4 (001_Load/Data/Guides.json): a swap on its two cells, then the moves shown until a click.
+// J34: the guide of level 4 (Data/Guides.json): a swap on its two cells, then the moves shown until a click.
 public class GuideTests : MapTest
 {
 	static PopSessionAssistant Session { get { return PopSessionAssistant.main; } }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SceneManagement: a scene is a builder (the game's own code in 001_Load/src/Scenes/)
+// Stand-in for UnityEngine.SceneManagement: a scene is a builder (the game's own code in src/Scenes/)
 // registered under its name; loading runs the builder as Unity would deserialize the scene, then wakes its objects.
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class FieldPages
 {
-	// The board's element table (001_Load/Data/PopElements.json).
+	// The board's element table (Data/PopElements.json).
 	[Serializable]
 	class ElementFile
 	{

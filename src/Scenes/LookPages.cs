@@ -2,7 +2,7 @@
 // buttons (their mute icons), the button sounds, the back key on the pages' Close buttons, the number font read
 // from its .fnt, the map's decorations (a Spine fountain, the girl with her butterfly, a scrolling waterfall,
 // a drifting cloud), UIMain's gold bar, the raw socket's sender; on the board's side the guides of the guided
-// levels (001_Load/Data/Guides.json) with their overlay on the guide camera (which the UI camera adjusts), the
+// levels (Data/Guides.json) with their overlay on the guide camera (which the UI camera adjusts), the
 // Field page's backgrounds and the crush effect the board hands out.
 using System.Collections.Generic;
 using I2.Loc;

@@ -1,7 +1,7 @@
 // The board pieces' templates that ContentAssistant hands out (the prefabs the scene Game held): the
 // blocks (Block, Ice, WindMill, BowlingHouse, Toaster), the appendixes (Bubble, Cage, Fence), the
 // chips (Stone, CatBox, Sugar, Toy, and LightCube, MagicHat and TimeBomb in each colour), the toy
-// exit's sign; their ids are those of 001_Load/Data/PopElements.json.
+// exit's sign; their ids are those of Data/PopElements.json.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -13,7 +13,7 @@ public static class GameMap
 	public const float LevelStep = 300f;
 	public const float LevelSide = 150f;
 
-	// The base levels that ship with the game (001_Load/Data/Levels.json), as the scene's Level objects held them.
+	// The base levels that ship with the game (Data/Levels.json), as the scene's Level objects held them.
 	[System.Serializable]
 	class LevelFile
 	{
