@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using JALVEDOR.Game;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JALVEDOR.Game;
 using UnityEngine.UI;
 
 public class AddFriendItem : MonoBehaviour {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using JALVEDOR.Game;
 using static SDKCenter;
 using static OppoSDK;
 using static YSDK;

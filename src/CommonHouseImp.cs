@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PopFish;
-using PopFish.Model.Server;
 using UnityEngine;
 
 public class CommonHouseImp : HouseImp {

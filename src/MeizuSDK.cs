@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SocketProto;
 using UnityEngine;
 
 public class MeizuSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsUserInfo

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SocketProto;
 using UnityEngine;
 
 public class OppoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsUserInfo, ISDKExit

@@ -8,9 +8,7 @@ using System.IO;
 using System.Collections.Generic;
 using Assets._Solsalor.Match_Tree_Engine.Scripts.Load;
 using UnityEngine.SceneManagement;
-using Assets._Solsalor.Match_Tree_Engine.UI.EasterEggs;
 using System.Collections;
-using National.GUIElements;
 using UnityEngine.Advertisements;
 using PopFish;
 
