@@ -93,9 +93,9 @@ public class PopMsgManager : MonoBehaviour
         MySocket.main.SocketSuccess += OnGetMessagetAllSuccess;
         MySocket.main.SocketFailed += OnGetMessagetAllFail;
         var userId = PopUserManager.main.popUser.userId;
-        var checkinMessage = new RequestMessageGetAll(userId);
+        var request = new RequestMessageGetAll(userId);
 
-        MySocket.main.Send(checkinMessage);
+        MySocket.main.Send(request);
     }
 
     void OnGetMessagetAllSuccess(object sender, EventArgs e)
@@ -154,8 +154,8 @@ public class PopMsgManager : MonoBehaviour
         MySocket.main.SocketSuccess += OnGetMessagetNewSuccess;
         MySocket.main.SocketFailed += OnGetMessagetNewFail;
         var userId = PopUserManager.main.popUser.userId;
-        var checkinMessage = new RequestMessageGetNew(userId);
-        MySocket.main.Send(checkinMessage);
+        var request = new RequestMessageGetNew(userId);
+        MySocket.main.Send(request);
     }
 
     void OnGetMessagetNewSuccess(object sender, EventArgs e)
@@ -207,8 +207,8 @@ public class PopMsgManager : MonoBehaviour
         MySocket.main.SocketSuccess += OnSendMessagetSuccess;
         MySocket.main.SocketFailed += OnSendMessagetFail;
         var userId = PopUserManager.main.popUser.userId;
-        var checkinMessage = new RequestMessageSend(userId, message);
-        MySocket.main.Send(checkinMessage);
+        var request = new RequestMessageSend(userId, message);
+        MySocket.main.Send(request);
     }
 
     void OnSendMessagetSuccess(object sender, EventArgs e)
