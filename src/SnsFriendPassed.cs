@@ -12,9 +12,9 @@ public class SnsFriendPassed : MonoBehaviour {
 		if (SnsSDKMgr.friendsLevel.ContainsKey(level)) {
 			System.Collections.Generic.List<int> levelfriend = SnsSDKMgr.friendsLevel[level];
 			if (levelfriend.Count > 0) {
-				int index = levelfriend[0];
-				if (SnsSDKMgr.friends.ContainsKey(index)) {
-					PopFriendData friend = SnsSDKMgr.friends[index];
+				int friendUserId = levelfriend[0];
+				if (SnsSDKMgr.friends.ContainsKey(friendUserId)) {
+					PopFriendData friend = SnsSDKMgr.friends[friendUserId];
 					// friendObj is already an SnsUserInfo, so this GetComponent may return a
 					// different SnsUserInfo on the same object.
 					SnsUserInfo obj = friendObj.GetComponent<SnsUserInfo>();
