@@ -33,16 +33,16 @@ public class SnsPassedFriendScore : MonoBehaviour {
 			if (SnsSDKMgr.friendScore.ContainsKey(level)) {
 				// FindIndex returns -1 when no match is found, so a missing player shows rank 0.
 				// Example: index 2 shows as rank 3.
-				int rank1 = SnsSDKMgr.friendScore[level].FindIndex(delegate (PopScoreWithUserInfo obj) {
+				int playerIndex = SnsSDKMgr.friendScore[level].FindIndex(delegate (PopScoreWithUserInfo obj) {
 					return obj.userId == playerId;
 				});
 
-				int rank2 = SnsSDKMgr.friendScore[level].FindIndex(delegate (PopScoreWithUserInfo obj) {
+				int friendIndex = SnsSDKMgr.friendScore[level].FindIndex(delegate (PopScoreWithUserInfo obj) {
 					return obj.userId == friend.userId;
 				});
 
-				playerRankText.text = (rank1 + 1).ToString();
-				friendRankText.text = (rank2 + 1).ToString();
+				playerRankText.text = (playerIndex + 1).ToString();
+				friendRankText.text = (friendIndex + 1).ToString();
 			}
 
 			string tmp = I2.Loc.ScriptLocalization.Get("FaceBook_FriendBeatenText1");
