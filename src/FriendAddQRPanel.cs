@@ -12,7 +12,7 @@ public class FriendAddQRPanel : MonoBehaviour {
 		SnsBase.SnsType type = (SnsBase.SnsType)PopUserManager.main.popUser.snsType;
 		// Only snsType 1 to 7 counts as linked. Anything else opens the login page instead of
 		// sharing.
-		if((int)type <= 0 || (int)type >= 8)
+		if(type <= SnsBase.SnsType.NONE || type >= SnsBase.SnsType.END)
 		{
 			UIAssistant.main.ShowPageAfterAni("FaceBookPanel");
 			return ;

@@ -165,7 +165,7 @@ public class SnsSDKMgr : MonoBehaviour {
 	{
 		// A snsType outside 1..7 skips the server request: the SDK is logged out and success is
 		// reported locally.
-		if (PopUserManager.main.popUser != null && (PopUserManager.main.popUser.snsType <= 0 || PopUserManager.main.popUser.snsType >= 8)) {
+		if (PopUserManager.main.popUser != null && (PopUserManager.main.popUser.snsType <= (int)SnsBase.SnsType.NONE || PopUserManager.main.popUser.snsType >= (int)SnsBase.SnsType.END)) {
 			SnsBase snsSDK = SnsBaseFactory.LoadSnsSDK (type);
 			if (snsSDK != null)
 				snsSDK.Logout (null);
