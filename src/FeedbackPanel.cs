@@ -22,7 +22,7 @@ public class FeedbackPanel : MonoBehaviour
 		if(IsEmailValid(email) && IsContentValid(content))
         {
 			// -1 is sent when no user is logged in.
-			int userId = -1;
+			int userId = PopUserManager.TEMP_USER_ID;
 			if(PopUserManager.main.popUser != null)
 			{
 				userId = PopUserManager.main.popUser.userId;
