@@ -127,7 +127,7 @@ public class MeizuSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSns
             SpineSDKUserMgr.main.RequestSuccess += SynUserSuccess;
             SpineSDKUserMgr.main.RequestFailed += SynUserFaild;
             Debug.LogError("读魅族用户成功！ 开始绑定账号");
-            SpineSDKUserMgr.main.SynUserInGameData(7, Userinfo.meizuId, Userinfo.userName, string.Empty, null, null);
+            SpineSDKUserMgr.main.SynUserInGameData((int)SnsBase.SnsType.MEIZU, Userinfo.meizuId, Userinfo.userName, string.Empty, null, null);
         }
         catch
         {

@@ -261,7 +261,7 @@ public class OppoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetUserInfo, ISDKGetSnsU
         }
         SpineSDKUserMgr.main.RequestFailed += SysUserFaild;
         SpineSDKUserMgr.main.RequestSuccess += SysUserSuccess;
-        SpineSDKUserMgr.main.SynUserInGameData(5, snsUserInfo.ssoid, snsUserInfo.userName, string.Empty, null, null);
+        SpineSDKUserMgr.main.SynUserInGameData((int)SnsBase.SnsType.OPPO, snsUserInfo.ssoid, snsUserInfo.userName, string.Empty, null, null);
     }
     private void SysUserSuccess(object sender, System.EventArgs e)
     {

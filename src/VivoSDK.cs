@@ -73,7 +73,7 @@ public class VivoSDK : SDKBase, ISDKLogin, ISDKPay, ISDKGetSnsUserInfo
             SpineSDKUserMgr.main.RequestFailed += SysUserFaild;
             Debug.LogError("VIVO userinfo" + vivoinfo.authToken + " " + vivoinfo.openID + "  "
             + vivoinfo.userName);
-            SpineSDKUserMgr.main.SynUserInGameData(6, vivoinfo.openID, vivoinfo.userName, string.Empty, null, null);
+            SpineSDKUserMgr.main.SynUserInGameData((int)SnsBase.SnsType.VIVO, vivoinfo.openID, vivoinfo.userName, string.Empty, null, null);
         }
         catch
         {
