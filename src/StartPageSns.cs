@@ -123,24 +123,24 @@ public class StartPageSns : MonoBehaviour
                     else
                     {
                         string[] names = Directory.GetFiles(Application.persistentDataPath + "/");
-                        bool bbf = true;
-                        bool bbe = true;
+                        bool needLevel = true;
+                        bool needLevelTree = true;
                         for (int i = 0; i < names.Length; i++)
                         {
                             if (names[i].EndsWith("UpdateLevel.assetbundle"))
                             {
-                                bbf = false;
+                                needLevel = false;
                             }
                             if (names[i].EndsWith("UpdateLevelTree.assetbundle"))
                             {
-                                bbe = false;
+                                needLevelTree = false;
                             }
                         }
-                        if (bbf)
+                        if (needLevel)
                         {
                             yield return StartCoroutine(loadAssetbundleToLocal(response.levelVersionInfo.levelVersionUrl, "UpdateLevel.assetbundle"));
                         }
-                        if (bbe)
+                        if (needLevelTree)
                         {
                             yield return StartCoroutine(loadAssetbundleToLocal(response.levelVersionInfo.levelVersionUrl, "UpdateLevelTree.assetbundle"));
                         }                        
