@@ -404,9 +404,9 @@ public class StartPageSns : MonoBehaviour
         }
         if (w.isDone)
         {
-            byte[] ff = w.bytes;
-            int fsize = ff.Length;
-            CreateModelFile(Application.persistentDataPath + "/", name, ff, fsize);
+            byte[] bytes = w.bytes;
+            int fsize = bytes.Length;
+            CreateModelFile(Application.persistentDataPath + "/", name, bytes, fsize);
         }
     }
 
