@@ -18,8 +18,8 @@ public class LoadingPage : MonoBehaviour
 	{
 		// Only indices present in both lists are used, so a tip stays paired with its picture.
 		// Both lists must be non-empty.
-		int num = Mathf.Min(texts.Count, sprites.Count);
-		int index = Random.Range(0, num);
+		int count = Mathf.Min(texts.Count, sprites.Count);
+		int index = Random.Range(0, count);
 		string term = texts[index];
 		image.sprite = sprites[index];
 		text.text = ScriptLocalization.Get(term);
@@ -28,8 +28,8 @@ public class LoadingPage : MonoBehaviour
 	private void OnEnable()
 	{
 		// Picking again here shows a new picture and tip each time the page is re-enabled.
-		int num = Mathf.Min(texts.Count, sprites.Count);
-		int index = Random.Range(0, num);
+		int count = Mathf.Min(texts.Count, sprites.Count);
+		int index = Random.Range(0, count);
 		string term = texts[index];
 		image.sprite = sprites[index];
 		text.text = ScriptLocalization.Get(term);
