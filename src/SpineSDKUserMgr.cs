@@ -204,10 +204,10 @@ public class SpineSDKUserMgr : MonoBehaviour
             List<string> friends = new List<string>();
 			List<string> inviters = new List<string>();
             //GetUserData :获取用户信息的接口
-			loginSnsSDK.GetUserData(delegate(SnsUserData obj)
+			loginSnsSDK.GetUserData(delegate(SnsUserData snsUser)
 			{
                 //获取用户信息成功，将用户信息赋值
-				if (obj != null && !string.IsNullOrEmpty(obj.id))
+				if (snsUser != null && !string.IsNullOrEmpty(snsUser.id))
 				{
                     //获取好友的列表
 					loginSnsSDK.GetFriends(delegate(List<SnsUserData> tempFriends)
@@ -228,7 +228,7 @@ public class SpineSDKUserMgr : MonoBehaviour
 							}
 							// The SNS that is logged in is sent, the server user's type where
 							// settings hold NONE.
-							SynUserInGameData((int)snsType, obj.id, obj.name, obj.playerImageUrl, friends, inviters);
+							SynUserInGameData((int)snsType, snsUser.id, snsUser.name, snsUser.playerImageUrl, friends, inviters);
 						});
 					});
 				}
