@@ -123,24 +123,24 @@ public class StartPageSns : MonoBehaviour
                     else
                     {
                         string[] names = Directory.GetFiles(Application.persistentDataPath + "/");
-                        bool bbf = true;
-                        bool bbe = true;
+                        bool needLevel = true;
+                        bool needLevelTree = true;
                         for (int i = 0; i < names.Length; i++)
                         {
                             if (names[i].EndsWith("UpdateLevel.assetbundle"))
                             {
-                                bbf = false;
+                                needLevel = false;
                             }
                             if (names[i].EndsWith("UpdateLevelTree.assetbundle"))
                             {
-                                bbe = false;
+                                needLevelTree = false;
                             }
                         }
-                        if (bbf)
+                        if (needLevel)
                         {
                             yield return StartCoroutine(loadAssetbundleToLocal(response.levelVersionInfo.levelVersionUrl, "UpdateLevel.assetbundle"));
                         }
-                        if (bbe)
+                        if (needLevelTree)
                         {
                             yield return StartCoroutine(loadAssetbundleToLocal(response.levelVersionInfo.levelVersionUrl, "UpdateLevelTree.assetbundle"));
                         }                        
@@ -404,9 +404,9 @@ public class StartPageSns : MonoBehaviour
         }
         if (w.isDone)
         {
-            byte[] ff = w.bytes;
-            int fsize = ff.Length;
-            CreateModelFile(Application.persistentDataPath + "/", name, ff, fsize);
+            byte[] bytes = w.bytes;
+            int fsize = bytes.Length;
+            CreateModelFile(Application.persistentDataPath + "/", name, bytes, fsize);
         }
     }
 
