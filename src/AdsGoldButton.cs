@@ -85,27 +85,27 @@ public class AdsGoldButton : MonoBehaviour {
         // Whole hours only: an offset of +5:30 sends 5, and -3:30 sends -3.
         int timeZone = span.Hours;
         
-        MySocket.main.SocketSuccess += OnAdsWheelSuccess;
-        MySocket.main.SocketFailed += OnAdsWheelFail;
+        MySocket.main.SocketSuccess += OnAdsLifeSuccess;
+        MySocket.main.SocketFailed += OnAdsLifeFail;
 
         RequestAdsLife request = new RequestAdsLife(userId, timeZone);
         MySocket.main.Send(request);
 
     }
 
-    private void OnAdsWheelSuccess(object sender, System.EventArgs e)
+    private void OnAdsLifeSuccess(object sender, System.EventArgs e)
     {
-        MySocket.main.SocketSuccess -= OnAdsWheelSuccess;
-        MySocket.main.SocketFailed -= OnAdsWheelFail;
+        MySocket.main.SocketSuccess -= OnAdsLifeSuccess;
+        MySocket.main.SocketFailed -= OnAdsLifeFail;
 
         UIAssistant.main.ShowPageAfterAni("LevelList");
 
     }
 
-    private void OnAdsWheelFail(object sender, System.EventArgs e)
+    private void OnAdsLifeFail(object sender, System.EventArgs e)
     {
-        MySocket.main.SocketSuccess -= OnAdsWheelSuccess;
-        MySocket.main.SocketFailed -= OnAdsWheelFail;
+        MySocket.main.SocketSuccess -= OnAdsLifeSuccess;
+        MySocket.main.SocketFailed -= OnAdsLifeFail;
 
         // Leaves the NetWaiting page, then shows NetOff.
         UIAssistant.main.ShowPreviousPage();
