@@ -89,15 +89,15 @@ public class WheelButton : MonoBehaviour
 		ResetState();
 
 		// While the button is enabled, it re-checks its state after every successful wheel play.
-		WheelPanel.onWheelPlaySuccess += SocketSuccess;
+		WheelPanel.onWheelPlaySuccess += OnWheelPlaySuccess;
 	}
 
 	void OnDisable()
 	{
-		WheelPanel.onWheelPlaySuccess -= SocketSuccess;
+		WheelPanel.onWheelPlaySuccess -= OnWheelPlaySuccess;
 	}
 
-	void SocketSuccess()
+	void OnWheelPlaySuccess()
 	{
 		ResetState();
 	}
