@@ -33,9 +33,9 @@ public class UIMain : MonoBehaviour
 
 		for (int i = 0; i < items.Count; i++)
 		{
-			int cashId = items[i];
+			int itemId = items[i];
 
-			string itemType = PopUtils.ConvertItemTypeString((ItemType)cashId);
+			string itemType = PopUtils.ConvertItemTypeString((ItemType)itemId);
 			string itemString = "Icon_" + itemType;
 			GameObject item = ContentAssistant.main.GetItem(itemString, true);
 
