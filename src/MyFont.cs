@@ -18,8 +18,8 @@ public class MyFont : MonoBehaviour
         CharacterInfo[] characterInfo = new CharacterInfo[count];
 		
         // We'll need texture dimensions to calculate UV coords
-        float texWidth = (float)mbFont.texWidth;
-        float texHeight = (float)mbFont.texHeight;
+        float texWidth = mbFont.texWidth;
+        float texHeight = mbFont.texHeight;
 		
         // Fill in the array
         for (int i = 0; i < count; i++)
@@ -28,19 +28,19 @@ public class MyFont : MonoBehaviour
 			
             CharacterInfo info = new CharacterInfo();
             info.index = bmInfo.index;
-            info.uv.x = (float)bmInfo.x / texWidth;
+            info.uv.x = bmInfo.x / texWidth;
             // BMFont measures y from the top while Unity UVs go from the bottom, so y is flipped
             // and height is negative. For example, on a 256-high texture, glyph y 0 and height 32
             // give uv.y 1 and uv.height -0.125.
-            info.uv.y = 1 - (float)bmInfo.y / texHeight;
-            info.uv.width = (float)bmInfo.width / texWidth;
+            info.uv.y = 1 - bmInfo.y / texHeight;
+            info.uv.width = bmInfo.width / texWidth;
             info.uv.height = -1 * bmInfo.height / texHeight;
 			
-            info.vert.x = (float)bmInfo.offsetX;
+            info.vert.x = bmInfo.offsetX;
             // All glyphs share a baseline at 0, and only horizontal offset is applied.
             info.vert.y = 0;
-            info.vert.width = (float)bmInfo.width;
-            info.vert.height = (float)bmInfo.height;
+            info.vert.width = bmInfo.width;
+            info.vert.height = bmInfo.height;
             info.width = bmInfo.advance;
 			
             characterInfo[i] = info;
