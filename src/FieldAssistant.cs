@@ -642,8 +642,8 @@ public class FieldAssistant : MonoBehaviour
 							Slot slotB = PopFish.Slot.all[keyB];
 							Side mirrorB = Utils.MirrorSide(sideB);
 							Vector3 position = new Vector3();
-							position.x = (float)Utils.SideOffsetX(mirrorB) * widthDistance;
-							position.y = (float)Utils.SideOffsetY(mirrorB) * heightDistance;
+							position.x = Utils.SideOffsetX(mirrorB) * widthDistance;
+							position.y = Utils.SideOffsetY(mirrorB) * heightDistance;
 							GameObject wall = ContentAssistant.main.GetItem("Wall_Inner", position);
 							wall.transform.parent = slotB.transform;
 							wall.transform.localPosition = position;
@@ -703,8 +703,8 @@ public class FieldAssistant : MonoBehaviour
 					//补上这一侧
 					Side sideC = Utils.RotateSide(sideA);
 					Vector3 position = new Vector3();
-					position.x = (float)Utils.SideOffsetX(sideC) * widthDistance;
-					position.y = (float)Utils.SideOffsetY(sideC) * heightDistance;
+					position.x = Utils.SideOffsetX(sideC) * widthDistance;
+					position.y = Utils.SideOffsetY(sideC) * heightDistance;
 					GameObject wall = ContentAssistant.main.GetItem("Wall_Out", position);
 					wall.transform.parent = slot.transform;
 					wall.transform.localPosition = position;
@@ -723,8 +723,8 @@ public class FieldAssistant : MonoBehaviour
 			foreach(Side side in sides)
 			{
 				Vector3 position = new Vector3();
-				position.x = (float)Utils.SideOffsetX(side) * widthDistance;
-				position.y = (float)Utils.SideOffsetY(side) * heightDistance;
+				position.x = Utils.SideOffsetX(side) * widthDistance;
+				position.y = Utils.SideOffsetY(side) * heightDistance;
 
 				bool left = leftShortWalls.Contains(slot.key + side);
 				bool right = rightShortWalls.Contains(slot.key + side);
