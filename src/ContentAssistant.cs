@@ -26,7 +26,7 @@ public class ContentAssistant : MonoBehaviour
 		GameObject template = Template(key);
 		if (template == null)
 			return null;
-		return (GameObject)Instantiate(template);
+		return Instantiate(template);
 	}
 
 	public GameObject GetItem(string key, Vector3 position)
