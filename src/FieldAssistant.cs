@@ -1411,20 +1411,20 @@ public class FieldAssistant : MonoBehaviour
 			toaster.Initialize();
 		}
 
-		Block block2 = content.GetComponent<Block>();
-		if(block2)
+		Block newBlock = content.GetComponent<Block>();
+		if(newBlock)
 		{
-			slot.SetBlock(block2);
-			block2.slot = slot;
+			slot.SetBlock(newBlock);
+			newBlock.slot = slot;
 			if (!blockData.color)
 			{
-				block2.level = field.blocks[x,y] - blockData.levelEditorID + 1;
+				newBlock.level = field.blocks[x,y] - blockData.levelEditorID + 1;
 			}
 			else
 			{
-				block2.level = 1;
+				newBlock.level = 1;
 			}
-			block2.Initialize();
+			newBlock.Initialize();
 		}
 
 		WindMill windmill = content.GetComponent<WindMill>();
