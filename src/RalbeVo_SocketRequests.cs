@@ -77,9 +77,9 @@ public class PopRequest
     {
         return levelsBaseVersion;
     }
-    public void setLevelsBaseVersion(string levelsDeltaVersion)
+    public void setLevelsBaseVersion(string levelsBaseVersion)
     {
-        levelsBaseVersion = levelsDeltaVersion;
+        this.levelsBaseVersion = levelsBaseVersion;
     }
 
 }
