@@ -26,7 +26,7 @@ public class PopRequest
     /// </summary>
     public PopRequest()
     {
-        if ((PopLevels.main != null))
+        if (PopLevels.main != null)
             levelsBaseVersion = PopLevels.main.levelsVersion;//localVersion
         if (PlayerPrefs.HasKey("levelVersion") && PlayerPrefs.GetString("levelVersion").Length > 0)
             levelsVersion = PlayerPrefs.GetString("levelVersion");
