@@ -23,7 +23,7 @@ public class LocalEventUserData
     /// </summary>
     public LocalEventUserData GetClone()
     {
-        var clone = new LocalEventUserData() {
+        return new LocalEventUserData() {
             eventId = this.eventId,
             startTime = this.startTime,
             endTime = this.endTime,
@@ -33,7 +33,6 @@ public class LocalEventUserData
             eventType = this.eventType,
             levelRewards = this.levelRewards
         };
-        return clone;
     }
 	
 }
