@@ -368,16 +368,16 @@ public class CommonHouseImp : HouseImp {
 			int userId = PopUserManager.main.popUser.userId;
 			int score = (ProfileAssistant.main.local_profile.GetScore(level));
 
-			int myRankIndex2 = newRanks.FindIndex(obj => obj.userId == userId);
+			int myRankIndex = newRanks.FindIndex(obj => obj.userId == userId);
 
 			// Index 0 means the player is already top of the list, so no friend can be beaten.
-			if (myRankIndex2 != -1 && myRankIndex2 > 0) {
+			if (myRankIndex != -1 && myRankIndex > 0) {
 				//保存自己原始排名
-				PopScoreWithUserInfo myOriRank = newRanks[myRankIndex2];
+				PopScoreWithUserInfo myOriRank = newRanks[myRankIndex];
 				int oriScore = myOriRank.score;
 				// This edits the SnsSDKMgr.friendScore list in place, so the new score stays in
 				// the shared ranking.
-				newRanks.RemoveAt(myRankIndex2);
+				newRanks.RemoveAt(myRankIndex);
 				//添加自己新的排名
 				PopScoreWithUserInfo myNewRank = new PopScoreWithUserInfo();
 				myNewRank.level = level;
@@ -392,7 +392,7 @@ public class CommonHouseImp : HouseImp {
 					int lastFriendIndex = myNewRankIndex + 1;
 					// The friend beaten is the one just below the player's new position, and only
 					// when the player has moved up.
-					if (myNewRankIndex < myRankIndex2 && lastFriendIndex < newRanks.Count) {
+					if (myNewRankIndex < myRankIndex && lastFriendIndex < newRanks.Count) {
 						//获取被击败的朋友
 						PopScoreWithUserInfo beatenFriend = newRanks[lastFriendIndex];
 						UIAssistant.main.ShowPageAfterAni("FaceBook_FriendBeaten", beatenFriend, () => {
