@@ -449,11 +449,11 @@ public class CommonHouseImp : HouseImp {
 			Transform startButton = path.GetLevelButton(mapLevel);
 			Transform endButton = path.GetLevelButton(realLevel);
 			Transform palace = path.GetPalaceTransform(mapLevel);
-			LevelButton toggle = LevelMap.main.GetLevelButton(mapLevel);
+			LevelButton levelButton = LevelMap.main.GetLevelButton(mapLevel);
 
-			if (toggle && toggle.mapPalace != null) {
+			if (levelButton && levelButton.mapPalace != null) {
 				UIAssistant.main.ShowForbidClick();
-				player.MoveToPalace(toggle, startButton, palace, endButton, () => {
+				player.MoveToPalace(levelButton, startButton, palace, endButton, () => {
 					StartCoroutine( UnlockLevelButton(() => { 
 						UIAssistant.main.HideForbidClick();
 						PlayerMoveEnd(needLoadNextLevel);
@@ -472,9 +472,9 @@ public class CommonHouseImp : HouseImp {
 	}
 
 	IEnumerator UnlockLevelButton(Action callback = null) {
-		LevelButton toggle = LevelMap.main.GetLevelButton(GetCurrentLevel());
-		if (toggle != null) {
-			toggle.PlayMoveEndAnimation();
+		LevelButton levelButton = LevelMap.main.GetLevelButton(GetCurrentLevel());
+		if (levelButton != null) {
+			levelButton.PlayMoveEndAnimation();
 		}
 		// Gives the unlock animation half a second before the callback clears the click block.
 		yield return new WaitForSeconds(0.5f);
