@@ -53,10 +53,10 @@ public class CommonHouseImp : HouseImp {
 
 		if (SnsSDKMgr.friends.Count > 0 && friendsMap != null) {
 
-			foreach (KeyValuePair<int, PopFriendData> friendLevel in SnsSDKMgr.friends) {
+			foreach (KeyValuePair<int, PopFriendData> friend in SnsSDKMgr.friends) {
 				if (friendsMap != null) {
-					int userId = friendLevel.Key;
-					int maxLevel = friendLevel.Value.maxLevel;
+					int userId = friend.Key;
+					int maxLevel = friend.Value.maxLevel;
 
 					GameObject friendObj = friendsMap.GetFriend(userId);
 					// A friend is rebuilt only when their marker's level differs from their
