@@ -462,10 +462,10 @@ public class CommonHouseImp : HouseImp {
 			} else {
 				UIAssistant.main.ShowForbidClick();
 				player.Move(startButton, endButton, () => { 
-					StartCoroutine( UnlockLevelButton(new Action(()=>{
+					StartCoroutine( UnlockLevelButton(()=>{
 						UIAssistant.main.HideForbidClick();
 						PlayerMoveEnd(needLoadNextLevel);
-					}))); 
+					})); 
 				});
 			}
 		}
