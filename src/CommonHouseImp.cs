@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using PopFish;
 using UnityEngine;
 
+/// <summary>
+/// Implementation of the level map. It keeps the level profiles by number and runs the start,
+/// win, lose and quit flow.
+/// </summary>
 public class CommonHouseImp : HouseImp {
 
-	/// <summary>
-	/// Implementation of the level map. It keeps the level profiles by number and runs the start,
-	/// win, lose and quit flow.
-	/// </summary>
 	public List<MapLocation> locations;
 	//关卡父节点
 	public Transform levelsTransform;
