@@ -356,15 +356,15 @@ public class TreeHouseImp : HouseImp
         Debug.Log("MovePlayer");
         int currentLevel = LevelMap.main.currentLevel;
 
-        int playLevel = GetCurrentLevel();
+        int realLevel = GetCurrentLevel();
 
         int levelSize = chooseLevels.Count;
         // Normal step: the avatar walks only when the current stage is exactly one ahead of the
         // map position, i.e. just after a win.
-        if ((playLevel - 1) == currentLevel)
+        if ((realLevel - 1) == currentLevel)
         {
             Transform fromLevelButton = path.GetLevelButton(currentLevel);
-            Transform toLevelButton = path.GetLevelButton(playLevel);
+            Transform toLevelButton = path.GetLevelButton(realLevel);
             player.Move(fromLevelButton, toLevelButton, delegate
             {
                 LevelButton endButton = LevelMap.main.GetLevelButton(GetCurrentLevel());
@@ -389,7 +389,7 @@ public class TreeHouseImp : HouseImp
                 }
             }, false);
         }
-        else if (playLevel == levelSize && currentLevel == levelSize && eventData.progress == levelSize)
+        else if (realLevel == levelSize && currentLevel == levelSize && eventData.progress == levelSize)
         {
             Transform fromLevelButton = path.GetLevelButton(currentLevel);
             Transform toPalaceTransform = path.GetPalaceTransform(currentLevel);
