@@ -290,7 +290,6 @@ public class TreeHouseImp : HouseImp
                 all.Add(pair.Key,pair.Value);
             }
         }
-        return;
     }
 
     private IEnumerator PlayNextLevelRoutine()
@@ -480,7 +479,6 @@ public class TreeHouseImp : HouseImp
         // One extra frame before the win page is shown.
         yield return 0;
         UIAssistant.main.ShowPage("YouWin");
-        yield break;
     }
 
     private void SetProgress(int finishLevel)
