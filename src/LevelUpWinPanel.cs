@@ -61,11 +61,11 @@ public class LevelUpWinPanel : MonoBehaviour
             {
                 GameItemWithNum gameItemWithNum = giftItems[i];
                 wheelPart.InitWithItem(gameItemWithNum.itemId, gameItemWithNum.itemNum);
-                ((Component)wheelPart).gameObject.SetActive(true);
-                ((Component)wheelPart).transform.localScale = Vector3.zero;
+                wheelPart.gameObject.SetActive(true);
+                wheelPart.transform.localScale = Vector3.zero;
                 continue;
             }
-            ((Component)wheelPart).gameObject.SetActive(false);
+            wheelPart.gameObject.SetActive(false);
         }
     }
 
@@ -86,15 +86,15 @@ public class LevelUpWinPanel : MonoBehaviour
                     itemAnimation["LevelUpItem"].time = 0f;
                     itemAnimation.Sample();
                     itemAnimation.Stop();
-                    ((Component)claimButton).gameObject.SetActive(false);
-                    ((Component)openButton).gameObject.SetActive(true);
+                    claimButton.gameObject.SetActive(false);
+                    openButton.gameObject.SetActive(true);
                     currentState = BoxState.Close;
                     break;
                 case BoxState.Open:
                     boxAnimation.Play("LevelUpBoxOpen");
                     itemAnimation.Play("LevelUpItem");
-                    ((Component)claimButton).gameObject.SetActive(true);
-                    ((Component)openButton).gameObject.SetActive(false);
+                    claimButton.gameObject.SetActive(true);
+                    openButton.gameObject.SetActive(false);
                     currentState = BoxState.Open;
                     break;
             }
