@@ -18,13 +18,13 @@ public class HouseMapPathCreate : MonoBehaviour {
 
 		List<GameObject> gameObjects = new List<GameObject>();
 
-		GameObject gr = (GameObject)Instantiate(locations[0].gameObject);
+		GameObject gr = Instantiate(locations[0].gameObject);
 		MapLocation ml = gr.GetComponent<MapLocation>();
 		ml.transform.parent = map;
 		temp = ml;
 		gameObjects.Add(gr);
 		for (int i=1; i<locations.Count; i++) {
-			gr = (GameObject)Instantiate(locations[i].gameObject);
+			gr = Instantiate(locations[i].gameObject);
 			ml = gr.GetComponent<MapLocation>();
 			ml.transform.parent = map;
 			// Each section is placed at the connector of the one before it. The first copy keeps
@@ -39,7 +39,7 @@ public class HouseMapPathCreate : MonoBehaviour {
 			int endIndex = 0;
 			for (int i=0; i<buttons.childCount; i++) {
 				Transform button = buttons.GetChild(i);
-				Transform tempBtn = (Transform)Instantiate(button.transform);
+				Transform tempBtn = Instantiate(button.transform);
 				tempBtn.transform.position = button.transform.position;
 				tempBtn.parent = buttonContent;
 				// Buttons are named by their 1-based order in buttonContent. Running this twice
@@ -51,7 +51,7 @@ public class HouseMapPathCreate : MonoBehaviour {
 
 			Transform palace = g.transform.FindChild("Palace");
 			if (palace != null) {
-				Transform tempPalace = (Transform)Instantiate(palace.transform);
+				Transform tempPalace = Instantiate(palace.transform);
 				tempPalace.transform.position = palace.transform.position;
 				tempPalace.parent = palaceContent;
 				// A palace is named after the last button in its section. A section with no
