@@ -13,8 +13,7 @@ public class HouseMapPathCreate : MonoBehaviour {
 	[ContextMenu("Refresh")]
 	public void LevelIndexRefresh() {
 
-		MapLocation location1 = locations[0];
-		MapLocation temp = location1;
+		MapLocation temp = locations[0];
 
 		List<GameObject> gameObjects = new List<GameObject>();
 
