@@ -21,7 +21,7 @@ public class MapCompleteShow : MonoBehaviour
 		{
 			mapShowObj = ContentAssistant.main.GetItem("Map1Complete", true);
 		}
-		mapShowObj.transform.SetParent(base.transform);
+		mapShowObj.transform.SetParent(transform);
 		mapShowObj.transform.localScale = new Vector3(1f, 1f, 1f);
 		mapShowObj.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
 	}
@@ -31,7 +31,7 @@ public class MapCompleteShow : MonoBehaviour
 		DateTime now = DateTime.Now;
 		// Closes earlier than minShowTime after enabling are ignored. With the default of 1, a
 		// close at 0.4 seconds does nothing.
-		if (!((now - startTime).TotalSeconds < (double)minShowTime))
+		if (!((now - startTime).TotalSeconds < minShowTime))
 		{
 			if (mapShowObj != null)
 			{
