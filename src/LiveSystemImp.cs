@@ -11,7 +11,7 @@ public abstract class LiveSystemImp
 	/**
 	 * @brief 设置当前体力值
 	 */
-	public abstract void SetLives(int extraLives);
+	public abstract void SetLives(int value);
 	/**
 	 * @brief 体力同步
 	 */
