@@ -33,8 +33,7 @@ public class GiftUnlockAssistant : MonoBehaviour
             var gift = mapGifts.Find(x => x.level == levelFinished);
             if (gift != null)
             {
-                GiftUnlock item = new GiftUnlock(gift);
-                return item;
+                return new GiftUnlock(gift);
             }
             else
             {
