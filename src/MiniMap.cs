@@ -126,15 +126,15 @@ public class MiniMap : MonoBehaviour
 		}
 		SetGetStar(getStar);
 
-		int player = HouseManager.main.GetMainHouse().GetCurrentLevel();
-		if (startLevel > player)
+		int playerLevel = HouseManager.main.GetMainHouse().GetCurrentLevel();
+		if (startLevel > playerLevel)
 		{
 			SetProgress(0);
 			SetPlayerVisible(false);
 		}
-		else if (startLevel <= player && endLevel >= player)
+		else if (startLevel <= playerLevel && endLevel >= playerLevel)
 		{
-			int playerMapLevel = player - startLevel;
+			int playerMapLevel = playerLevel - startLevel;
 			int totalMapLevel = endLevel - startLevel;
 			// For example, start 1, end 11 and current level 6 give 5 / 10 = 0.5; a chapter of one
 			// level gives 0.
@@ -143,7 +143,7 @@ public class MiniMap : MonoBehaviour
 			SetPlayerVisible(true);
 			SetPlayerProgress(progress);
 		}
-		else if (endLevel < player)
+		else if (endLevel < playerLevel)
 		{
 			SetProgress(1);
 			SetPlayerVisible(false);
