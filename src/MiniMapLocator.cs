@@ -34,7 +34,6 @@ public class MiniMapLocator : MonoBehaviour
 		// viewpoint's height.
 		diff.z = 0;
 		diff.x = 0;
-		var scrollTransform = contentTransform.position + diff;
-		contentTransform.position = scrollTransform;
+		contentTransform.position = contentTransform.position + diff;
 	}
 }
