@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using PopFish;
 using UnityEngine;
 
+/// <summary>
+/// Implementation of the level map. It keeps the level profiles by number and runs the start,
+/// win, lose and quit flow.
+/// </summary>
 public class CommonHouseImp : HouseImp {
 
-	/// <summary>
-	/// Implementation of the level map. It keeps the level profiles by number and runs the start,
-	/// win, lose and quit flow.
-	/// </summary>
 	public List<MapLocation> locations;
 	//关卡父节点
 	public Transform levelsTransform;
@@ -53,10 +53,10 @@ public class CommonHouseImp : HouseImp {
 
 		if (SnsSDKMgr.friends.Count > 0 && friendsMap != null) {
 
-			foreach (KeyValuePair<int, PopFriendData> friendLevel in SnsSDKMgr.friends) {
+			foreach (KeyValuePair<int, PopFriendData> friend in SnsSDKMgr.friends) {
 				if (friendsMap != null) {
-					int userId = friendLevel.Key;
-					int maxLevel = friendLevel.Value.maxLevel;
+					int userId = friend.Key;
+					int maxLevel = friend.Value.maxLevel;
 
 					GameObject friendObj = friendsMap.GetFriend(userId);
 					// A friend is rebuilt only when their marker's level differs from their
@@ -368,16 +368,16 @@ public class CommonHouseImp : HouseImp {
 			int userId = PopUserManager.main.popUser.userId;
 			int score = (ProfileAssistant.main.local_profile.GetScore(level));
 
-			int myRankIndex2 = newRanks.FindIndex(obj => obj.userId == userId);
+			int myRankIndex = newRanks.FindIndex(obj => obj.userId == userId);
 
 			// Index 0 means the player is already top of the list, so no friend can be beaten.
-			if (myRankIndex2 != -1 && myRankIndex2 > 0) {
+			if (myRankIndex != -1 && myRankIndex > 0) {
 				//保存自己原始排名
-				PopScoreWithUserInfo myOriRank = newRanks[myRankIndex2];
+				PopScoreWithUserInfo myOriRank = newRanks[myRankIndex];
 				int oriScore = myOriRank.score;
 				// This edits the SnsSDKMgr.friendScore list in place, so the new score stays in
 				// the shared ranking.
-				newRanks.RemoveAt(myRankIndex2);
+				newRanks.RemoveAt(myRankIndex);
 				//添加自己新的排名
 				PopScoreWithUserInfo myNewRank = new PopScoreWithUserInfo();
 				myNewRank.level = level;
@@ -392,7 +392,7 @@ public class CommonHouseImp : HouseImp {
 					int lastFriendIndex = myNewRankIndex + 1;
 					// The friend beaten is the one just below the player's new position, and only
 					// when the player has moved up.
-					if (myNewRankIndex < myRankIndex2 && lastFriendIndex < newRanks.Count) {
+					if (myNewRankIndex < myRankIndex && lastFriendIndex < newRanks.Count) {
 						//获取被击败的朋友
 						PopScoreWithUserInfo beatenFriend = newRanks[lastFriendIndex];
 						UIAssistant.main.ShowPageAfterAni("FaceBook_FriendBeaten", beatenFriend, () => {
@@ -449,11 +449,11 @@ public class CommonHouseImp : HouseImp {
 			Transform startButton = path.GetLevelButton(mapLevel);
 			Transform endButton = path.GetLevelButton(realLevel);
 			Transform palace = path.GetPalaceTransform(mapLevel);
-			LevelButton toggle = LevelMap.main.GetLevelButton(mapLevel);
+			LevelButton levelButton = LevelMap.main.GetLevelButton(mapLevel);
 
-			if (toggle && toggle.mapPalace != null) {
+			if (levelButton && levelButton.mapPalace != null) {
 				UIAssistant.main.ShowForbidClick();
-				player.MoveToPalace(toggle, startButton, palace, endButton, () => {
+				player.MoveToPalace(levelButton, startButton, palace, endButton, () => {
 					StartCoroutine( UnlockLevelButton(() => { 
 						UIAssistant.main.HideForbidClick();
 						PlayerMoveEnd(needLoadNextLevel);
@@ -462,19 +462,19 @@ public class CommonHouseImp : HouseImp {
 			} else {
 				UIAssistant.main.ShowForbidClick();
 				player.Move(startButton, endButton, () => { 
-					StartCoroutine( UnlockLevelButton(new Action(()=>{
+					StartCoroutine( UnlockLevelButton(()=>{
 						UIAssistant.main.HideForbidClick();
 						PlayerMoveEnd(needLoadNextLevel);
-					}))); 
+					})); 
 				});
 			}
 		}
 	}
 
 	IEnumerator UnlockLevelButton(Action callback = null) {
-		LevelButton toggle = LevelMap.main.GetLevelButton(GetCurrentLevel());
-		if (toggle != null) {
-			toggle.PlayMoveEndAnimation();
+		LevelButton levelButton = LevelMap.main.GetLevelButton(GetCurrentLevel());
+		if (levelButton != null) {
+			levelButton.PlayMoveEndAnimation();
 		}
 		// Gives the unlock animation half a second before the callback clears the click block.
 		yield return new WaitForSeconds(0.5f);
