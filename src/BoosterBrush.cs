@@ -101,7 +101,7 @@ public class BoosterBrush : MonoBehaviour
 			PopUserManager.main.LoadFromProfileData();
 			PopUserManager.main.SavePopUserToPrefs ();
 			Dictionary<int, int> booster_final = new Dictionary<int, int>();
-			booster_final.Add(15, 1);//ブラシ
+			booster_final.Add((int)ItemType.Brush, 1);//ブラシ
 
 			PopUseItemRequest finalIRequest = new PopUseItemRequest(PopUserManager.main.popUser.gameId, PopUtils.GetCurrentTimeInMillis(), booster_final,LevelProfile.main.level);
 			PopUserManager.main.SavePlayerPopRequest(finalIRequest);

@@ -75,7 +75,7 @@ public class BoosterBucket : MonoBehaviour
 					PopUserManager.main.LoadFromProfileData ();
 					PopUserManager.main.SavePopUserToPrefs ();
 					Dictionary<int, int> booster_final = new Dictionary<int, int> ();
-					booster_final.Add (14, 1);//バケツ
+					booster_final.Add ((int)ItemType.Bucket, 1);//バケツ
 					PopUseItemRequest finalIRequest = new PopUseItemRequest (PopUserManager.main.popUser.gameId, PopUtils.GetCurrentTimeInMillis (), booster_final, LevelProfile.main.level);
 					PopUserManager.main.SavePlayerPopRequest (finalIRequest);
 				}

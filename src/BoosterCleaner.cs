@@ -92,7 +92,7 @@ public class BoosterCleaner : MonoBehaviour
                     //request化の開始 ブースターの使用数を送信用にrequest化
                     Dictionary<int, int> useItemDict = new Dictionary<int, int>();
 
-                    useItemDict.Add(13, 1);
+                    useItemDict.Add((int)ItemType.Cleaner, 1);
                     PopUseItemRequest useR = new PopUseItemRequest(PopUserManager.main.popUser.gameId,PopFish.PopUtils.GetCurrentTimeInMillis(), useItemDict,LevelProfile.main.level);
                     PopUserManager.main.SavePlayerPopRequest(useR);
                 }
