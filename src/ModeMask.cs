@@ -19,11 +19,11 @@ public class ModeMask : MonoBehaviour {
 		bool visible = false;
 		// Children are shown if any listed target is among the current level's targets. With no
 		// level loaded, they are all hidden.
-		foreach (var target1 in visibleMask)
+		foreach (var mask in visibleMask)
 		{
-			foreach (var target2 in LevelProfile.main.targets)
+			foreach (var target in LevelProfile.main.targets)
 			{
-				if (target1 == target2)
+				if (mask == target)
 				{
 					visible = true;
 					break;
