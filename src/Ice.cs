@@ -144,10 +144,10 @@ public class Ice : BlockInterface
 				if (ice.slot [side] && !ice.slot [side].GetBlock () && !iceGrowSlot.Contains (ice.slot [side]) && !iceGrowSlot2.Contains (ice.slot [side]) && !iceGrowSlot3.Contains (ice.slot [side]) && !iceGrowSlot4.Contains (ice.slot [side])) {
 					Chip chip = ice.slot [side].GetChip ();
 					BlockInterface blockInterface = ice.slot [side].GetBlock ();
-					AppendixInterface appendix2 = ice.slot [side].GetAppendix ();
+					AppendixInterface sideAppendix = ice.slot [side].GetAppendix ();
 					if (chip && chip.canFreeze)
 					{
-						if(!appendix2 || appendix2 && !appendix2.ProtectInnerElement()){
+						if(!sideAppendix || sideAppendix && !sideAppendix.ProtectInnerElement()){
 						// Priority lists: 1 holds plain chips or empty cells next to destroyable
 						// ice, 2 holds powerups next to it, 3 and 4 are the same next to
 						// non-destroyable ice.
