@@ -109,10 +109,10 @@ public class BoosterBucket : MonoBehaviour
 						}
 						if (sameSlot && sameSlot.GetChip() && sameSlot.GetChip().GetColor() == color && sameSlot.GetChip().GetComponent<DestroyCube>() != null)
 						{
-							AppendixInterface appendix1 = sameSlot.GetAppendix();
+							AppendixInterface currentAppendix = sameSlot.GetAppendix();
 							// A protected inner chip does not fly to the pelican but is still
 							// crushed and counted.
-							if (!appendix1 || appendix1 && !appendix1.ProtectInnerElement())
+							if (!currentAppendix || currentAppendix && !currentAppendix.ProtectInnerElement())
 							{
 								AnimationAssistant.main.FlyToPos(sameSlot.GetChip().gameObject, spoon.transform.position + deltaVec);
 							}
@@ -127,8 +127,8 @@ public class BoosterBucket : MonoBehaviour
 						// there now.
 						if (sameSlot && sameSlot.GetChip() && sameSlot.GetChip().GetColor() == color && sameSlot.GetChip().GetComponent<MagicHat>() != null)
 						{
-							AppendixInterface appendix1 = sameSlot.GetAppendix();
-							if (!appendix1 || appendix1 && !appendix1.ProtectInnerElement())
+							AppendixInterface currentAppendix = sameSlot.GetAppendix();
+							if (!currentAppendix || currentAppendix && !currentAppendix.ProtectInnerElement())
 							{
 								AnimationAssistant.main.FlyToPos(sameSlot.GetChip().gameObject, spoon.transform.position + deltaVec);
 							}
