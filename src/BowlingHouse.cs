@@ -68,9 +68,9 @@ public class BowlingHouse : MonoBehaviour
 		if(count > 0){
 			Transform bowling = bowlings[count-1];
 			bowlings.RemoveAt(count-1);
-			Bowling needShow = bowling.GetComponent<Bowling>();
-			if(needShow){
-				needShow.Crush();
+			Bowling needCrush = bowling.GetComponent<Bowling>();
+			if(needCrush){
+				needCrush.Crush();
 			}
 			foreach (var b in bowlings)
 			{
