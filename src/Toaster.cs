@@ -28,9 +28,9 @@ public class Toaster : BlockInterface , TargetInterface
 	{
 		slot.gravity = false;
 		lastProduceTime = 0;
-		var iceBlock = GetComponent<SpriteRenderer>();
-		if (iceBlock != null) {
-			iceBlock.sortingOrder = slot.y;
+		var sprite = GetComponent<SpriteRenderer>();
+		if (sprite != null) {
+			sprite.sortingOrder = slot.y;
 		}
 	}
 
